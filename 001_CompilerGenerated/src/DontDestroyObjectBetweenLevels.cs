@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DontDestroyObjectBetweenLevels : MonoBehaviour {
+	void Awake() {
+		DontDestroyOnLoad(transform.gameObject);
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public class PlaySfx_1 : MonoBehaviour
+{
+    public static int num = 1;
+    
+    public static void OnClick()
+    {        
+        PlaySfx.play(num);
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public class PlaySfx_3 : MonoBehaviour
+{
+    public static int num = 3;
+    
+    public static void OnClick()
+    {        
+        PlaySfx.play(num);
+    }
+}

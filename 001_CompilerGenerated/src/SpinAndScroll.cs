@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SpinAndScroll : MonoBehaviour {
+	private Transform trans;
+	// Use this for initialization
+	void Awake () {
+		trans = transform;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (gVariables.gIsPauseMode) {
+			return;
+		}
+		
+		trans.Rotate(0, 0, Time.deltaTime * 1500, Space.World);
+		trans.position = new Vector3(trans.position.x - gVariables.gCurSpeed * Time.deltaTime * 1.3f, trans.position.y, trans.position.z);
+	}
+	
+	void OnBecameInvisible() {
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Fades this object's material alpha toward zero and publishes the current alpha in a static so
+/// other scripts can read it.
+/// </summary>
+[System.Serializable]
+public class SurvivalRefresh : MonoBehaviour {
+    [System.NonSerialized]
+    public static float alpha;
+    private Transform trans;
+    public void Awake() {
+        trans = transform;
+
+        float newAlpha = 0;
+		// Starts fully transparent, so nothing shows until something else raises the alpha.
+		var gObjColor = trans.renderer.material.color;
+		gObjColor.a = newAlpha;
+		trans.renderer.material.color = gObjColor;
+    }
+    public void Update() {
+		if(gVariables.gIsPauseMode) return;
+
+
+        // Read before fading, so the static holds the alpha at the start of this frame.
+        alpha = trans.renderer.material.color.a;
+
+        if(alpha > 0) {
+            // Fades at 10 alpha per second, so a full overlay is gone in about 0.1 s; the clamp
+            // keeps alpha from going negative.
+            float newAlpha = (alpha-Time.deltaTime*10) >= 0 ? (alpha -Time.deltaTime*10) : 0;
+            var gObjColor = trans.renderer.material.color;
+            gObjColor.a = newAlpha;
+            trans.renderer.material.color = gObjColor;
+        }else{
+            float newAlpha = 0.0f;
+            var gObjColor = trans.renderer.material.color;
+            gObjColor.a = newAlpha;
+            trans.renderer.material.color = gObjColor;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[System.Serializable]
+public class l : MonoBehaviour {
+	private Transform trans;
+	
+	private tk2dAnimatedSprite anim;
+
+	public void Awake () {
+		trans = transform;
+		anim = (tk2dAnimatedSprite)GetComponent(typeof(tk2dAnimatedSprite));
+	}
+	
+	public void Update() {
+		if( gVariables.gIsPauseMode ) anim.Pause();
+		else {
+			if( anim.Paused )
+				anim.Resume();
+			
+			Vector3 pos = trans.position;
+			// Scrolls at 1.3 times the stage speed for a parallax layer, and destroys itself once
+			// off screen.
+			pos.x = pos.x - gVariables.gCurSpeed * Time.deltaTime*1.3f;
+			trans.position = pos;
+		}
+	}
+	
+	public void OnBecameInvisible () {
+	    Destroy (gameObject);
+	}
+}
