@@ -37,16 +37,16 @@ public class ControlIAP : MonoBehaviour {
     	string tProductIdentifier = productIdentifier.ToString();
     	BuyLuna.loadingImg_st.active = false;
 		BuyLuna.loadingBg_st.active = false;
-    	if (tProductIdentifier.IndexOf("lumigonlunas_4000") != -1) {
+    	if (tProductIdentifier.IndexOf("Lunas_4000") != -1) {
 	    	ControlLunaCount.lunaCount = ControlLunaCount.lunaCount + 4000;
     		PlaySfx.play(3);
-    	} else if (tProductIdentifier.IndexOf("lumigonlunas_20000") != -1) {
+    	} else if (tProductIdentifier.IndexOf("Lunas_20000") != -1) {
 	    	ControlLunaCount.lunaCount = ControlLunaCount.lunaCount + 20000;
     		PlaySfx.play(3);
-    	} else if (tProductIdentifier.IndexOf("lumigonlunas_75000") != -1) {
+    	} else if (tProductIdentifier.IndexOf("Lunas_75000") != -1) {
 	    	ControlLunaCount.lunaCount = ControlLunaCount.lunaCount + 75000;
     		PlaySfx.play(3);
-    	} else if (tProductIdentifier.IndexOf("lumigonlunas_180000") != -1) {
+    	} else if (tProductIdentifier.IndexOf("Lunas_180000") != -1) {
 	    	ControlLunaCount.lunaCount = ControlLunaCount.lunaCount + 180000;
     		PlaySfx.play(3);
     	}

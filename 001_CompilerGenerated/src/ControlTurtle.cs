@@ -37,6 +37,13 @@ public class ControlTurtle : MonoBehaviour
 		}
 	}
 
+	public void explode()
+	{
+		gVariables.gEnemyDeathTransform.position = trans.position;
+		gVariables.gEnemyDeathAnim.Play();
+		Destroy(gameObject);
+	}
+
 	public void OnBecameInvisible()
 	{
 		Destroy(gameObject);

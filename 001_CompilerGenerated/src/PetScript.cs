@@ -142,6 +142,8 @@ public class PetScript : MonoBehaviour {
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		trans = this.transform;
+		gVariables.OrbImage = orbImage;
+		gVariables.OrbTextMesh = (tk2dTextMesh)TextOrb.gameObject.GetComponent(typeof(tk2dTextMesh));
 		// position setting
 		if(Screen.width == 1136 && Screen.height == 640) {
 			PurangiBtn.position = new Vector3(-1.545f, PurangiBtn.position.y, PurangiBtn.position.z);

@@ -115,6 +115,8 @@ public class PetScript_tutorial : MonoBehaviour {
 		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
 		
 		trans = transform;
+		gVariables.OrbImage = orbImage;
+		gVariables.OrbTextMesh = (tk2dTextMesh)TextOrb.gameObject.GetComponent (typeof(tk2dTextMesh));
 
 		// Screen labels are placed by hand for a 1136x640 screen, for Android, and for everything
 		// else. Only the orb icon is moved in the last case.

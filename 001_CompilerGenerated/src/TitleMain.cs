@@ -1632,6 +1632,7 @@ public class TitleMain : MonoBehaviour
                 yield return new WaitForSeconds(1);
 
                 Facebook.instance.graphRequest("/YOUR_FACEBOOK_APP_ID/scores?fields=user,score", HTTPVerb.GET, completionHandler);
+                yield break;
             }
 
             rank.text = string.Empty + (FBmyRank + 1);
@@ -1799,7 +1800,7 @@ public class TitleMain : MonoBehaviour
     {
         if (curShowing == 4 || curShowing == 5)
         {
-            if (Application.loadedLevel != 2)
+            if (Application.loadedLevel == 2)
             {
                 try
                 {

@@ -25,6 +25,13 @@ public class m : MonoBehaviour {
 		}
 	}
 	
+	// Killed by a flame or by purangi: the enemy death effect plays where it was.
+	public void explode () {
+		gVariables.gEnemyDeathTransform.position = trans.position;
+		gVariables.gEnemyDeathAnim.Play();
+		Destroy (gameObject);
+	}
+	
 	public void OnBecameInvisible () {
 	    Destroy (gameObject);
 	}

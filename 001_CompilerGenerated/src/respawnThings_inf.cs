@@ -136,8 +136,8 @@ public class respawnThings_inf : MonoBehaviour
                     gVariables.gDashPhase = 3;
                     gVariables.gPurumiDashOulAnim.SetFrame(0);
                     gVariables.gPurumiDashOulAnim.Stop();
-                    gVariables.gPurumiDashSulAnim.SetFrame(0);
-                    gVariables.gPurumiDashSulAnim.Stop();
+                    gVariables.gPurumiDashSolAnim.SetFrame(0);
+                    gVariables.gPurumiDashSolAnim.Stop();
                     gVariables.gPurumiDashBulAnim.SetFrame(0);
                     gVariables.gPurumiDashBulAnim.Stop();
                     gVariables.gPurumiAbsorbAnim.SetFrame(0);

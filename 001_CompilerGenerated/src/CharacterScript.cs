@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// Pina, the girl who runs beside the pet.
+/// </summary>
+[System.Serializable]
+public class CharacterScript : MonoBehaviour {
+	// clips: run, restart, hit, failed, dash, clear, slow, special, invisible
+	[System.NonSerialized]
+	public static string[][] pinaSprite = new string[][]{
+		new string[]{"Pina Run","Pina Restart","Pina Hit","Pina Failed","Pina Dash",
+		"Pina Clear","Pina Slow","Pina Special","Pina Invisible"}
+	};
+	[System.NonSerialized]
+	public static int pinaSpriteIdx;
+	[System.NonSerialized]
+	public static bool TutFailed;
+	
+	private tk2dAnimatedSprite anim;
+	
+	public void Awake () {
+		anim = (tk2dAnimatedSprite)GetComponent(typeof(tk2dAnimatedSprite));
+		anim.animationCompleteDelegate = PinaCompleteDelegate;
+		gVariables.gPinaAnim = anim;
+	}
+	
+	public void Start () {
+		anim.Play(pinaSprite[pinaSpriteIdx][0]);
+	}
+	
+	public void Update () {
+		if( gVariables.gIsPauseMode ) anim.Pause();
+		else if( anim.Paused ) anim.Resume();
+	}
+	
+	public static void PinaCompleteDelegate (tk2dAnimatedSprite sprite, int clipId) {
+		PinaCompleteDelegate();
+	}
+	
+	/// <summary>
+	/// After any of her clips she runs on, invisible while that item lasts and dashing while the
+	/// dash does. The hit, failed and clear chains set their own delegates instead.
+	/// </summary>
+	public static void PinaCompleteDelegate () {
+		if(gVariables.gSpecialPhase == 4)
+			gVariables.gPinaAnim.Play(pinaSprite[pinaSpriteIdx][8]);
+		else if((gVariables.gDashPhase > 0) && (gVariables.gDashPhase < 3))
+			gVariables.gPinaAnim.Play(pinaSprite[pinaSpriteIdx][4]);
+		else
+			gVariables.gPinaAnim.Play(pinaSprite[pinaSpriteIdx][0]);
+	}
+}

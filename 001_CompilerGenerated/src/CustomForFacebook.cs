@@ -1,0 +1,27 @@
+using System.Collections;
+using System.Collections.Generic;
+
+public class CustomForFacebook {
+	/// <summary>
+	/// Turns the scores reply into the records TitleMain.parseFacebookRanking reads: best first,
+	/// each "score score id name" followed by "_". Spaces in a name become no-break spaces, which
+	/// look the same but do not split the record.
+	/// </summary>
+	public static string returnId(Hashtable result) {
+		List<Hashtable> entries = new List<Hashtable>();
+		foreach(Hashtable entry in (IList)result["data"])
+			entries.Add(entry);
+		entries.Sort((a, b) => score(b).CompareTo(score(a)));
+		
+		string str = string.Empty;
+		foreach(Hashtable entry in entries) {
+			Hashtable user = (Hashtable)entry["user"];
+			str = str + score(entry) + " " + score(entry) + " " + user["id"] + " " + user["name"].ToString().Replace(' ', '\u00a0') + "_";
+		}
+		return str;
+	}
+	
+	static int score(Hashtable entry) {
+		return int.Parse(entry["score"].ToString());
+	}
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+// What a saved scene would hold: objects with the game's scripts, hand-set values, and a blank
+// placeholder for every other serialized field of an engine type.
+public static class SceneKit
+{
+    public const int blankArrayLength = 20;
+    public const string blanksName = "(blanks)";
+
+    public static GameObject Make(string name, string tag = null, Transform parent = null)
+    {
+        GameObject go = new GameObject(name);
+        if (tag != null) go.tag = tag;
+        if (parent != null) go.transform.parent = parent;
+        return go;
+    }
+
+    public static GameObject Make(string name, string tag, float x, float y, Transform parent = null)
+    {
+        GameObject go = Make(name, tag, parent);
+        go.transform.position = new Vector3(x, y, 0f);
+        return go;
+    }
+
+    public static T Add<T>(GameObject go) where T : Component
+    {
+        return (T)go.AddComponent(typeof(T));
+    }
+
+    // An object with a collider, so the trigger checks and the raycast find it.
+    public static GameObject Solid(string name, string tag, float x, float y, float size = 1f, Transform parent = null)
+    {
+        GameObject go = Make(name, tag, x, y, parent);
+        go.transform.localScale = new Vector3(size, size, 1f);
+        go.AddComponent(typeof(Collider));
+        return go;
+    }
+
+    // A prefab: an inactive object kept for Instantiate; Instantiate's copy is active.
+    public static GameObject Prefab(string name, string tag, params Type[] scripts)
+    {
+        GameObject go = Solid(name, tag, 0f, 0f);
+        foreach (Type t in scripts) go.AddComponent(t);
+        go.SetActive(false);
+        return go;
+    }
+
+    // Fills every null serialized field of an engine type on the scripts of go and its children.
+    public static void FillBlanks(GameObject go)
+    {
+        foreach (Component c in go.GetComponents(typeof(Component)))
+        {
+            if (!(c is MonoBehaviour)) continue;
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
+                    if (f.GetValue(c) != null) continue;
+                    // Only the engine's and plug-ins' types: the game's own scripts are wired by hand.
+                    Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+                    if (et.Assembly != typeof(GameObject).Assembly) continue;
+                    if (f.FieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(et))
+                    {
+                        Array a = Array.CreateInstance(f.FieldType.GetElementType(), blankArrayLength);
+                        for (int i = 0; i < a.Length; i++) a.SetValue(Blank(f.FieldType.GetElementType(), f.Name + i), i);
+                        f.SetValue(c, a);
+                    }
+                    else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+                    {
+                        f.SetValue(c, Blank(f.FieldType, f.Name));
+                    }
+                }
+            }
+        }
+        for (int i = 0; i < go.transform.childCount; i++) FillBlanks(go.transform.GetChild(i).gameObject);
+    }
+
+    // FillBlanks for every object of the scene.
+    public static void FillAll()
+    {
+        foreach (GameObject go in new List<GameObject>(Engine.objects))
+            if (go.transform.parent == null && go.name != blanksName) FillBlanks(go);
+    }
+
+    static Transform blanks;
+
+    // A blank placeholder of an engine type: an object of its own for a GameObject or a component.
+    public static UnityEngine.Object Blank(Type type, string name)
+    {
+        if (blanks == null || !blanks) blanks = Make(blanksName).transform;
+        if (type == typeof(GameObject)) return Make(name, null, blanks);
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject go = Make(name, null, blanks);
+            return type == typeof(Transform) ? go.transform : go.AddComponent(type);
+        }
+        if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(8, 8, TextureFormat.RGB24, false);
+        UnityEngine.Object o = (UnityEngine.Object)Activator.CreateInstance(type);
+        o.name = name;
+        return o;
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts the example afresh on a prefs file of its own.
+public abstract class Game : IDisposable
+{
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+
+    protected Game()
+    {
+        PlayerPrefs.Open(prefs);
+    }
+
+    // A new start of the program on the same prefs file.
+    protected static string Run(params string[] commands)
+    {
+        Host.Run(commands);
+        return Host.Show();
+    }
+
+    protected static string Do(params string[] commands)
+    {
+        Host.Do(commands);
+        return Host.Show();
+    }
+
+    public void Dispose()
+    {
+        File.Delete(prefs);
+    }
+}
