@@ -576,7 +576,8 @@ public static class StageScenes
             + " (bonus " + gVariables.gBonusPoints + "), lunas " + gVariables.gCurCoins);
         s.Add("light " + gVariables.gLightStatus + " of " + gVariables.gLightMax + ", level " + gVariables.gCurPurumiLevel
             + (gVariables.isNearDeath ? ", near death" : "") + (ControlOverlay.lockOverlay ? ", overlay locked" : "")
-            + (gVariables.gContinuousCoinNum > 0 ? ", combo " + gVariables.gContinuousCoinType + " x" + gVariables.gContinuousCoinNum : ""));
+            + (gVariables.gContinuousCoinNum > 0 ? ", combo " + gVariables.gContinuousCoinType + " x" + gVariables.gContinuousCoinNum : "")
+            + Shade("Darkness", ", darkness ", false) + Shade("White out", ", white out ", true) + Shade("Refresh cover", ", refresh cover ", false));
 
         List<string> on = new List<string>();
         string[] special = { "", "magnet", "slow", "lightkeeper", "invisible" };
@@ -602,7 +603,7 @@ public static class StageScenes
 
         string state = gVariables.gPinaAnim && gVariables.gPinaAnim.clipName == "Pina Special" && gVariables.gPinaAnim.Playing ? "Pina's special"
             : gVariables.gIsPauseMode ? (ControlPauseMenu.isStartPhase ? "resuming" : "paused")
-            : SaveMe.isSaveMePhase ? "save me, " + F(SaveMe.remainTime) + " s left"
+            : SaveMe.isSaveMePhase && scene != 9 ? "save me, " + F(SaveMe.remainTime) + " s left"
             : gVariables.gIsFailed ? "lost"
             : gVariables.gPinaAnim && gVariables.gPinaAnim.clipName == CharacterScript.pinaSprite[CharacterScript.pinaSpriteIdx][5] ? "cleared"
             : gVariables.gIsGameOver ? "stopped" : "running";
@@ -615,6 +616,15 @@ public static class StageScenes
                 + ", Purumi " + Clip(gVariables.gPurumiAnim) + " at x " + F2(pet.x) + " y " + F2(pet.y));
         }
         return s;
+    }
+
+    // The alpha of a sheet over the stage, when it shows (in front, z below 0, where frontOnly).
+    static string Shade(string name, string label, bool frontOnly)
+    {
+        GameObject go = Engine.Find(name);
+        if (go == null || frontOnly && go.transform.position.z >= 0f) return "";
+        float a = go.renderer.material.color.a;
+        return a > 0f ? label + F2(a) : "";
     }
 
     static string Clip(tk2dAnimatedSprite a)

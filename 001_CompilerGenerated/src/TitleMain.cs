@@ -566,7 +566,7 @@ public class TitleMain : MonoBehaviour
                     NGUITools.SetActive(FacebookCamera, false);
                     NGUITools.SetActive(Lunas, false);
 
-                    if (gameData.optionSfx == 0)
+                    if (gameData.optionMusic == 0)
                     {
                         audio.Stop();
                         audio.clip = sound;
@@ -597,7 +597,7 @@ public class TitleMain : MonoBehaviour
                     NGUITools.SetActive(FacebookCamera, false);
                     NGUITools.SetActive(Lunas, true);
 
-                    if (gameData.optionSfx == 0 && audio.clip != sound1)
+                    if (gameData.optionMusic == 0 && audio.clip != sound1)
                     {
                         audio.Stop();
                         audio.clip = sound1;
@@ -660,7 +660,7 @@ public class TitleMain : MonoBehaviour
                     // 130528
                     NGUITools.SetActive(FacebookCamera, false);
 
-                    if (gameData.optionSfx == 0 && audio.clip != sound1)
+                    if (gameData.optionMusic == 0 && audio.clip != sound1)
                     {
                         audio.Stop();
                         audio.clip = sound1;

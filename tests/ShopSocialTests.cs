@@ -1,0 +1,215 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopSocialTests : Game
+{
+    static string[] C(string commands)
+    {
+        return commands.Split(' ');
+    }
+
+    // The buttons show lists, by name.
+    static string[] Buttons(string shown)
+    {
+        string line = shown.Split('\n').First(l => l.StartsWith("buttons: "));
+        return line.Substring("buttons: ".Length).Trim().Split(' ');
+    }
+
+    // What the stand-ins print (Game Center views, the offer wall) while the action runs.
+    static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return printed.ToString();
+    }
+
+    static int Count(string text, string part)
+    {
+        return text.Split(part).Length - 1;
+    }
+
+    [Fact]
+    public void ItemShopOpensThePickedItemsInfoAndShowsTheCountsHeld()
+    {
+        PlayerPrefs.SetString("Game Data", "1 2 3 4 5 6 7 0 0 0 1 1");
+        string magnet = Run(C("frames 60 click StoryModeBtn click ItemShopBtn click MagnetBtn"));
+        Assert.Contains("menu 7", magnet);
+        Assert.Contains("MagnetInfo", Buttons(magnet));
+        Assert.DoesNotContain("MagnetBtn", Buttons(magnet));
+        foreach (string count in new[] { "ShieldCount: 1", "LaserCount: 2", "MagnetCount: 3", "InvisibleCount: 4", "LightKeeperCount: 5", "SaveMeCount: 7", "BlitzCount: 6" })
+            Assert.Contains(count, magnet);
+
+        string potion = Do(C("click PotionBtn"));
+        Assert.Contains("PotionInfo", Buttons(potion));
+        Assert.Contains("MagnetBtn", Buttons(potion));
+        Assert.DoesNotContain("MagnetInfo", Buttons(potion));
+
+        string closed = Do(C("click PotionInfo"));
+        Assert.Equal(new[] { "ShopBackBtn", "ShieldBtn", "LaserBtn", "MagnetBtn", "InvisibleBtn", "LightKeeperBtn", "PotionBtn" }, Buttons(closed));
+    }
+
+    [Fact]
+    public void LunaShopAsksBillingForThePackAndAddsLunasOnlyOnASuccessOnce()
+    {
+        string shop = Run(C("frames 60 click StoryModeBtn click LunaShopBtn frames 2"));
+        Assert.Contains("menu 6", shop);
+        Assert.DoesNotContain("ShopLoading", shop);
+        Assert.Contains("Luna20000Btn", Buttons(shop));
+
+        List<string> asked = new List<string>();
+        IABAndroidManager.purchaseCancelledEvent += (id, why) => asked.Add(id);
+        string cancelled = Do(C("click Luna20000Btn frames 5"));
+        Assert.Equal(new[] { "Lunas_20000" }, asked);
+        Assert.Contains("PlaySfx UI_3_buy", cancelled);
+        Assert.DoesNotContain("ShopLoading", cancelled);
+        Assert.Contains("lunas 0 (counter 0 of 0)", cancelled);
+        Assert.DoesNotContain("Game Data", cancelled);
+
+        // Back from a stage the title loads again; billing's handlers are still the first ones.
+        Engine.LoadNow(2);
+        Do(C("frames 2 click StoryModeBtn click LunaShopBtn frames 2"));
+        IABAndroidManager.purchaseSucceededEvent("Lunas_4000", "");
+        IABAndroidManager.purchaseSucceededEvent("Lunas_75000", "");
+        string paid = Do(C("frames 150"));
+        Assert.Contains("LunaCount: 79000", paid);
+        Assert.Contains("Game Data=0 0 0 0 0 3 3 79000 ", paid);
+        Assert.Contains("lunas 79000", Run(C("frames 60")));
+    }
+
+    [Fact]
+    public void FreeLunasOpensTheOfferWallWhichEarnsNothing()
+    {
+        PlayerPrefs.SetString("Game Data", "0 0 0 0 0 3 3 500 0 0 1 1");
+        string shown = null;
+        string printed = Printed(() => shown = Run(C("platform Android frames 60 click StoryModeBtn click LunaShopBtn click FreeLunasBtn frames 30")));
+        Assert.Contains("offer wall", printed);
+        Assert.Contains("lunas 500 (counter 500 of 500)", shown);
+        Assert.Contains("Game Data=0 0 0 0 0 3 3 500 ", shown);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void GameCenterSignsInLoadsAchievementsAndOpensTheViewByType()
+    {
+        Host.Start();
+        // Earned on Game Center in an earlier session.
+        Social.progress["achievement_03"] = 100;
+        Do(C("frames 60"));
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal(1, ControlGameCenter.achievementMap[2][1]);
+
+        // Any other type only plays the button's sound.
+        GameObject board = Engine.Find("LeaderboardBtn");
+        ((ClickToGameCenter)board.GetComponent(typeof(ClickToGameCenter))).type = "Leaderboard";
+        string shown = null;
+        Assert.Equal("", Printed(() => shown = Do(C("click LeaderboardBtn"))));
+        Assert.Contains("PlaySfx UI_2_click", shown);
+
+        ((ClickToGameCenter)board.GetComponent(typeof(ClickToGameCenter))).type = "leaderboard";
+        Assert.Contains("[achievements] achievement_03 100%", Printed(() => Do(C("click AchievementsBtn"))));
+        Assert.Contains("[leaderboards]", Printed(() => Do(C("click LeaderboardBtn"))));
+    }
+
+    [Fact]
+    public void FacebookSignInRanksTheFriendsAndGivesTheBonusOnce()
+    {
+        Assert.Contains("FacebookBonus: +1000 lunas", Run(C("frames 60")));
+        string signIn = "friend 200 Ann 5000 friend 300 Bob 3000 friend 400 Cid 100 frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60";
+        string ranked = Run(C(signIn));
+        Assert.Contains("menu 4", ranked);
+        Assert.Contains("MyRank: 4", ranked);
+        int ann = ranked.IndexOf("Name: Ann"), bob = ranked.IndexOf("Name: Bob"), cid = ranked.IndexOf("Name: Cid"), me = ranked.IndexOf("Name: Player");
+        Assert.True(0 < ann && ann < bob && bob < cid && cid < me, ranked);
+        Assert.Contains("Score: 5000", ranked);
+        Assert.Contains("Rank: 4", ranked);
+        Assert.DoesNotContain("invite a friend", ranked);
+        Assert.Contains("lunas 1000", ranked);
+        Assert.Contains("FacebookFirstLogin=1", ranked);
+        Assert.Contains("Game Data=0 0 0 0 0 3 3 1000 ", ranked);
+
+        Assert.Contains("Game Data=0 0 0 0 0 3 3 1000 ", Run(C(signIn)));
+        Assert.DoesNotContain("FacebookBonus", Run(C("frames 60")));
+    }
+
+    [Fact]
+    public void FacebookAloneFillsTheRankingWithFakeRowsAndSigningOutShowsTheBestScore()
+    {
+        PlayerPrefs.SetString("Infinite Data", "2500 0 0 0 0 0");
+        string alone = Run(C("frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60"));
+        Assert.Contains("MyRank: 1", alone);
+        Assert.Contains("Name: Player", alone);
+        Assert.Contains("Score: 2500", alone);
+        Assert.Equal(3, Count(alone, "Name: invite a friend"));
+        Assert.DoesNotContain("SurvivalBestScore", alone);
+
+        string options = Do(C("click SurvivalBackBtn click OptionBtn click FacebookSignOutBtn"));
+        Assert.False(FacebookAndroid.isSessionValid());
+        Assert.Contains("FacebookSignOutBtn(disabled)", Buttons(options));
+        string best = Do(C("click OptionBackBtn click SurvivalModeBtn frames 5"));
+        Assert.Contains("SurvivalBestScore: 2500", best);
+        Assert.DoesNotContain("MyRank", best);
+        Assert.DoesNotContain("invite a friend", best);
+    }
+
+    [Fact]
+    public void SurvivalResultPlacesThePlayerAmongTheRanksAndReportsLunaAchievementsOnce()
+    {
+        // achievement_21 (over 1000 lunas) was earned before.
+        PlayerPrefs.SetString("Achievement Data", string.Join(" ", Enumerable.Range(1, 33).Select(i => i == 21 ? "1" : "0")));
+        Run(C("friend 200 Ann 5000 friend 300 Bob 3000 friend 400 Cid 100 frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60"));
+
+        // What a survival run leaves behind when it ends: 400 far (4000 points) and 12000 lunas.
+        gVariables.stControl.setIsSurvival(true);
+        gVariables.gTotalDist_inf = 400f;
+        gVariables.gBonusPoints = 0;
+        gVariables.gCurCoins = 12000;
+        gVariables.storeInfData(2);
+        gVariables.curScene = 1;
+        Engine.LoadNow(2);
+        string result = Do(C("frames 150"));
+
+        Assert.Contains("menu 10", result);
+        Assert.Contains("SurvivalResultScore: 4000", result);
+        Assert.Contains("SurvivalResultLunas: 12000", result);
+        foreach (string row in new[] { "ResultRow1Rank: #1", "ResultRow1Name: Ann", "ResultRow1Score: 5000",
+                                       "ResultRow2Rank: #2", "ResultRow2Name: Player", "ResultRow2Score: 4000",
+                                       "ResultRow3Rank: #3", "ResultRow3Name: Bob", "ResultRow3Score: 3000" })
+            Assert.Contains(row, result);
+        Assert.Contains("lunas 13000", result);
+        Assert.Contains("Game Data=0 0 0 0 0 3 3 13000 ", result);
+        Assert.Equal(new List<long> { 4000 }, Social.scores["leaderboard_01"]);
+
+        Assert.False(Social.progress.ContainsKey("achievement_21"));
+        Assert.Equal(100, Social.progress["achievement_22"]);
+        Assert.False(Social.progress.ContainsKey("achievement_23"));
+        Assert.Contains("Achievement Data=" + string.Join(" ", Enumerable.Range(1, 33).Select(i => i == 21 || i == 22 ? "1" : "0")), result);
+    }
+
+    [Fact]
+    public void FacebookRankStringPutsTheBestFirstAndKeepsNamesWithSpacesWhole()
+    {
+        ArrayList data = new ArrayList();
+        foreach (object[] e in new[] { new object[] { 3000, "300", "Bob" }, new object[] { 5000, "200", "Ann Lee" }, new object[] { 100, "400", "Cid" } })
+        {
+            Hashtable user = new Hashtable();
+            user["id"] = e[1];
+            user["name"] = e[2];
+            Hashtable entry = new Hashtable();
+            entry["score"] = e[0];
+            entry["user"] = user;
+            data.Add(entry);
+        }
+        Hashtable reply = new Hashtable();
+        reply["data"] = data;
+
+        Assert.Equal("5000 5000 200 Ann\u00a0Lee_3000 3000 300 Bob_100 100 400 Cid_", CustomForFacebook.returnId(reply));
+    }
+}
