@@ -7,7 +7,7 @@ using UnityEngine;
 // Lanes: the spawners place row i (0 at the bottom) at y = 0.24 i plus each prefab's own pivot offset; an orb sits at
 // 0.24 i + 0.1, and the pet (y 0 to 1, bobbing 0.05 up) takes it from about y 0.24 i + 0.075. A monster's box sits at
 // its pivot, a little under its lane, so it meets the pet in its own lane and the one below. Objects in play are on
-// layer 2 (Ignore Raycast), so taps reach the buttons; the pet's and Pina's boxes meet everything that crosses them.
+// layer 2 (Ignore Raycast), so taps reach the buttons behind them.
 public static class StageScenes
 {
     const int ignoreRaycast = 2;
@@ -60,7 +60,7 @@ public static class StageScenes
     // ---- scene 4: the survival stage
     public static void BuildSurvival()
     {
-        Parts p = Common(true);
+        Parts p = Common(false);
         respawnThings_inf r = SceneKit.Add<respawnThings_inf>(At("Spawner", null, 2.2f, 0f));
         r.gold_orb = p.prefabs["gold orb"]; r.red_orb = p.prefabs["red orb"];
         r.mole_lv1 = p.prefabs["mole"]; r.aligator = p.prefabs["aligator"];
@@ -100,7 +100,7 @@ public static class StageScenes
     // ---- scene 9: the tutorial
     public static void BuildTutorial()
     {
-        Parts p = Common(false, true);
+        Parts p = Common(true);
         GameObject spawner = At("Spawner", null, 2.2f, 0f);
         respawnThings_tutorial r = SceneKit.Add<respawnThings_tutorial>(spawner);
         r.gold_orb = p.prefabs["gold orb"]; r.red_orb = p.prefabs["red orb"]; r.mole_lv1 = p.prefabs["mole"];
@@ -118,7 +118,8 @@ public static class StageScenes
         r.tut_section_num = At("Tutorial section number", ui, 0.3f, 0.95f);
         r.tut_section_num1 = Text(r.tut_section_num, "");
         Hidden(r.tut_section_num);
-        r.tut_skip_btn = Hidden(Button("Skip", "Skip", ui, 1.7f, -0.9f, 0.3f, 0.2f));
+        r.tut_skip_btn = Hidden(Button("Skip", "Skip", ui, 1.6f, -0.7f, 0.3f, 0.2f));
+        Text(r.tut_skip_btn, "Skip");
         string[] goals = {
             "Tilt to move Purumi up and down.",
             "Eat 5 Lunas.",
@@ -139,7 +140,7 @@ public static class StageScenes
 
     // ---- what is common to the three
 
-    static Parts Common(bool survival, bool tutorial = false)
+    static Parts Common(bool tutorial)
     {
         Parts p = new Parts();
         GameObject cam = SceneKit.Make("Main Camera", "MainCamera");
@@ -173,7 +174,11 @@ public static class StageScenes
         SceneKit.Add<PinaLaser>(pinaFx).enemyDeathTransform = p.fx["enemy death"].transform;
 
         Pet(p, tutorial);
-        if (!tutorial) Purangi(p);
+        if (tutorial) return p;
+        Purangi(p);
+        PetScript ps = (PetScript)p.pet.GetComponent(typeof(PetScript));
+        ps.PurangiBtn = p.purangiBtn.transform;
+        ps.PurangiStart = p.purangiStart.transform;
         return p;
     }
 
@@ -188,7 +193,7 @@ public static class StageScenes
         GameObject breathR = At("Breath right", p.purumiSet, 0.01f, 0f);
 
         p.pet = Body("Purumi", "Purumi", p.purumiSet, 0f, 0f, 0.2f, 0.2f);
-        SceneKit.Add<tk2dAnimatedSprite>(p.pet);
+        SceneKit.Add<tk2dAnimatedSprite>(p.pet).clipName = PetScript.aPurumiStatus[1][4];
         // The bubble shield's box (PetShield asks whether the shield is up) meets a monster before the pet does; the
         // flames reach past the bosses' stand at x 1.
         GameObject shield = Body("Shield fx", null, p.pet, 0f, 0f, 0.6f, 0.6f);
@@ -249,7 +254,6 @@ public static class StageScenes
         ps.combo_text_red = p.comboRed; ps.combo_text_red_obj = p.comboRed.transform;
         ps.combo_text_gold = p.comboGold; ps.combo_text_gold_obj = p.comboGold.transform;
         ps.StageCleared = p.cleared;
-        ps.PurangiBtn = p.purangiBtn != null ? p.purangiBtn.transform : null;
         ps.PauseBtn = p.pauseBtn.transform; ps.BonusScore = p.bonus.transform; ps.BonusLuna = p.lunaBonus.transform;
         ps.TextScore = p.score.transform; ps.TextOrb = p.lunas.transform;
         ps.cloudObj = At("Cloud", null, 0f, 0.9f);
@@ -388,9 +392,7 @@ public static class StageScenes
 
     static Transform Weapon(string name)
     {
-        GameObject w = Prefab(name, "Enemy weapon", ignoreRaycast, 0.15f, 0.15f, typeof(ScrollAndDestroy));
-        w.layer = ignoreRaycast;
-        return w.transform;
+        return Prefab(name, "Enemy weapon", ignoreRaycast, 0.15f, 0.15f, typeof(ScrollAndDestroy)).transform;
     }
 
     // What the spawners and effects copy: orbs, monsters, items (their box a lane's height above the pivot), bursts.
@@ -401,8 +403,7 @@ public static class StageScenes
         p.prefabs["mole"] = Monster("mole", typeof(l));
         p.prefabs["mole lv2"] = Monster("mole lv2", typeof(l));
         // The digging mole throws its file a lane up.
-        GameObject file = Body("digging file", "Digging File", p.prefabs["mole lv2"].gameObject, 0f, 0.24f, 0.12f, 0.12f);
-        file.layer = ignoreRaycast;
+        Body("digging file", "Digging File", p.prefabs["mole lv2"].gameObject, 0f, 0.24f, 0.12f, 0.12f);
         p.prefabs["bird"] = Monster("bird", typeof(m));
         p.prefabs["aligator"] = Monster("aligator", typeof(l));
         p.prefabs["armoured aligator"] = Monster("armoured aligator", typeof(l));
@@ -432,7 +433,7 @@ public static class StageScenes
     static Transform Item(string name, string tag, float up)
     {
         GameObject go = Prefab(name, null, ignoreRaycast, 0f, 0f, typeof(ScrollAndDestroy));
-        Body(name + " box", tag, go, 0f, up, 0.15f, 0.15f).layer = ignoreRaycast;
+        Body(name + " box", tag, go, 0f, up, 0.15f, 0.15f);
         return go.transform;
     }
 
@@ -555,7 +556,7 @@ public static class StageScenes
                 + ", goals: lunas " + respawnThings_tutorial.sec_cleared_2 + ", shield " + respawnThings_tutorial.sec_cleared_3
                 + ", flames " + respawnThings_tutorial.sec_cleared_4 + ", eaten " + respawnThings_tutorial.sec_cleared_5
                 + ", items " + respawnThings_tutorial.sec_cleared_6 + ", special " + respawnThings_tutorial.sec_cleared_7
-                + (CharacterScript.TutFailed ? ", failed once" : ""));
+                + (CharacterScript.TutFailed ? ", a failure seen" : ""));
             length = hMaps.stages[gVariables.currentStage][4];
         }
         else if (st.getIsSurvival())
@@ -592,7 +593,7 @@ public static class StageScenes
         if (gVariables.gEnemyDeathAnim && gVariables.gEnemyDeathAnim.Playing) on.Add("enemy death fx");
         if (on.Count > 0) s.Add("active: " + string.Join(", ", on));
         s.Add("purangi left " + gameData.spPurangi + ", save-me potions " + gameData.spSaveme
-            + (GameObject.FindWithTag("pina special") ? ", Pina's special ready" : ""));
+            + Special());
 
         if (gVariables.bossPhase > 0)
         {
@@ -616,6 +617,14 @@ public static class StageScenes
                 + ", Purumi " + Clip(gVariables.gPurumiAnim) + " at x " + F2(pet.x) + " y " + F2(pet.y));
         }
         return s;
+    }
+
+    // Pina's special button: gone once used; PinaSpecial parks it at z 7 while the game is over.
+    static string Special()
+    {
+        GameObject b = GameObject.FindWithTag("pina special");
+        if (b == null) return "";
+        return b.transform.position.z != 7f ? ", Pina's special ready" : ", Pina's special hidden";
     }
 
     // The alpha of a sheet over the stage, when it shows (in front, z below 0, where frontOnly).

@@ -31,6 +31,7 @@ public class PetShield : MonoBehaviour {
 
 			// One kill uses up the shield: its time is zeroed and the expire effect plays.
 			gVariables.shieldTime = 0;
+			gPetStatus.gActiveShield = false;
             gVariables.gPurumiShieldAnim.Play("purumi_shield_fx_expire");
             gVariables.gPurumiShieldAnim.animationCompleteDelegate = delegate { fShieldExpireFxDelegate(); };
 		}
