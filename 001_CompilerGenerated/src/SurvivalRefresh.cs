@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades this object's material alpha toward zero and publishes the current alpha in a static so
-/// other scripts can read it.
+/// Fades this object's material alpha toward zero from the alpha other scripts raise in the static.
 /// </summary>
 [System.Serializable]
 public class SurvivalRefresh : MonoBehaviour {
@@ -22,13 +21,11 @@ public class SurvivalRefresh : MonoBehaviour {
 		if(gVariables.gIsPauseMode) return;
 
 
-        // Read before fading, so the static holds the alpha at the start of this frame.
-        alpha = trans.renderer.material.color.a;
-
         if(alpha > 0) {
             // Fades at 10 alpha per second, so a full overlay is gone in about 0.1 s; the clamp
             // keeps alpha from going negative.
             float newAlpha = (alpha-Time.deltaTime*10) >= 0 ? (alpha -Time.deltaTime*10) : 0;
+            alpha = newAlpha;
             var gObjColor = trans.renderer.material.color;
             gObjColor.a = newAlpha;
             trans.renderer.material.color = gObjColor;
