@@ -1,0 +1,197 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The opening cutscene (scene 1), the tutorial (scene 9), the chapter cutscenes (8, 10) and the white sheets.
+public class CutsceneTutorialTests : Game
+{
+    const string opening = "frames 60 click StoryModeBtn click Chapter1Btn click StagePlayBtn";
+    // From the opening's popup into the tutorial, up to section 1's board.
+    const string tutorial = opening + " tap Skip tap Pause_sfx frames 30";
+
+    static string[] C(string commands)
+    {
+        return commands.Split(' ');
+    }
+
+    static string Pictures(string show)
+    {
+        return show.Split('\n').First(l => l.StartsWith("pictures:"));
+    }
+
+    // Taps the tutorial's Skip as soon as each section's board shows.
+    static void SkipSections(int n)
+    {
+        for (int i = 0; i < n; i++) Do(C("frames 10 tap Skip"));
+    }
+
+    [Fact]
+    public void OpeningShowsItsFramesInTurnThenBringsTheTutorialPopupForward()
+    {
+        Run(C(opening));
+        Assert.Contains("bg1 o1_1 ", Pictures(Do(C("frames 15"))));
+        string second = Pictures(Do(C("frames 30")));
+        Assert.Contains("o1_2 ", second);
+        Assert.DoesNotContain("o1_1 ", second);
+        string third = Pictures(Do(C("frames 55")));
+        Assert.Contains("bg2 ", third);
+        Assert.Contains("o2_1 ", third);
+        Assert.DoesNotContain("bg1 ", third);
+        Assert.Contains("o3_2 ", Pictures(Do(C("frames 80"))));
+        string waiting = Do(C("frames 120"));
+        Assert.Contains("o3_5 ", waiting);
+        Assert.DoesNotContain("TutorialPopup", waiting);
+
+        string popup = Do(C("frames 10"));
+        Assert.StartsWith("scene 1", popup);
+        Assert.Contains("TutorialPopup PlayBtn TutorialBtn", popup);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void OpeningGoesToTheStageWhenTheTutorialIsDoneOrTheStageIsLater()
+    {
+        PlayerPrefs.SetString("Stage Info", "1 0 0 0 1 0 0 0 " + string.Concat(Enumerable.Repeat("0 0 0 0 ", 18)));
+        Assert.StartsWith("scene 1", Run(C("frames 60 click StoryModeBtn click Chapter1Btn click StageBtn2 click StagePlayBtn frames 300")));
+        Assert.StartsWith("scene 3", Do(C("frames 10")));
+        Assert.Equal(1, gVariables.stControl.getCurStage());
+
+        PlayerPrefs.SetInt("TutorialFlag", 1);
+        Run(C(opening + " frames 310"));
+        Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal(0, gVariables.stControl.getCurStage());
+    }
+
+    [Fact]
+    public void SkipBringsThePopupAtOnceWhosePlayAndTutorialButtonsLoadTheirScenes()
+    {
+        string popup = Run(C(opening + " frames 15 tap Skip"));
+        Assert.StartsWith("scene 1", popup);
+        Assert.Contains("TutorialPopup PlayBtn TutorialBtn", popup);
+        Assert.StartsWith("scene 3", Do(C("tap Pause_music")));
+
+        Assert.StartsWith("scene 9", Run(C(opening + " tap Skip tap Pause_sfx")));
+
+        PlayerPrefs.SetInt("TutorialFlag", 1);
+        Assert.StartsWith("scene 3", Run(C(opening + " frames 15 tap Skip")));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void TutorialRunsItsSectionsFromTheMapAndPassesThoseWhoseGoalIsMet()
+    {
+        string board = Run(C(tutorial));
+        Assert.Contains("Tutorial section number: 1", board);
+        Assert.Contains("Tutorial goal 1: Tilt to move Purumi up and down.", board);
+        // Section 1's map puts two tap prompts before its Lunas.
+        Do(C("frames 80"));
+        Assert.Equal(2, Engine.objects.Count(o => o.name == "tap(Clone)" && o.activeSelf));
+
+        Do(C("frames 240"));
+        Assert.Contains("Section passed: Great! Nicely done!", Do(C("frames 15")));
+        string second = Do(C("frames 90"));
+        Assert.Contains("Tutorial goal 2: Eat 5 Lunas.", second);
+        Assert.Equal(4, respawnThings_tutorial.nStageIdx);
+
+        string third = Do(C("frames 310"));
+        Assert.True(respawnThings_tutorial.sec_cleared_2 >= 5);
+        Assert.Contains("  Lunas: " + gVariables.gCurCoins, third);
+        Assert.Equal(6, respawnThings_tutorial.nStageIdx);
+        Assert.False(CharacterScript.TutFailed);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void ASectionWhoseGoalIsMissedSaysTryAgainAndRestarts()
+    {
+        // Section 3: eat the gold run for the shield, then fly over the monster so the shield never meets it.
+        Run(C(tutorial + " tap Skip frames 10 tap Skip frames 10"));
+        Do(C("frames 112 axis Vertical 1 frames 53 axis Vertical -1 frames 17 axis Vertical 0 frames 100"));
+        Assert.Equal(0, respawnThings_tutorial.sec_cleared_3);
+        Assert.Equal(6, respawnThings_tutorial.nStageIdx);
+
+        string failed = Do(C("frames 20"));
+        Assert.Contains("Section failed: Let's Try again!", failed);
+        Assert.True(CharacterScript.TutFailed);
+        Assert.Equal(5, respawnThings_tutorial.nStageIdx);
+
+        string again = Do(C("frames 110"));
+        Assert.DoesNotContain("Let's Try again!", again);
+        Assert.Contains("Tutorial goal 3:", again);
+        Assert.Equal(6, respawnThings_tutorial.nStageIdx);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void SkipEndsEachSectionAndAfterTheLastSavesTheFlagAndLoadsTheStage()
+    {
+        Assert.DoesNotContain("Tutorial goal 1", Run(C(tutorial + " tap Skip")));
+        Assert.Contains("Tutorial goal 2:", Do(C("frames 10")));
+
+        SkipSections(5);
+        Assert.Contains("Tutorial goal 7:", Do(C("frames 10")));
+        Assert.False(PlayerPrefs.HasKey("TutorialFlag"));
+        Assert.StartsWith("scene 3", Do(C("tap Skip")));
+        Assert.Equal(1, PlayerPrefs.GetInt("TutorialFlag"));
+        Assert.False(gVariables.isTutorial);
+
+        // Played again once the flag is saved, it ends in the title instead.
+        Engine.LoadNow(9);
+        Do(C("frames 30"));
+        SkipSections(7);
+        string title = Do(C("frames 30"));
+        Assert.StartsWith("scene 2", title);
+        Assert.Contains("menu 8 ", title);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void LastSectionIsWonByPinasSpecial()
+    {
+        Run(C(tutorial));
+        SkipSections(6);
+        Do(C("frames 208"));
+        Host.Tap("pina special");
+        Do(C("frames 60"));
+        Assert.True(respawnThings_tutorial.sec_cleared_7 >= 1);
+        Assert.Contains("Start message: Let's go!", Do(C("frames 110")));
+        Assert.Equal(1, PlayerPrefs.GetInt("TutorialFlag"));
+        Assert.StartsWith("scene 3", Do(C("frames 90")));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void ChapterCutscenesFollowStages7And19AndGoBackToTheTitleAfter3Seconds()
+    {
+        foreach (int stage in new[] { 7, 19 })
+        {
+            Run(C("frames 60"));
+            gVariables.stControl.setCurStage(stage);
+            Engine.LoadNow(3);
+            Do(C("frames 5"));
+            gVariables.clearStage();
+            string cutscene = stage == 7 ? "scene 10" : "scene 8";
+            Assert.StartsWith(cutscene, Do(C("frames 16")));
+            Assert.StartsWith(cutscene, Do(C("frames 88")));
+            Assert.StartsWith("scene 2", Do(C("frames 3")));
+        }
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void WhiteSheetsFadeFromTheFrontThenPark()
+    {
+        // Scene 1's (WhiteOut2) fades over a second, the chapter cutscene's (WhiteOut) over half a second.
+        Assert.Contains("WhiteSheet(alpha 0.50)", Run(C(opening + " frames 15")));
+        string parked = Do(C("frames 16"));
+        Assert.DoesNotContain("WhiteSheet", parked);
+        Assert.Equal(9f, Engine.Find("WhiteSheet").transform.position.z);
+        Assert.Equal(1f, Engine.Find("WhiteSheet").renderer.material.color.a);
+
+        Run(C("frames 60"));
+        Engine.LoadNow(10);
+        Assert.Contains("WhiteSheet(alpha 0.47)", Do(C("frames 8")));
+        Assert.DoesNotContain("WhiteSheet", Do(C("frames 8")));
+        Assert.Equal(9f, Engine.Find("WhiteSheet").transform.position.z);
+    }
+}
