@@ -26,7 +26,7 @@ public static class TitleScenes
         SceneKit.Add<AudioSource>(root);
         OpeningCutscene o = SceneKit.Add<OpeningCutscene>(root);
         o.bg1 = Frame("bg1", root); o.bg2 = Frame("bg2", root); o.bg3 = Frame("bg3", root);
-        o.o1_1 = Frame("o1_1", root); o.o1_2 = Frame("o1_2", root); o.o1_2_1 = Frame("o1_2_1", root); o.o1_3 = Frame("o1_3", root);
+        o.o1_1 = Frame("o1_1", root); o.o1_2 = Frame("o1_2", root); o.o1_2_1 = Frame("o1_2_1", o.bg1); o.o1_3 = Frame("o1_3", o.bg1);
         o.o2_1 = Frame("o2_1", root); o.o2_2 = Frame("o2_2", root); o.o2_3 = Frame("o2_3", root);
         o.o3_1 = Frame("o3_1", root); o.o3_1_1 = Frame("o3_1_1", root); o.o3_2 = Frame("o3_2", root); o.o3_3 = Frame("o3_3", root);
         o.o3_3_1 = Frame("o3_3_1", root); o.o3_3_2 = Frame("o3_3_2", root); o.o3_4 = Frame("o3_4", root);
