@@ -218,6 +218,8 @@ public static class Host
         }
         List<string> sounds = Engine.objects.Where(o => o.activeInHierarchy).Select(o => (AudioSource)o.GetComponent(typeof(AudioSource)))
             .Where(a => a != null && a.isPlaying && a.clip != null && a.volume > 0f).Select(a => a.gameObject.name + " " + a.clip.name + (a.loop ? " (loop)" : " (last played)")).ToList();
+        sounds.AddRange(Engine.objects.Where(o => o.activeInHierarchy).Select(o => (AudioSource)o.GetComponent(typeof(AudioSource)))
+            .Where(a => a != null && a.lastOneShot != null).Select(a => a.gameObject.name + " " + a.lastOneShot.name + " (one shot)"));
         if (sounds.Count > 0) s.AppendLine("sound: " + string.Join(", ", sounds));
         if (stage)
             foreach (string line in StageScenes.ShowLines()) s.AppendLine(line);

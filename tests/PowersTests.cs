@@ -155,8 +155,10 @@ public class PowersTests : Game
 
         Stage(0);
         Engine.Find("Spawner").SetActive(false);
+        gameData.optionSfx = 1;
         Place(Spawner.slow, 0.3f, -0.552f);
         Assert.True(Until(() => gVariables.gSpecialPhase == 2, 30));
+        Assert.DoesNotContain("acSlow", Host.Show());
         Assert.Equal("purumi_slow_fx", gVariables.slowfxAnim.clipName);
         Lasts(gVariables.gSlowDuration, () => true);
 
@@ -165,6 +167,7 @@ public class PowersTests : Game
         Place(Spawner.magnet, 0.3f, -0.01f);
         Assert.True(Until(() => gVariables.gSpecialPhase == 1, 30));
         Assert.True(gVariables.gPurumiAbsorbAnim.Playing);
+        Assert.Contains("Purumi acMagnet (one shot)", Host.Show());
         Lasts(gVariables.gMagnetDuration + gameData.itemMagnet - 1, () => true);
         Assert.False(gVariables.gPurumiAbsorbAnim.Playing);
 

@@ -214,7 +214,9 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public void Play() { isPlaying = true; }
-        public void PlayOneShot(AudioClip clip) { }
+        // The clip of the last one-shot, kept for the host to show.
+        public AudioClip lastOneShot;
+        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
         public void Stop() { isPlaying = false; }
     }
     public sealed class Resources
