@@ -325,6 +325,7 @@ public class PowersTests : Game
             Assert.True(gVariables.gCurCoins > lunas);
             Assert.Equal(gVariables.gNormalSpeed, gVariables.gCurSpeed);
             Assert.Contains("state running", Do(C("frames 60")));
+            Assert.Equal(gVariables.minDistanceFromCenter, Engine.Find("Pina").transform.position.x, 3);
             Assert.False(gVariables.gIsFailed);
         }
         Do(C("tap Purangi_button frames 10"));

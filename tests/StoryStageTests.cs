@@ -80,6 +80,7 @@ public class StoryStageTests : Game
 
         Do(C("axis Vertical 1 frames 40"));
         Assert.Equal(gPetLimit.top, At("Purumi set").y, 3);
+        Assert.Equal(Math.Min(At("Purumi").y, gCharacterLimit.top), At("Pina").y, 3);
         Do(C("axis Vertical -1 frames 4 axis Vertical 0 frames 10"));
         Assert.Equal(gPetLimit.top - 4 * gMovingPurumi.deltaY2, At("Purumi set").y, 3);
         Assert.DoesNotContain("Stage name", Do(C("axis Vertical -1 frames 60")));
@@ -235,7 +236,8 @@ public class StoryStageTests : Game
         Assert.Equal(0.7f * (45 - gVariables.gLightStatus) / 45f, dark, 3);
 
         while (gVariables.gLightStatus >= 5) Engine.Frame();
-        Do(C("frames 1"));
+        string warned = Do(C("frames 1"));
+        Assert.Contains("acBlackgonWarning (one shot)", warned);
         Assert.Equal(0, gVariables.gCurPurumiLevel);
         Assert.True(gVariables.isNearDeath);
         Assert.False(gVariables.gIsFailed);

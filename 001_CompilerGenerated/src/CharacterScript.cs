@@ -31,6 +31,17 @@ public class CharacterScript : MonoBehaviour {
 	public void Update () {
 		if( gVariables.gIsPauseMode ) anim.Pause();
 		else if( anim.Paused ) anim.Resume();
+		if( gVariables.gIsPauseMode || gVariables.purangiPhase != 0 ) return;
+		
+		// She runs at the pet's height within her limits, and runs back to her place after the
+		// blitz has left her behind.
+		Vector3 pos = transform.position;
+		pos.y = gVariables.gPurumiAnim.transform.position.y;
+		if( pos.y < gCharacterLimit.bottom ) pos.y = gCharacterLimit.bottom;
+		if( pos.y > gCharacterLimit.top ) pos.y = gCharacterLimit.top;
+		if( pos.x < gVariables.minDistanceFromCenter )
+			pos.x = pos.x + Time.deltaTime < gVariables.minDistanceFromCenter ? pos.x + Time.deltaTime : gVariables.minDistanceFromCenter;
+		transform.position = pos;
 	}
 	
 	public static void PinaCompleteDelegate (tk2dAnimatedSprite sprite, int clipId) {
