@@ -9,11 +9,6 @@ public class CutsceneTutorialTests : Game
     // From the opening's popup into the tutorial, up to section 1's board.
     const string tutorial = opening + " tap Skip tap Pause_sfx frames 30";
 
-    static string[] C(string commands)
-    {
-        return commands.Split(' ');
-    }
-
     static string Pictures(string show)
     {
         return show.Split('\n').First(l => l.StartsWith("pictures:"));

@@ -22,6 +22,18 @@ public abstract class Game : IDisposable
         return Host.Show();
     }
 
+    protected static string[] C(string commands)
+    {
+        return commands.Split(' ');
+    }
+
+    // Frames run until done holds (false if it never does within the frames).
+    protected static bool Until(Func<bool> done, int frames = 3000)
+    {
+        for (int i = 0; i < frames && !done(); i++) Engine.Frame();
+        return done();
+    }
+
     protected static string Do(params string[] commands)
     {
         Host.Do(commands);

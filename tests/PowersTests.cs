@@ -8,18 +8,6 @@ public class PowersTests : Game
 {
     const string story = "frames 60 click StoryModeBtn click Chapter1Btn click StagePlayBtn frames 330 tap Pause_music";
 
-    static string[] C(string commands)
-    {
-        return commands.Split(' ');
-    }
-
-    // Frames run until done holds (false if it never does within the frames).
-    static bool Until(Func<bool> done, int frames = 3000)
-    {
-        for (int i = 0; i < frames && !done(); i++) Engine.Frame();
-        return done();
-    }
-
     // Story stage n as the stage play button leaves it after the opening: the title has read the saved data.
     static void Stage(int n)
     {

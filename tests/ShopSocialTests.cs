@@ -8,11 +8,6 @@ using Xunit;
 
 public class ShopSocialTests : Game
 {
-    static string[] C(string commands)
-    {
-        return commands.Split(' ');
-    }
-
     // The buttons show lists, by name.
     static string[] Buttons(string shown)
     {

@@ -7,11 +7,6 @@ using Xunit;
 // Playing a story stage (scene 3): the run, pick-ups, light, clear, fail and save-me, the pause menu.
 public class StoryStageTests : Game
 {
-    static string[] C(string commands)
-    {
-        return commands.Split(' ');
-    }
-
     static string Line(string shown, string start)
     {
         return shown.Split('\n').First(l => l.StartsWith(start));
@@ -256,7 +251,7 @@ public class StoryStageTests : Game
     {
         // Stage 0's middle lane is full of gold lunas: the pet keeps its light up and runs to the end.
         Stage(0);
-        for (int n = 0; n < 2000 && !gVariables.gIsGameOver; n++) Engine.Frame();
+        Until(() => gVariables.gIsGameOver, 2000);
         Assert.False(gVariables.gIsFailed);
         Assert.True(gVariables.gCurPos > 85f);
         string cleared = Do(C("frames 1"));

@@ -10,16 +10,10 @@ public class SurvivalTests : Game
     const string start = "frames 60 click SurvivalModeBtn click SurvivalGoBtn";
     const string friends = "friend 200 Ann 5000 friend 300 Bob 3000 friend 400 Cid 2000 frames 60 click FacebookBtn frames 2 ";
 
-    static string[] C(string commands)
+    // A survival run is long: frames run until done holds, for up to 20000 frames.
+    static new bool Until(Func<bool> done, int frames = 20000)
     {
-        return commands.Split(' ');
-    }
-
-    // Frames run until done holds (false if it never does within the frames).
-    static bool Until(Func<bool> done, int frames = 20000)
-    {
-        for (int i = 0; i < frames && !done(); i++) Engine.Frame();
-        return done();
+        return Game.Until(done, frames);
     }
 
     static int Score()

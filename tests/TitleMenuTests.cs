@@ -32,11 +32,6 @@ public class TitleMenuTests : Game
         return Do("frames 90".Split(' '));
     }
 
-    static string[] C(string commands)
-    {
-        return commands.Split(' ');
-    }
-
     [Fact]
     public void MenuButtonsShowTheirMenusAndPlayButtonsStartARun()
     {
