@@ -77,8 +77,7 @@ namespace UnityEngine
                 if (!mb || mb.started || !mb.enabled || !mb.go.activeInHierarchy) continue;
                 if (!mb.awoken) Awake(mb);
                 mb.started = true;
-                object r = Call(mb, "Start");
-                if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r);
+                Run(mb, "Start");
             }
             foreach (MonoBehaviour mb in scripts)
                 if (mb && mb.started && mb.enabled && mb.go.activeInHierarchy) Call(mb, "Update");
@@ -153,6 +152,13 @@ namespace UnityEngine
             return null;
         }
 
+        // Calls the method; one that returns IEnumerator runs on as a coroutine.
+        static void Run(MonoBehaviour mb, string name, params object[] args)
+        {
+            IEnumerator r = Call(mb, name, args) as IEnumerator;
+            if (r != null) StartCoroutine(mb, r);
+        }
+
         static readonly HashSet<string> reported = new HashSet<string>();
         static void Report(Exception e)
         {
@@ -176,8 +182,7 @@ namespace UnityEngine
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (!mb) continue;
-                object r = withValue ? Call(mb, name, value) : Call(mb, name);
-                if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r);
+                if (withValue) Run(mb, name, value); else Run(mb, name);
             }
         }
 
@@ -368,8 +373,7 @@ namespace UnityEngine
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (!mb) continue;
-                object r = Call(mb, "OnTriggerEnter", other);
-                if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r);
+                Run(mb, "OnTriggerEnter", other);
             }
         }
 
