@@ -18,34 +18,24 @@ public static class SceneKit
         return go;
     }
 
-    public static GameObject Make(string name, string tag, float x, float y, Transform parent = null)
-    {
-        GameObject go = Make(name, tag, parent);
-        go.transform.position = new Vector3(x, y, 0f);
-        return go;
-    }
-
     public static T Add<T>(GameObject go) where T : Component
     {
         return (T)go.AddComponent(typeof(T));
     }
 
-    // An object with a collider, so the trigger checks and the raycast find it.
-    public static GameObject Solid(string name, string tag, float x, float y, float size = 1f, Transform parent = null)
+    // An object placed at (x, y, z) from its parent.
+    public static GameObject At(string name, GameObject parent, float x, float y, float z = 0f)
     {
-        GameObject go = Make(name, tag, x, y, parent);
-        go.transform.localScale = new Vector3(size, size, 1f);
-        go.AddComponent(typeof(Collider));
+        GameObject go = Make(name, null, parent != null ? parent.transform : null);
+        Vector3 p = parent != null ? parent.transform.position : new Vector3(0f, 0f, 0f);
+        go.transform.position = new Vector3(p.x + x, p.y + y, p.z + z);
         return go;
     }
 
-    // A prefab: an inactive object kept for Instantiate; Instantiate's copy is active.
-    public static GameObject Prefab(string name, string tag, params Type[] scripts)
+    public static void MainCamera()
     {
-        GameObject go = Solid(name, tag, 0f, 0f);
-        foreach (Type t in scripts) go.AddComponent(t);
-        go.SetActive(false);
-        return go;
+        GameObject cam = Make("Main Camera", "MainCamera");
+        Add<Camera>(cam);
     }
 
     // Fills every null serialized field of an engine type on the scripts of go and its children.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using static SceneKit;
 
 // Scenes 3 (story stage), 4 (survival stage) and 9 (tutorial) as saved scenes hold them.
 // Lanes: the spawners place row i (0 at the bottom) at y = 0.24 i plus each prefab's own pivot offset; an orb sits at
@@ -143,8 +144,7 @@ public static class StageScenes
     static Parts Common(bool tutorial)
     {
         Parts p = new Parts();
-        GameObject cam = SceneKit.Make("Main Camera", "MainCamera");
-        SceneKit.Add<Camera>(cam);
+        MainCamera();
 
         Prefabs(p);
         Hud(p);
@@ -513,14 +513,6 @@ public static class StageScenes
         return go;
     }
 
-    // An object placed at (x, y, z) from its parent.
-    static GameObject At(string name, GameObject parent, float x, float y, float z = 0f)
-    {
-        GameObject go = SceneKit.Make(name, null, parent != null ? parent.transform : null);
-        Vector3 o = parent != null ? parent.transform.position : new Vector3(0f, 0f, 0f);
-        go.transform.position = new Vector3(o.x + x, o.y + y, o.z + z);
-        return go;
-    }
 
     static tk2dTextMesh Text(string name, GameObject parent, float x, float y, string text)
     {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static SceneKit;
 
 // Scenes 0 (splash), 1 (opening cutscene), 2 (title menu), 8 and 10 (chapter cutscenes) as saved scenes hold them.
 // A panel the menu hides is moved 4 or more away from its parent (TitleMain parks them so); show reads it so too.
@@ -425,21 +426,6 @@ public static class TitleScenes
     }
 
     // ---- pieces
-
-    static void MainCamera()
-    {
-        GameObject cam = SceneKit.Make("Main Camera", "MainCamera");
-        SceneKit.Add<Camera>(cam);
-    }
-
-    // An object placed at (x, y, z) from its parent.
-    static GameObject At(string name, GameObject parent, float x, float y, float z = 0f)
-    {
-        GameObject go = SceneKit.Make(name, null, parent != null ? parent.transform : null);
-        Vector3 p = parent != null ? parent.transform.position : new Vector3(0f, 0f, 0f);
-        go.transform.position = new Vector3(p.x + x, p.y + y, p.z + z);
-        return go;
-    }
 
     static UILabel Label(string name, GameObject parent, float x, float y, string text)
     {
