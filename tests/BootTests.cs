@@ -12,11 +12,5 @@ public class BootTests : Game
         Assert.Contains("menu 1", first);
         Assert.Contains("lunas 25000", first);
         Assert.Contains("title music (loop)", first);
-
-        Run("frames 60 click OptionBtn click MusicCheckbox".Split(' '));
-        string second = Run("frames 60 click OptionBtn".Split(' '));
-        Assert.Contains("MusicCheckbox: [ ]", second);
-        Assert.DoesNotContain("(loop)", second);
-        Assert.Contains("Game Data=0 0 0 0 0 3 3 25000 1 0", second);
     }
 }

@@ -145,7 +145,9 @@ public class TitleMenuTests : Game
         Do(C("click SfxCheckbox"));
         Assert.Equal(1, gameData.optionSfx);
         Assert.EndsWith(" 0 1 1 1", PlayerPrefs.GetString("Game Data"));
-        Assert.DoesNotContain("UI_1_main", Do(C("click OptionBackBtn click StoryModeBtn")));
+        string menu = Do(C("click OptionBackBtn click StoryModeBtn"));
+        Assert.DoesNotContain("UI_1_main", menu);
+        Assert.Contains("TitleMain menu music (loop)", menu);
 
         string quiet = Do(C("click StoryBackBtn click OptionBtn click MusicCheckbox"));
         Assert.Equal(1, gameData.optionMusic);
@@ -155,6 +157,10 @@ public class TitleMenuTests : Game
         string signedIn = Do(C("click OptionBackBtn click FacebookBtn click OptionBtn frames 2"));
         Assert.Contains("FacebookSignOut: facebook           [ffaa99]sign out[-]", signedIn);
         Assert.Contains("FacebookSignOut: [555555]facebook[-]", Do(C("click FacebookSignOutBtn frames 2")));
+        // A second start reads the option back.
+        string again = Run(C("frames 60 click OptionBtn"));
+        Assert.Contains("MusicCheckbox: [ ]", again);
+        Assert.DoesNotContain("(loop)", again);
     }
 
     [Fact]
@@ -201,12 +207,5 @@ public class TitleMenuTests : Game
         Assert.Contains("menu 1 (showing 1)", title);
         Assert.Contains("ExitPopupText: Quit the game?", title);
         Assert.DoesNotContain("ExitPopupText", Do(C("click ExitPopupClose")));
-    }
-
-    [Fact]
-    public void MenuMusicFollowsTheMusicOptionNotTheSoundOption()
-    {
-        string menu = Run(C("frames 60 click OptionBtn click SfxCheckbox click OptionBackBtn click StoryModeBtn"));
-        Assert.Contains("TitleMain menu music (loop)", menu);
     }
 }

@@ -484,8 +484,7 @@ namespace UnityEngine
     // No network: a request is done the next frame, with no data.
     public sealed class WWW
     {
-        public string url;
-        public WWW(string url) { this.url = url; }
+        public WWW(string url) { }
         // No picture came: the texture is left 8x8, as Unity leaves it for a failed load.
         public void LoadImageIntoTexture(Texture2D tex) { tex.width = tex.height = 8; }
     }

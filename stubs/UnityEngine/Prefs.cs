@@ -35,7 +35,6 @@ namespace UnityEngine
             File.WriteAllText(temp, s.ToString());
             File.Move(temp, path, true);
         }
-        public static void DeleteAll() { Load().Clear(); Save(); }
         public static IEnumerable<string> Keys { get { return new List<string>(Load().Keys); } }
 
         static Dictionary<string, object> Load()

@@ -55,12 +55,11 @@ public class tk2dAnimatedSprite : tk2dSprite
     }
 }
 
-// Text and colour show once committed.
+// The text shows once committed; the colour is kept as set.
 public class tk2dTextMesh : MonoBehaviour
 {
     public Color color { get; set; } = Color.white;
     public string text { get; set; } = string.Empty;
     public string committedText = string.Empty;
-    public Color committedColor = Color.white;
-    public void Commit() { committedText = text; committedColor = color; }
+    public void Commit() { committedText = text; }
 }
