@@ -118,10 +118,10 @@ public static class TitleScenes
         particle.SetActive(false);
         t.hitParticleGold = particle;
 
-        // The popups (parked at y 10): the back key on the title brings the first forward; nothing in the
-        // scripts opens the other two (NGUI's own tweens did), but their close buttons work as they are.
+        // The popups (parked at y 10): the back key on the title brings the first forward, and the shop's
+        // (made with the shop) comes up when the lunas fall short; nothing in the scripts opens the option
+        // popup (NGUI's own tweens did), but its close button works as it is.
         t.popup3 = Popup("ExitPopup", "Quit the game?", t);
-        t.popup1 = Popup("ShopPopup", null, t);
         t.popup2 = Popup("OptionPopup", null, t);
 
         foreach (GameObject go in new GameObject[] { t.StoryMode, t.SurvivalMode, t.SurvivalModeResult, t.Stage, t.Option, t.Myrecord, t.ItemShop })
@@ -354,6 +354,8 @@ public static class TitleScenes
     }
 
     static readonly string[] itemNames = { "Shield", "Laser", "Magnet", "Invisible", "LightKeeper", "Potion" };
+    // The prices set on the buy buttons, in lunas.
+    static readonly int[] itemPrices = { 400, 500, 300, 400, 500, 800 };
 
     static void BuildShops(TitleMain t)
     {
@@ -373,6 +375,7 @@ public static class TitleScenes
         SceneKit.Add<Camera>(cam);
         t.cameraObj = At("ItemShopView", cam, 0f, 0f);
         GameObject[] on = new GameObject[6], off = new GameObject[6];
+        ClickToBuyItem[] sell = new ClickToBuyItem[6];
         for (int i = 0; i < 6; i++)
         {
             ClickItem pick = Button<ClickItem>(itemNames[i] + "Btn", cam, 0f, 0.66269f - 0.275f * i, 2);
@@ -382,6 +385,12 @@ public static class TitleScenes
             close.itemNum = 0;
             off[i] = close.gameObject;
             off[i].SetActive(false);
+            // The info row sells the item: its price and its buy button.
+            sell[i] = Button<ClickToBuyItem>(itemNames[i] + "BuyBtn", off[i], 0.5f, 0f, 2);
+            sell[i].itemNum = i + 1;
+            sell[i].price = itemPrices[i];
+            sell[i].ItemShopScroll = itemScroll;
+            Label(itemNames[i] + "Price", off[i], 0.3f, 0f, itemPrices[i].ToString());
         }
         t.btn1on = on[0]; t.btn2on = on[1]; t.btn3on = on[2]; t.btn4on = on[3]; t.btn5on = on[4]; t.btn6on = on[5];
         t.btn1off = off[0]; t.btn2off = off[1]; t.btn3off = off[2]; t.btn4off = off[3]; t.btn5off = off[4]; t.btn6off = off[5];
@@ -423,6 +432,10 @@ public static class TitleScenes
         iap.lunaShopOut = closed;
         iap.loadingImg = spinner;
         iap.loadingBg = spinnerBg;
+
+        // The shop's popup: an item the lunas do not cover; its close button gives the list back.
+        t.popup1 = Popup("ShopPopup", "Not enough lunas.", t);
+        foreach (ClickToBuyItem b in sell) b.popup = t.popup1;
     }
 
     // ---- pieces

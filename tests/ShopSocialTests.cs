@@ -26,6 +26,12 @@ public class ShopSocialTests : Game
         return printed.ToString();
     }
 
+    // The number a label shows.
+    static int Number(string shown, string label)
+    {
+        return int.Parse(shown.Split('\n').First(l => l.StartsWith("  " + label + ": ")).Substring(label.Length + 4));
+    }
+
     static int Count(string text, string part)
     {
         return text.Split(part).Length - 1;
@@ -48,6 +54,45 @@ public class ShopSocialTests : Game
         Assert.DoesNotContain("MagnetInfo", Buttons(potion));
 
         string closed = Do(C("click PotionInfo"));
+        Assert.Equal(new[] { "ShopBackBtn", "ShieldBtn", "LaserBtn", "MagnetBtn", "InvisibleBtn", "LightKeeperBtn", "PotionBtn" }, Buttons(closed));
+    }
+
+    [Fact]
+    public void BuyingItemsSpendsTheirShownPricesRaisesTheirCountsAndABoughtShieldShortensTheGoldCombo()
+    {
+        // The lunas the game gives: the bonus of the first Facebook sign-in.
+        Run(C("frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60"));
+        string shield = Do(C("click SurvivalBackBtn click StoryModeBtn click ItemShopBtn click ShieldBtn"));
+        string magnet = Do(C("click ShieldBuyBtn click MagnetBtn"));
+        string bought = Do(C("click MagnetBuyBtn frames 60"));
+        int left = 1000 - Number(shield, "ShieldPrice") - Number(magnet, "MagnetPrice");
+        Assert.Contains("lunas " + left + " (counter " + left + " of " + left + ")", bought);
+        Assert.Contains("ShieldCount: 1", bought);
+        Assert.Contains("MagnetCount: 1", bought);
+        Assert.Contains("Game Data=1 0 1 0 0 3 3 " + left + " ", bought);
+
+        string again = Run(C("frames 60 click StoryModeBtn click ItemShopBtn"));
+        Assert.Contains("lunas " + left + " ", again);
+        Assert.Contains("ShieldCount: 1", again);
+        Assert.Contains("MagnetCount: 1", again);
+        Do(C("click ShopBackBtn click Chapter1Btn click StagePlayBtn frames 330 tap Pause_music"));
+        Assert.True(Until(() => gPetStatus.gActiveShield));
+        Assert.Contains("Gold combo count: x" + (gVariables.gMaxContinuousCoinNum - 1), Host.Show());
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void WithTooFewLunasTheSaleIsRefusedByTheShopPopupWhoseCloseGivesTheListBack()
+    {
+        string refused = Run(C("frames 60 click StoryModeBtn click ItemShopBtn click ShieldBtn click ShieldBuyBtn"));
+        Assert.Contains("ShopPopupText: Not enough lunas.", refused);
+        Assert.DoesNotContain("ShieldCount", refused);
+        Assert.Contains("lunas 0 (counter 0 of 0)", refused);
+        Assert.DoesNotContain("Game Data", refused);
+
+        string closed = Do(C("click ShopPopupClose"));
+        Assert.DoesNotContain("ShopPopupText", closed);
+        Assert.Contains("ShieldCount: 0", closed);
         Assert.Equal(new[] { "ShopBackBtn", "ShieldBtn", "LaserBtn", "MagnetBtn", "InvisibleBtn", "LightKeeperBtn", "PotionBtn" }, Buttons(closed));
     }
 
