@@ -62,6 +62,7 @@ public static class Host
         }
         foreach (KeyValuePair<FieldInfo, object> kv in firstStatics) kv.Key.SetValue(null, Copy(kv.Value));
         Facebook.reset();
+        TapjoyPlugin.tapPoints = 0;
         IABAndroidManager.billingSupportedEvent = null;
         IABAndroidManager.purchaseSucceededEvent = null;
         IABAndroidManager.purchaseCancelledEvent = null;

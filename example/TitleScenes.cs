@@ -78,6 +78,7 @@ public static class TitleScenes
         SceneKit.Add<TapjoyControl>(tapjoy);
         // The offer wall's earnings arrive here; TitleMain adds them on a phone.
         t.tapjoyLunas = Label("TapjoyLunas", tapjoy, 0f, 0f, "0");
+        ((TapjoyControl)tapjoy.GetComponent(typeof(TapjoyControl))).tapjoyLunas = t.tapjoyLunas;
 
         // The luna counter, shown from menu 2 on.
         GameObject lunas = At("Lunas", null, 1.2f, 0.85f);
@@ -153,7 +154,7 @@ public static class TitleScenes
         fb.BonusLabel = Label("FacebookBonus", fb.gameObject, 0f, 0.15f, "+1000 lunas");
         fb.lunaLabel = t.labelLunas;
         t.FaceBookBtn = fb.transform;
-        t.TwitterBtn = Sprite("TwitterBtn", title, 1.42f, -0.8f).transform;
+        t.TwitterBtn = Follow(Button<ClickToSocialPage>("TwitterBtn", title, 1.42f, -0.8f, 2)).transform;
         ClickToGameCenter board = Button<ClickToGameCenter>("LeaderboardBtn", title, 1.09f, -0.5f, 2);
         board.type = "leaderboard";
         t.StandBtn = board.transform;
@@ -399,8 +400,11 @@ public static class TitleScenes
         // The luna shop: four packs, the two social rows, the offer wall, and the notice when billing is out.
         GameObject lunaSet = t.LunaSet = At("LunaSet", shop, 0f, 0f);
         GameObject lunaScroll = t.LunaShopScroll = At("LunaShopScroll", lunaSet, 0f, 0f);
-        t.Luna1 = Sprite("FacebookLikeLunas", lunaScroll, 0.4f, 0.8125f).gameObject;
-        t.Luna2 = Sprite("TwitterFollowLunas", lunaScroll, 0.4f, 0.553125f).gameObject;
+        ClickToSocialPage like = Button<ClickToSocialPage>("FacebookLikeLunas", lunaScroll, 0.4f, 0.8125f, 2);
+        like.url = "https://www.facebook.com/YOUR_FACEBOOK_PAGE";
+        like.key = "FaceBookLike";
+        t.Luna1 = like.gameObject;
+        t.Luna2 = Follow(Button<ClickToSocialPage>("TwitterFollowLunas", lunaScroll, 0.4f, 0.553125f, 2)).gameObject;
         string[] packs = { "Luna4000Btn", "Luna20000Btn", "Luna75000Btn", "Luna180000Btn" };
         GameObject[] rows = new GameObject[4];
         for (int i = 0; i < 4; i++)
@@ -436,6 +440,14 @@ public static class TitleScenes
         // The shop's popup: an item the lunas do not cover; its close button gives the list back.
         t.popup1 = Popup("ShopPopup", "Not enough lunas.", t);
         foreach (ClickToBuyItem b in sell) b.popup = t.popup1;
+    }
+
+    // The Twitter page to follow, as the luna shop's row and the title's button both open it.
+    static ClickToSocialPage Follow(ClickToSocialPage page)
+    {
+        page.url = "https://twitter.com/YOUR_TWITTER_ACCOUNT";
+        page.key = "TwitterFollow";
+        return page;
     }
 
     // ---- pieces

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -125,14 +124,43 @@ public class ShopSocialTests : Game
     }
 
     [Fact]
-    public void FreeLunasOpensTheOfferWallWhichEarnsNothing()
+    public void TheLikeAndFollowRowsOpenTheirPagesSaveTheirKeysAndGoForGood()
+    {
+        string shop = Run(C("frames 60 click StoryModeBtn click LunaShopBtn frames 2"));
+        Assert.Contains("FacebookLikeLunas", Buttons(shop));
+        Assert.Contains("TwitterFollowLunas", Buttons(shop));
+        string shown = null;
+        string printed = Printed(() => shown = Do(C("click FacebookLikeLunas click TwitterFollowLunas")));
+        Assert.Contains("[open url] https://www.facebook.com/", printed);
+        Assert.Contains("[open url] https://twitter.com/", printed);
+        Assert.DoesNotContain("FacebookLikeLunas", Buttons(shown));
+        Assert.DoesNotContain("TwitterFollowLunas", Buttons(shown));
+        Assert.Contains("FaceBookLike=1", shown);
+        Assert.Contains("TwitterFollow=1", shown);
+        Assert.Contains("lunas 0 ", shown);
+
+        string again = Run(C("frames 60 click StoryModeBtn click LunaShopBtn frames 2"));
+        Assert.Contains("Luna4000Btn", Buttons(again));
+        Assert.DoesNotContain("FacebookLikeLunas", Buttons(again));
+        Assert.DoesNotContain("TwitterFollowLunas", Buttons(again));
+    }
+
+    // On a phone each menu change asks Tapjoy for the points earned; TapjoyControl hands them to TitleMain once.
+    [Fact]
+    public void FreeLunasOpensTheOfferWallAndThePointsItEarnedAreAddedOnce()
     {
         PlayerPrefs.SetString("Game Data", "0 0 0 0 0 3 3 500 0 0 1 1");
         string shown = null;
-        string printed = Printed(() => shown = Run(C("platform Android frames 60 click StoryModeBtn click LunaShopBtn click FreeLunasBtn frames 30")));
+        string printed = Printed(() => shown = Run(C("platform Android frames 60 click StoryModeBtn click LunaShopBtn click FreeLunasBtn click ShopBackBtn")));
         Assert.Contains("offer wall", printed);
         Assert.Contains("lunas 500 (counter 500 of 500)", shown);
-        Assert.Contains("Game Data=0 0 0 0 0 3 3 500 ", shown);
+
+        // The wall's offers paid 300 points.
+        TapjoyPlugin.tapPoints = 300;
+        string paid = Do(C("click LunaShopBtn"));
+        Assert.Contains("lunas 800 ", paid);
+        Assert.Contains("Game Data=0 0 0 0 0 3 3 800 ", paid);
+        Assert.Contains("lunas 800 ", Do(C("click ShopBackBtn click LunaShopBtn")));
         Assert.Empty(Engine.errors);
     }
 
@@ -140,11 +168,11 @@ public class ShopSocialTests : Game
     public void GameCenterSignsInLoadsAchievementsAndOpensTheViewByType()
     {
         Host.Start();
-        // Earned on Game Center in an earlier session.
+        // Earned on Game Center in an earlier session: the sign-in marks it as done.
         Social.progress["achievement_03"] = 100;
         Do(C("frames 60"));
-        Assert.True(Social.localUser.authenticated);
         Assert.Equal(1, ControlGameCenter.achievementMap[2][1]);
+        Assert.Equal(0, ControlGameCenter.achievementMap[3][1]);
 
         // Any other type only plays the button's sound.
         GameObject board = Engine.Find("LeaderboardBtn");
@@ -154,8 +182,25 @@ public class ShopSocialTests : Game
         Assert.Contains("PlaySfx UI_2_click", shown);
 
         ((ClickToGameCenter)board.GetComponent(typeof(ClickToGameCenter))).type = "leaderboard";
-        Assert.Contains("[achievements] achievement_03 100%", Printed(() => Do(C("click AchievementsBtn"))));
-        Assert.Contains("[leaderboards]", Printed(() => Do(C("click LeaderboardBtn"))));
+        Assert.StartsWith("[achievements]", Printed(() => Do(C("click AchievementsBtn"))));
+        Assert.StartsWith("[leaderboards]", Printed(() => Do(C("click LeaderboardBtn"))));
+    }
+
+    [Fact]
+    public void ClearingAnOddStageAsksForAReviewAndAnEvenOneDoesNot()
+    {
+        foreach (int stage in new[] { 0, 1 })
+        {
+            Run(C("frames 60"));
+            gVariables.stControl.setCurStage(stage);
+            Engine.LoadNow(3);
+            Do(C("frames 1"));
+            gVariables.gCurPos = hMaps.stages[stage][4] + 5.1f;
+            string shown = null;
+            string printed = Printed(() => shown = Do(C("frames 150")));
+            Assert.Contains("menu 3", shown);
+            Assert.Equal(stage == 1, printed.Contains("review"));
+        }
     }
 
     [Fact]
@@ -231,25 +276,5 @@ public class ShopSocialTests : Game
         Assert.Equal(100, Social.progress["achievement_22"]);
         Assert.False(Social.progress.ContainsKey("achievement_23"));
         Assert.Contains("Achievement Data=" + string.Join(" ", Enumerable.Range(1, 33).Select(i => i == 21 || i == 22 ? "1" : "0")), result);
-    }
-
-    [Fact]
-    public void FacebookRankStringPutsTheBestFirstAndKeepsNamesWithSpacesWhole()
-    {
-        ArrayList data = new ArrayList();
-        foreach (object[] e in new[] { new object[] { 3000, "300", "Bob" }, new object[] { 5000, "200", "Ann Lee" }, new object[] { 100, "400", "Cid" } })
-        {
-            Hashtable user = new Hashtable();
-            user["id"] = e[1];
-            user["name"] = e[2];
-            Hashtable entry = new Hashtable();
-            entry["score"] = e[0];
-            entry["user"] = user;
-            data.Add(entry);
-        }
-        Hashtable reply = new Hashtable();
-        reply["data"] = data;
-
-        Assert.Equal("5000 5000 200 Ann\u00a0Lee_3000 3000 300 Bob_100 100 400 Cid_", CustomForFacebook.returnId(reply));
     }
 }

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 public class CustomForFacebook {
 	/// <summary>
 	/// Turns the scores reply into the records TitleMain.parseFacebookRanking reads: best first,
-	/// each "score score id name" followed by "_". Spaces in a name become no-break spaces, which
-	/// look the same but do not split the record.
+	/// each "score score id name" followed by "_".
 	/// </summary>
 	public static string returnId(Hashtable result) {
 		List<Hashtable> entries = new List<Hashtable>();
@@ -16,7 +15,7 @@ public class CustomForFacebook {
 		string str = string.Empty;
 		foreach(Hashtable entry in entries) {
 			Hashtable user = (Hashtable)entry["user"];
-			str = str + score(entry) + " " + score(entry) + " " + user["id"] + " " + user["name"].ToString().Replace(' ', '\u00a0') + "_";
+			str = str + score(entry) + " " + score(entry) + " " + user["id"] + " " + user["name"] + "_";
 		}
 		return str;
 	}

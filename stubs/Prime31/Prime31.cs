@@ -23,7 +23,6 @@ public class Facebook
     static readonly Facebook theInstance = new Facebook();
     static readonly Dictionary<string, string> names = new Dictionary<string, string>();
     static readonly Dictionary<string, int> scores = new Dictionary<string, int>();
-    public static List<string> messages = new List<string>();
 
     public static Facebook instance { get { return theInstance; } }
     public static string userId { get { return Environment.GetEnvironmentVariable("FB_USER_ID") ?? "100001"; } }
@@ -40,7 +39,6 @@ public class Facebook
     {
         names.Clear();
         scores.Clear();
-        messages.Clear();
         FacebookAndroid.logout();
     }
 
@@ -79,7 +77,6 @@ public class Facebook
 
     public void postMessageWithLink(string message, string link, string linkName, Action<string, object> completionHandler)
     {
-        messages.Add(message);
         completionHandler(null, "posted");
     }
 
@@ -124,9 +121,11 @@ public class IABAndroidManager : MonoBehaviour
     public static Action<string, string> purchaseSucceededEvent;
 }
 
-// The store's review dialog: nothing shows; the count of requests is kept.
+// The store's review dialog: nothing shows; a line says it was asked for.
 public class EtceteraAndroid
 {
-    public static int reviewsAsked;
-    public static void askForReviewNow(string title, string message, bool isAmazonAppStore) { reviewsAsked++; }
+    public static void askForReviewNow(string title, string message, bool isAmazonAppStore)
+    {
+        Console.WriteLine("[review] the store's review prompt would show here");
+    }
 }

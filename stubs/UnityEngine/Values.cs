@@ -76,6 +76,8 @@ namespace UnityEngine
         public static int loadedLevel { get; set; }
         // The switch happens at the end of the frame.
         public static void LoadLevel(int index) { Engine.pendingLevel = index; }
+        // No browser here: the address is printed.
+        public static void OpenURL(string url) { Console.WriteLine("[open url] " + url); }
     }
     // A desktop window; a test may set another size (the camera keeps its height of world and widens or narrows).
     public sealed class Screen
