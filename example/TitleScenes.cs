@@ -78,6 +78,7 @@ public static class TitleScenes
         SceneKit.Add<TapjoyControl>(tapjoy);
         // The offer wall's earnings arrive here; TitleMain adds them on a phone.
         t.tapjoyLunas = Label("TapjoyLunas", tapjoy, 0f, 0f, "0");
+        ((TapjoyControl)tapjoy.GetComponent(typeof(TapjoyControl))).tapjoyLunas = t.tapjoyLunas;
 
         // The luna counter, shown from menu 2 on.
         GameObject lunas = At("Lunas", null, 1.2f, 0.85f);
@@ -118,10 +119,10 @@ public static class TitleScenes
         particle.SetActive(false);
         t.hitParticleGold = particle;
 
-        // The popups (parked at y 10): the back key on the title brings the first forward; nothing in the
-        // scripts opens the other two (NGUI's own tweens did), but their close buttons work as they are.
+        // The popups (parked at y 10): the back key on the title brings the first forward, and the shop's
+        // (made with the shop) comes up when the lunas fall short; nothing in the scripts opens the option
+        // popup (NGUI's own tweens did), but its close button works as it is.
         t.popup3 = Popup("ExitPopup", "Quit the game?", t);
-        t.popup1 = Popup("ShopPopup", null, t);
         t.popup2 = Popup("OptionPopup", null, t);
 
         foreach (GameObject go in new GameObject[] { t.StoryMode, t.SurvivalMode, t.SurvivalModeResult, t.Stage, t.Option, t.Myrecord, t.ItemShop })
@@ -153,7 +154,7 @@ public static class TitleScenes
         fb.BonusLabel = Label("FacebookBonus", fb.gameObject, 0f, 0.15f, "+1000 lunas");
         fb.lunaLabel = t.labelLunas;
         t.FaceBookBtn = fb.transform;
-        t.TwitterBtn = Sprite("TwitterBtn", title, 1.42f, -0.8f).transform;
+        t.TwitterBtn = Follow(Button<ClickToSocialPage>("TwitterBtn", title, 1.42f, -0.8f, 2)).transform;
         ClickToGameCenter board = Button<ClickToGameCenter>("LeaderboardBtn", title, 1.09f, -0.5f, 2);
         board.type = "leaderboard";
         t.StandBtn = board.transform;
@@ -354,6 +355,8 @@ public static class TitleScenes
     }
 
     static readonly string[] itemNames = { "Shield", "Laser", "Magnet", "Invisible", "LightKeeper", "Potion" };
+    // The prices set on the buy buttons, in lunas.
+    static readonly int[] itemPrices = { 400, 500, 300, 400, 500, 800 };
 
     static void BuildShops(TitleMain t)
     {
@@ -373,6 +376,7 @@ public static class TitleScenes
         SceneKit.Add<Camera>(cam);
         t.cameraObj = At("ItemShopView", cam, 0f, 0f);
         GameObject[] on = new GameObject[6], off = new GameObject[6];
+        ClickToBuyItem[] sell = new ClickToBuyItem[6];
         for (int i = 0; i < 6; i++)
         {
             ClickItem pick = Button<ClickItem>(itemNames[i] + "Btn", cam, 0f, 0.66269f - 0.275f * i, 2);
@@ -382,6 +386,12 @@ public static class TitleScenes
             close.itemNum = 0;
             off[i] = close.gameObject;
             off[i].SetActive(false);
+            // The info row sells the item: its price and its buy button.
+            sell[i] = Button<ClickToBuyItem>(itemNames[i] + "BuyBtn", off[i], 0.5f, 0f, 2);
+            sell[i].itemNum = i + 1;
+            sell[i].price = itemPrices[i];
+            sell[i].ItemShopScroll = itemScroll;
+            Label(itemNames[i] + "Price", off[i], 0.3f, 0f, itemPrices[i].ToString());
         }
         t.btn1on = on[0]; t.btn2on = on[1]; t.btn3on = on[2]; t.btn4on = on[3]; t.btn5on = on[4]; t.btn6on = on[5];
         t.btn1off = off[0]; t.btn2off = off[1]; t.btn3off = off[2]; t.btn4off = off[3]; t.btn5off = off[4]; t.btn6off = off[5];
@@ -390,8 +400,11 @@ public static class TitleScenes
         // The luna shop: four packs, the two social rows, the offer wall, and the notice when billing is out.
         GameObject lunaSet = t.LunaSet = At("LunaSet", shop, 0f, 0f);
         GameObject lunaScroll = t.LunaShopScroll = At("LunaShopScroll", lunaSet, 0f, 0f);
-        t.Luna1 = Sprite("FacebookLikeLunas", lunaScroll, 0.4f, 0.8125f).gameObject;
-        t.Luna2 = Sprite("TwitterFollowLunas", lunaScroll, 0.4f, 0.553125f).gameObject;
+        ClickToSocialPage like = Button<ClickToSocialPage>("FacebookLikeLunas", lunaScroll, 0.4f, 0.8125f, 2);
+        like.url = "https://www.facebook.com/YOUR_FACEBOOK_PAGE";
+        like.key = "FaceBookLike";
+        t.Luna1 = like.gameObject;
+        t.Luna2 = Follow(Button<ClickToSocialPage>("TwitterFollowLunas", lunaScroll, 0.4f, 0.553125f, 2)).gameObject;
         string[] packs = { "Luna4000Btn", "Luna20000Btn", "Luna75000Btn", "Luna180000Btn" };
         GameObject[] rows = new GameObject[4];
         for (int i = 0; i < 4; i++)
@@ -423,6 +436,18 @@ public static class TitleScenes
         iap.lunaShopOut = closed;
         iap.loadingImg = spinner;
         iap.loadingBg = spinnerBg;
+
+        // The shop's popup: an item the lunas do not cover; its close button gives the list back.
+        t.popup1 = Popup("ShopPopup", "Not enough lunas.", t);
+        foreach (ClickToBuyItem b in sell) b.popup = t.popup1;
+    }
+
+    // The Twitter page to follow, as the luna shop's row and the title's button both open it.
+    static ClickToSocialPage Follow(ClickToSocialPage page)
+    {
+        page.url = "https://twitter.com/YOUR_TWITTER_ACCOUNT";
+        page.key = "TwitterFollow";
+        return page;
     }
 
     // ---- pieces
