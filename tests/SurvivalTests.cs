@@ -161,12 +161,19 @@ public class SurvivalTests : Game
                                        "Rank 3 name: Player", "Rank 3 score: " + Score(), "Rank 3 rank: #4" })
             Assert.Contains(row, ranks);
 
+        // At the next break the player has passed Cid only: #3 under Bob.
+        Assert.True(Until(() => gVariables.currentStage == 12 && SurvivalBreak.slideinPhase == 3));
+        string passed = Host.Show();
+        foreach (string row in new[] { "Rank 1 name: Ann", "Rank 1 rank: #1", "Rank 2 name: Bob", "Rank 2 rank: #2",
+                                       "Rank 3 name: Player", "Rank 3 score: " + Score(), "Rank 3 rank: #3" })
+            Assert.Contains(row, passed);
+
         Do(C("axis Vertical -1"));
         Assert.True(Until(() => Application.loadedLevel == 2));
         string result = Do(C("frames 60"));
         Assert.Contains("menu 10", result);
-        foreach (string row in new[] { "ResultRow1Rank: #2", "ResultRow1Name: Bob", "ResultRow2Rank: #3", "ResultRow2Name: Cid",
-                                       "ResultRow3Rank: #4", "ResultRow3Name: Player", "ResultRow3Score: " + Score() })
+        foreach (string row in new[] { "ResultRow1Rank: #1", "ResultRow1Name: Ann", "ResultRow2Rank: #2", "ResultRow2Name: Bob",
+                                       "ResultRow3Rank: #3", "ResultRow3Name: Player", "ResultRow3Score: " + Score() })
             Assert.Contains(row, result);
         Assert.Empty(Engine.errors);
     }

@@ -426,8 +426,8 @@ public class SurvivalBreak : MonoBehaviour
 									if(curFBrank < TitleMain.FBmyRank)
 									{
 										haveBeaten();
-										// GO
-										doMove = 2;
+										// The slots below already show the new rank, so none moves.
+										doMove = 0;
 									}
 									else
 									{
