@@ -117,6 +117,13 @@ public class SurvivalTests : Game
             float[] light = hSurvivalMap.overlay_inf[part == 1 ? 2 : Math.Min(stage % 4, 2)];
             Assert.Equal(light, new[] { gVariables.minusOverlay, gVariables.minusOverlayAtLv4, gVariables.plusOverlay, gVariables.plusOverlayAtLv0 });
         }
+
+        // A retry after that long run starts again with the first row's drain and gain.
+        Do(C("axis Vertical -1"));
+        Assert.True(Until(() => Application.loadedLevel == 2));
+        Do(C("frames 60 click SurvivalRetryBtn frames 2"));
+        Assert.Equal(4, Application.loadedLevel);
+        Assert.Equal(hSurvivalMap.overlay_inf[0], new[] { gVariables.minusOverlay, gVariables.minusOverlayAtLv4, gVariables.plusOverlay, gVariables.plusOverlayAtLv0 });
     }
 
     [Fact]

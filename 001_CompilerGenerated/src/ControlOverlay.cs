@@ -18,6 +18,12 @@ public class ControlOverlay : MonoBehaviour {
 	public void Start () {
 		lockOverlay = true;
 		fade = 0;
+		// A run starts with the first row's drain and gain; PetScript.clearStage sets the later rows
+		// at each survival break, which goes on in the same scene.
+		gVariables.minusOverlay = hSurvivalMap.overlay_inf[0][0];
+		gVariables.minusOverlayAtLv4 = hSurvivalMap.overlay_inf[0][1];
+		gVariables.plusOverlay = hSurvivalMap.overlay_inf[0][2];
+		gVariables.plusOverlayAtLv0 = hSurvivalMap.overlay_inf[0][3];
 	}
 	
 	public void Update () {
