@@ -225,7 +225,8 @@ public class SurvivalTests : Game
     [Fact]
     public void WhenTheCountdownRunsOutTheRunEndsAndOnlyBetterRecordsAreKept()
     {
-        PlayerPrefs.SetString("Infinite Data", "99999 999.5 5 0 0 0");
+        // Bests cut to hundredths that a float holds just below (133.93 is 133.9299...): kept as they are.
+        PlayerPrefs.SetString("Infinite Data", "99999 133.93 5 99 99 19.3");
         Run(C(start));
         Assert.True(Until(() => SurvivalBreak.slideinPhase == 2));
         Do(C("axis Vertical -1"));
@@ -239,8 +240,9 @@ public class SurvivalTests : Game
         Assert.Contains("SurvivalResultScore: " + score, result);
         Assert.Contains("SurvivalResultBest: 99999", result);
         Assert.Contains("NeedToBeatScore: " + (99999 - score), result);
-        Assert.Equal(new[] { "99999", "999.5", lunas.ToString() }, Best().Take(3));
+        Assert.Equal(new[] { "99999", "133.93", lunas.ToString(), "99", "99", "19.3" }, Best());
         Assert.Equal(3, gameData.spSaveme);
+        Assert.Contains("BestDistance: 133.93", Do(C("click SurvivalResultOkBtn click SurvivalBackBtn click MyRecordBtn")));
         Assert.Empty(Engine.errors);
     }
 

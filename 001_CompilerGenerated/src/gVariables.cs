@@ -572,10 +572,16 @@ public class gVariables : MonoBehaviour
 		// second plus bonus: 12.5 distance at 10 per second plus 40 bonus gives 165.
 		infD.setMaxScore((UnityBuiltins.parseInt(gTotalDist_inf * gDistanceScorePerSec) + gBonusPoints <= infD.getMaxScore()) ? infD.getMaxScore() : (UnityBuiltins.parseInt(gTotalDist_inf * gDistanceScorePerSec) + gBonusPoints));
 		infD.setMaxLuna((gCurCoins <= infD.getMaxLuna()) ? infD.getMaxLuna() : gCurCoins);
-		infD.setMaxDist((gTotalDist_inf <= infD.getMaxDist()) ? infD.getMaxDist() : gTotalDist_inf);
+		if (gTotalDist_inf > infD.getMaxDist())
+		{
+			infD.setMaxDist(gTotalDist_inf);
+		}
 		infD.setMaxGoldCombo((gMaxGoldCombo <= infD.getMaxGoldCombo()) ? infD.getMaxGoldCombo() : gMaxGoldCombo);
 		infD.setMaxRedCombo((gMaxRedCombo <= infD.getMaxRedCombo()) ? infD.getMaxRedCombo() : gMaxRedCombo);
-		infD.setMaxGoldgonTime((gMaxGoldgonTime <= infD.getMaxGoldgonTime()) ? infD.getMaxGoldgonTime() : gMaxGoldgonTime);
+		if (gMaxGoldgonTime > infD.getMaxGoldgonTime())
+		{
+			infD.setMaxGoldgonTime(gMaxGoldgonTime);
+		}
 		// Also writes the current result, so the endless bests and the result screen use the same
 		// score formula.
 		storeData(cleared);
