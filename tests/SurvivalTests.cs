@@ -117,6 +117,13 @@ public class SurvivalTests : Game
             float[] light = hSurvivalMap.overlay_inf[part == 1 ? 2 : Math.Min(stage % 4, 2)];
             Assert.Equal(light, new[] { gVariables.minusOverlay, gVariables.minusOverlayAtLv4, gVariables.plusOverlay, gVariables.plusOverlayAtLv0 });
         }
+
+        // A retry after that long run starts again with the first row's drain and gain.
+        Do(C("axis Vertical -1"));
+        Assert.True(Until(() => Application.loadedLevel == 2));
+        Do(C("frames 60 click SurvivalRetryBtn frames 2"));
+        Assert.Equal(4, Application.loadedLevel);
+        Assert.Equal(hSurvivalMap.overlay_inf[0], new[] { gVariables.minusOverlay, gVariables.minusOverlayAtLv4, gVariables.plusOverlay, gVariables.plusOverlayAtLv0 });
     }
 
     [Fact]
@@ -161,12 +168,19 @@ public class SurvivalTests : Game
                                        "Rank 3 name: Player", "Rank 3 score: " + Score(), "Rank 3 rank: #4" })
             Assert.Contains(row, ranks);
 
+        // At the next break the player has passed Cid only: #3 under Bob.
+        Assert.True(Until(() => gVariables.currentStage == 12 && SurvivalBreak.slideinPhase == 3));
+        string passed = Host.Show();
+        foreach (string row in new[] { "Rank 1 name: Ann", "Rank 1 rank: #1", "Rank 2 name: Bob", "Rank 2 rank: #2",
+                                       "Rank 3 name: Player", "Rank 3 score: " + Score(), "Rank 3 rank: #3" })
+            Assert.Contains(row, passed);
+
         Do(C("axis Vertical -1"));
         Assert.True(Until(() => Application.loadedLevel == 2));
         string result = Do(C("frames 60"));
         Assert.Contains("menu 10", result);
-        foreach (string row in new[] { "ResultRow1Rank: #2", "ResultRow1Name: Bob", "ResultRow2Rank: #3", "ResultRow2Name: Cid",
-                                       "ResultRow3Rank: #4", "ResultRow3Name: Player", "ResultRow3Score: " + Score() })
+        foreach (string row in new[] { "ResultRow1Rank: #1", "ResultRow1Name: Ann", "ResultRow2Rank: #2", "ResultRow2Name: Bob",
+                                       "ResultRow3Rank: #3", "ResultRow3Name: Player", "ResultRow3Score: " + Score() })
             Assert.Contains(row, result);
         Assert.Empty(Engine.errors);
     }
@@ -211,7 +225,8 @@ public class SurvivalTests : Game
     [Fact]
     public void WhenTheCountdownRunsOutTheRunEndsAndOnlyBetterRecordsAreKept()
     {
-        PlayerPrefs.SetString("Infinite Data", "99999 999.5 5 0 0 0");
+        // Bests cut to hundredths that a float holds just below (133.93 is 133.9299...): kept as they are.
+        PlayerPrefs.SetString("Infinite Data", "99999 133.93 5 99 99 19.3");
         Run(C(start));
         Assert.True(Until(() => SurvivalBreak.slideinPhase == 2));
         Do(C("axis Vertical -1"));
@@ -225,8 +240,9 @@ public class SurvivalTests : Game
         Assert.Contains("SurvivalResultScore: " + score, result);
         Assert.Contains("SurvivalResultBest: 99999", result);
         Assert.Contains("NeedToBeatScore: " + (99999 - score), result);
-        Assert.Equal(new[] { "99999", "999.5", lunas.ToString() }, Best().Take(3));
+        Assert.Equal(new[] { "99999", "133.93", lunas.ToString(), "99", "99", "19.3" }, Best());
         Assert.Equal(3, gameData.spSaveme);
+        Assert.Contains("BestDistance: 133.93", Do(C("click SurvivalResultOkBtn click SurvivalBackBtn click MyRecordBtn")));
         Assert.Empty(Engine.errors);
     }
 
