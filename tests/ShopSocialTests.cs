@@ -243,38 +243,4 @@ public class ShopSocialTests : Game
         Assert.DoesNotContain("MyRank", best);
         Assert.DoesNotContain("invite a friend", best);
     }
-
-    [Fact]
-    public void SurvivalResultPlacesThePlayerAmongTheRanksAndReportsLunaAchievementsOnce()
-    {
-        // achievement_21 (over 1000 lunas) was earned before.
-        PlayerPrefs.SetString("Achievement Data", string.Join(" ", Enumerable.Range(1, 33).Select(i => i == 21 ? "1" : "0")));
-        Run(C("friend 200 Ann 5000 friend 300 Bob 3000 friend 400 Cid 100 frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60"));
-
-        // What a survival run leaves behind when it ends: 400 far (4000 points) and 12000 lunas.
-        gVariables.stControl.setIsSurvival(true);
-        gVariables.gTotalDist_inf = 400f;
-        gVariables.gBonusPoints = 0;
-        gVariables.gCurCoins = 12000;
-        gVariables.storeInfData(2);
-        gVariables.curScene = 1;
-        Engine.LoadNow(2);
-        string result = Do(C("frames 150"));
-
-        Assert.Contains("menu 10", result);
-        Assert.Contains("SurvivalResultScore: 4000", result);
-        Assert.Contains("SurvivalResultLunas: 12000", result);
-        foreach (string row in new[] { "ResultRow1Rank: #1", "ResultRow1Name: Ann", "ResultRow1Score: 5000",
-                                       "ResultRow2Rank: #2", "ResultRow2Name: Player", "ResultRow2Score: 4000",
-                                       "ResultRow3Rank: #3", "ResultRow3Name: Bob", "ResultRow3Score: 3000" })
-            Assert.Contains(row, result);
-        Assert.Contains("lunas 13000", result);
-        Assert.Contains("Game Data=0 0 0 0 0 3 3 13000 ", result);
-        Assert.Equal(new List<long> { 4000 }, Social.scores["leaderboard_01"]);
-
-        Assert.False(Social.progress.ContainsKey("achievement_21"));
-        Assert.Equal(100, Social.progress["achievement_22"]);
-        Assert.False(Social.progress.ContainsKey("achievement_23"));
-        Assert.Contains("Achievement Data=" + string.Join(" ", Enumerable.Range(1, 33).Select(i => i == 21 || i == 22 ? "1" : "0")), result);
-    }
 }

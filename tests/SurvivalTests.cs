@@ -160,6 +160,9 @@ public class SurvivalTests : Game
     [Fact]
     public void WithFacebookTheBreakAndTheResultPlaceThePlayerAmongTheNearestRanks()
     {
+        // 9000 lunas held and achievement_21 (over 1000 lunas) earned before.
+        PlayerPrefs.SetString("Game Data", "0 0 0 0 0 3 3 9000 0 0 1 1");
+        PlayerPrefs.SetString("Achievement Data", string.Join(" ", Enumerable.Range(1, 33).Select(i => i == 21 ? "1" : "0")));
         Run(C(friends + "click SurvivalModeBtn frames 60 click SurvivalGoBtn"));
         Assert.True(Until(() => SurvivalBreak.slideinPhase == 3));
         string ranks = Host.Show();
@@ -182,6 +185,13 @@ public class SurvivalTests : Game
         foreach (string row in new[] { "ResultRow1Rank: #1", "ResultRow1Name: Ann", "ResultRow2Rank: #2", "ResultRow2Name: Bob",
                                        "ResultRow3Rank: #3", "ResultRow3Name: Player", "ResultRow3Score: " + Score() })
             Assert.Contains(row, result);
+        // The run's lunas join the 9000 and the Facebook bonus; the luna achievements are reported once.
+        Assert.Contains("lunas " + (10000 + gVariables.gCurCoins), result);
+        Assert.Equal(new List<long> { Score() }, Social.scores["leaderboard_01"]);
+        Assert.False(Social.progress.ContainsKey("achievement_21"));
+        Assert.Equal(100, Social.progress["achievement_22"]);
+        Assert.False(Social.progress.ContainsKey("achievement_23"));
+        Assert.Equal("1", PlayerPrefs.GetString("Achievement Data").Split(' ')[21]);
         Assert.Empty(Engine.errors);
     }
 
