@@ -192,20 +192,33 @@ public static class StageScenes
         GameObject breathL = At("Breath left", p.purumiSet, 0.155f, 0f);
         GameObject breathR = At("Breath right", p.purumiSet, 0.01f, 0f);
 
+        // The pet is a body (Rigidbody): what the boxes of its parts meet is told to it. Its invisible clips' frames
+        // give it a box on a layer no monster meets.
         p.pet = Body("Purumi", "Purumi", p.purumiSet, 0f, 0f, 0.2f, 0.2f);
-        SceneKit.Add<tk2dAnimatedSprite>(p.pet).clipName = PetScript.aPurumiStatus[1][4];
+        SceneKit.Add<Rigidbody>(p.pet);
+        tk2dAnimatedSprite sprite = SceneKit.Add<tk2dAnimatedSprite>(p.pet);
+        sprite.clipName = PetScript.aPurumiStatus[1][4];
+        p.pet.GetComponent<Collider>().meets = c => c.tag != "Monsters" || !sprite.clipName.EndsWith("_invisible");
         // The bubble shield's box (PetShield asks whether the shield is up) meets a monster before the pet does; the
-        // flames reach past the bosses' stand at x 1.
+        // flames reach past the bosses' stand at x 1. Both are bodies of their own.
         GameObject shield = Body("Shield fx", null, p.pet, 0f, 0f, 0.6f, 0.6f);
+        SceneKit.Add<Rigidbody>(shield);
         SceneKit.Add<tk2dAnimatedSprite>(shield);
         SceneKit.Add<PetShield>(shield);
         p.fx["shield"] = shield;
         GameObject laser = Body("Flame thrower fx", "FX laser", p.pet, 1.1f, 0f, 2f, 0.3f, false);
+        SceneKit.Add<Rigidbody>(laser);
         SceneKit.Add<tk2dAnimatedSprite>(laser);
         SceneKit.Add<FrameCollider>(laser);
         SceneKit.Add<PetLaser>(laser);
         p.fx["laser"] = laser;
-        foreach (string n in new[] { "absorb", "invisible", "level up", "slow", "lightkeeper", "dash blue ol", "dash blue ul",
+        // The absorb effect's clip loops; its frames give a box two lanes up and down, on a layer that meets only the
+        // orbs: the magnet's reach, a part of the pet.
+        GameObject absorb = Body("absorb fx", null, p.pet, 0f, 0f, 0.6f, 1f, false);
+        SceneKit.Add<tk2dAnimatedSprite>(absorb).loop = true;
+        SceneKit.Add<FrameCollider>(absorb).meets = c => c.tag == "Gold Orbs" || c.tag == "Red Orbs";
+        p.fx["absorb"] = absorb;
+        foreach (string n in new[] { "invisible", "level up", "slow", "lightkeeper", "dash blue ol", "dash blue ul",
             "dash orange ol", "dash orange ul", "dash saveme ol" })
             Fx(p, n, p.pet, 0f, 0f);
 
@@ -645,12 +658,13 @@ public static class StageScenes
     }
 }
 
-// Stands in for the collider a sprite collection gives a sprite on some frames only: the flame thrower and Pina's
-// special meet things while their clip plays; the take-all box (whilePlaying off) while it is
-// brought to the front (z below 0), as a box deep in the scene would not reach the orbs.
+// Stands in for the collider a sprite collection gives a sprite on some frames only: the flame thrower, Pina's
+// special and the magnet's reach meet things while their clip plays; the take-all box (whilePlaying off) while it is
+// brought to the front (z below 0), as a box deep in the scene would not reach the orbs. `meets`: what its layer meets.
 public class FrameCollider : MonoBehaviour
 {
     public bool whilePlaying = true;
+    public Func<Collider, bool> meets;
     tk2dAnimatedSprite anim;
 
     public void Awake()
@@ -662,7 +676,7 @@ public class FrameCollider : MonoBehaviour
     {
         bool on = whilePlaying ? anim.Playing : transform.position.z < 0f;
         Component box = GetComponent(typeof(Collider));
-        if (on && box == null) gameObject.AddComponent(typeof(Collider));
+        if (on && box == null) ((Collider)gameObject.AddComponent(typeof(Collider))).meets = meets;
         else if (!on && box != null) Destroy(box);
     }
 }

@@ -168,6 +168,59 @@ public class PowersTests : Game
         Assert.Empty(Engine.errors);
     }
 
+    // The magnet's reach (two lanes up and down) draws in the orbs while the magnet lasts, but no monster; after it,
+    // an orb a lane away goes by.
+    [Fact]
+    public void TheMagnetDrawsInTheOrbsInItsReachWhileItLasts()
+    {
+        Stage(0);
+        Engine.Find("Spawner").SetActive(false);
+        Place(Spawner.magnet, 0.3f, -0.01f);
+        Assert.True(Until(() => gVariables.gSpecialPhase == 1, 30));
+        int lunas = gVariables.gCurCoins;
+        GameObject[] orbs = { Place(Spawner.gold_orb, 0.5f, 0.34f), Place(Spawner.red_orb, 0.7f, -0.38f) };
+        GameObject mole = Place(Spawner.mole_lv1, 0.5f, 0.42f);
+        GoesBy(mole);
+        Assert.All(orbs, o => Assert.False(o));
+        Assert.Equal(lunas + 2, gVariables.gCurCoins);
+
+        Assert.True(Until(() => gVariables.gSpecialPhase == 0));
+        GoesBy(Place(Spawner.gold_orb, 0.5f, 0.34f));
+        Assert.Equal(lunas + 2, gVariables.gCurCoins);
+        Assert.Empty(Engine.errors);
+    }
+
+    // A monster in the pet's lane passes it while the invisible clips play: from the item, and for 2 s after a
+    // save-me; once the item is over and its clip done, a monster ends the run.
+    [Fact]
+    public void MonstersPassThePetWhileItIsInvisible()
+    {
+        Stage(0);
+        Engine.Find("Spawner").SetActive(false);
+        Place(Spawner.invisible, 0.3f, -0.535f);
+        Assert.True(Until(() => gVariables.gSpecialPhase == 4, 30));
+        GoesBy(Place(Spawner.wolf, 0.5f, -0.06f));
+        Assert.True(Until(() => gVariables.gSpecialPhase == 0 && !gVariables.gPurumiAnim.clipName.EndsWith("_invisible")));
+        Place(Spawner.wolf, 0.5f, -0.06f);
+        Assert.True(Until(() => gVariables.gIsFailed, 30));
+        Assert.Equal(3, gVariables.resultD.getDeathType());
+
+        Assert.True(Until(() => SaveMe.isSaveMePhase && SaveMe.remainTime < 3f, 240));
+        Assert.Contains("active: invisible 2.0 s", Do("tap", "SaveMe button"));
+        GoesBy(Place(Spawner.wolf, 0.5f, -0.06f));
+        Assert.Empty(Engine.errors);
+    }
+
+    // It goes by the pet, left as it was, and the run goes on.
+    static void GoesBy(GameObject thing)
+    {
+        string tag = thing.tag;
+        Assert.True(Until(() => !thing || thing.transform.position.x < gVariables.normalPurumiX - 0.3f, 60));
+        Assert.True(thing);
+        Assert.Equal(tag, thing.tag);
+        Assert.False(gVariables.gIsGameOver);
+    }
+
     [Fact]
     public void TakeAllDrawsInTheOrbsOnScreen()
     {

@@ -220,9 +220,10 @@ public class StoryStageTests : Game
     [Fact]
     public void ControlOverlayDrainsTheLightToLevelZeroAndWithNoneLeftTheRunIsLost()
     {
-        // Down in the bottom lane, where stage 0's first sections hold no orbs.
+        // Down in the bottom lane, where stage 0's first sections hold no orbs, and no magnet to come.
         Stage(0);
         string locked = Do(C("axis Vertical -1 frames 55"));
+        Engine.Find("Spawner").SetActive(false);
         Assert.Equal(15, gVariables.gLightStatus);
         Assert.Contains("overlay locked", locked);
         Do(C("frames 30"));

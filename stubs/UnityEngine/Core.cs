@@ -195,7 +195,26 @@ namespace UnityEngine
         static Vector3 Add(Vector3 a, Vector3 b, float k) { return new Vector3(a.x + k * b.x, a.y + k * b.y, a.z + k * b.z); }
     }
 
-    public class Collider : Component { }
+    // A collider without a Rigidbody of its own is a part of the body of the nearest parent that has one: what it meets
+    // is told to that body's scripts too. `meets` stands in for the layer collision matrix the scene sets: which
+    // colliders this one's layer meets (null: all).
+    public class Collider : Component
+    {
+        public Func<Collider, bool> meets;
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t is not null; t = t.parent)
+                {
+                    Rigidbody r = t.go.GetComponent<Rigidbody>();
+                    if (r != null) return r;
+                }
+                return null;
+            }
+        }
+    }
+    public class Rigidbody : Component { }
     public class Renderer : Component
     {
         Material mat;

@@ -335,14 +335,16 @@ namespace UnityEngine
 
         // ---- triggers and visibility
 
-        // Where two active colliders' boxes (position, and scale multiplied down the parents) start to overlap,
-        // OnTriggerEnter(other) runs on every script of both objects.
+        // Where two active colliders of two bodies, whose layers meet, start to overlap (their boxes: position, and scale
+        // multiplied down the parents), OnTriggerEnter(other) runs on every script of both objects and of their bodies.
         static void Triggers()
         {
             List<Collider> cs = Colliders(~0);
             Vector3[] p = new Vector3[cs.Count], half = new Vector3[cs.Count];
+            GameObject[] body = new GameObject[cs.Count];
             for (int i = 0; i < cs.Count; i++)
             {
+                body[i] = Body(cs[i]);
                 Vector3 s = cs[i].transform.lossyScale;
                 p[i] = cs[i].transform.position;
                 half[i] = new Vector3(Math.Abs(s.x) / 2f, Math.Abs(s.y) / 2f, 0f);
@@ -353,7 +355,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < cs.Count; j++)
                 {
                     Collider a = cs[i], b = cs[j];
-                    if (a.go == b.go || Math.Abs(p[i].x - p[j].x) >= half[i].x + half[j].x || Math.Abs(p[i].y - p[j].y) >= half[i].y + half[j].y) continue;
+                    if (body[i] == body[j] || !Meets(a, b) || !Meets(b, a) || Math.Abs(p[i].x - p[j].x) >= half[i].x + half[j].x || Math.Abs(p[i].y - p[j].y) >= half[i].y + half[j].y) continue;
                     long key = a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
                     now.Add(key);
                     if (!touching.Contains(key)) enter.Add(new Collider[] { a, b });
@@ -366,10 +368,15 @@ namespace UnityEngine
             }
         }
 
+        static GameObject Body(Collider c) { Rigidbody r = c.attachedRigidbody; return r != null ? r.go : c.go; }
+        static bool Meets(Collider c, Collider other) { return c.meets == null || c.meets(other); }
+
         static void TriggerEnter(Collider self, Collider other)
         {
             if (!self || !other) return;
-            foreach (Component c in self.go.components.ToArray())
+            List<Component> cs = new List<Component>(self.go.components);
+            if (Body(self) != self.go) cs.AddRange(Body(self).components);
+            foreach (Component c in cs)
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (!mb) continue;

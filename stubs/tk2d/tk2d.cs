@@ -5,7 +5,8 @@ using UnityEngine;
 public class tk2dBaseSprite : MonoBehaviour { }
 public class tk2dSprite : tk2dBaseSprite { }
 
-// Every play of a clip lasts clipSeconds of game time, then calls animationCompleteDelegate once.
+// Every play of a clip lasts clipSeconds of game time, then calls animationCompleteDelegate once; a looping clip (its wrap
+// mode, which the scene sets) plays on until stopped.
 public class tk2dAnimatedSprite : tk2dSprite
 {
     public delegate void AnimationCompleteDelegate(tk2dAnimatedSprite sprite, int clipId);
@@ -15,6 +16,7 @@ public class tk2dAnimatedSprite : tk2dSprite
     static readonly Dictionary<string, int> clipIds = new Dictionary<string, int>();
 
     public string clipName;     // the clip last played
+    public bool loop;
     public int frame;
     float elapsed;
     public bool Paused { get; set; }
@@ -47,7 +49,7 @@ public class tk2dAnimatedSprite : tk2dSprite
 
     public void Update()
     {
-        if (!Playing || Paused) return;
+        if (!Playing || Paused || loop) return;
         elapsed += Time.deltaTime;
         if (elapsed < clipSeconds) return;
         Playing = false;
