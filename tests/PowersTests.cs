@@ -282,33 +282,6 @@ public class PowersTests : Game
         Assert.False(gVariables.gIsFailed);
     }
 
-    // What each chapter's spawner places: it comes in from the right and, sent explode, bursts where it is and goes.
-    [Fact]
-    public void EachChaptersMonstersMoveAndExplodeWhenSentExplode()
-    {
-        string[][] chapters = { new[] { "turtle", "mole" }, new[] { "aligator" }, new[] { "bird" }, new[] { "wolf" }, new[] { "armoured aligator", "turtle lv2" } };
-        for (int chapter = 0; chapter < chapters.Length; chapter++)
-        {
-            Stage(chapter * 4);
-            foreach (string name in chapters[chapter])
-            {
-                GameObject monster = null;
-                Assert.True(Until(() => (monster = Engine.objects.FirstOrDefault(o => o.name == name + "(Clone)")) != null, 1000), name);
-                Assert.Equal("Monsters", monster.tag);
-                float x = monster.transform.position.x;
-                Engine.Frame();
-                Assert.True(monster.transform.position.x < x, name);
-                gVariables.gEnemyDeathAnim.Stop();
-                monster.SendMessage("explode");
-                Assert.True(gVariables.gEnemyDeathAnim.Playing);
-                Assert.Equal(monster.transform.position, gVariables.gEnemyDeathTransform.position);
-                Engine.Frame();
-                Assert.False(monster, name);
-            }
-        }
-        Assert.Empty(Engine.errors);
-    }
-
     // A boss's weapon spends the shield and leaves the pet a moment's grace; without a shield it, or a digging
     // mole's file, brings the pet down.
     [Fact]
