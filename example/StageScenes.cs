@@ -154,9 +154,9 @@ public static class StageScenes
         PlayGame play = SceneKit.Add<PlayGame>(stage);
         play.PauseBtn = p.pauseBtn;
 
-        // The darkness: ControlOverlay drains the light and shades the stage by it (not in the tutorial).
+        // The darkness: ControlOverlay drains the light and shades the stage by it.
         p.overlay = At("Darkness", null, 0f, 0.5f, -1.5f);
-        if (!tutorial) SceneKit.Add<ControlOverlay>(p.overlay);
+        SceneKit.Add<ControlOverlay>(p.overlay);
         p.wOut = At("White out", null, 0f, 0.5f, 9f);
         SceneKit.Add<WhiteOut>(p.wOut);
 

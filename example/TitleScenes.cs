@@ -338,6 +338,7 @@ public static class TitleScenes
         t.FacebookLoginButton = SceneKit.Add<UIButton>(fb.gameObject);
         t.FaceBookLoginState = Label("FacebookSignOut", fb.gameObject, 0f, 0f, "");
         t.bonusLunaLabel = Label("FacebookBonusLunas", option, 0f, -0.55f, "Sign in to Facebook: +1000 lunas");
+        Button<ClickToPlayTutorial>("TutorialReplayBtn", option, 0f, -0.8f, 2);
         Button<ClickMenu>("OptionBackBtn", option, -1.4f, 0.85f, 2).menuNum = 1;
     }
 

@@ -20,6 +20,14 @@ public class CutsceneTutorialTests : Game
         for (int i = 0; i < n; i++) Do(C("frames 10 tap Skip"));
     }
 
+    // From the top back down to the middle lane, where the tutorial's Lunas run.
+    static void DownToTheMiddleLane()
+    {
+        Do(C("axis Vertical -1"));
+        Assert.True(Until(() => PetScript_tutorial.curPurumiPosition.y < 0.6f));
+        Do(C("axis Vertical 0"));
+    }
+
     [Fact]
     public void OpeningShowsItsFramesInTurnThenBringsTheTutorialPopupForward()
     {
@@ -78,7 +86,7 @@ public class CutsceneTutorialTests : Game
         string board = Run(C(tutorial));
         Assert.Contains("Tutorial section number: 1", board);
         Assert.Contains("Tutorial goal 1: Tilt to move Purumi up and down.", board);
-        // Section 1's map puts two tap prompts before its Lunas.
+        // Section 1's map puts two tap prompts beside its Lunas' lane.
         Do(C("frames 80"));
         Assert.Equal(2, Engine.objects.Count(o => o.name == "tap(Clone)" && o.activeSelf));
 
@@ -118,6 +126,28 @@ public class CutsceneTutorialTests : Game
     }
 
     [Fact]
+    public void TheLightFallsWhileNothingIsEatenAndItsRunningOutFailsTheSectionUntilLunasRaiseIt()
+    {
+        // Flown at the top, over section 1's Lunas.
+        Run(C(tutorial + " axis Vertical 1"));
+        Assert.True(Until(() => CharacterScript.TutFailed));
+        Assert.Equal(0, gVariables.gCurCoins);
+        string failed = Do(C("frames 1"));
+        Assert.Contains("light 0 of 45, level 0, near death", failed);
+        Assert.Contains("Section failed: Let's Try again!", failed);
+        Assert.Equal(1, respawnThings_tutorial.nStageIdx);
+
+        // On the retry, down in the Lunas' lane, they raise the light.
+        Assert.True(Until(() => !gVariables.gIsGameOver));
+        DownToTheMiddleLane();
+        Assert.True(Until(() => gVariables.gCurCoins > 0));
+        int light = gVariables.gLightStatus;
+        Do(C("frames 10"));
+        Assert.True(gVariables.gLightStatus > light);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
     public void SkipEndsEachSectionAndAfterTheLastSavesTheFlagAndLoadsTheStage()
     {
         Assert.DoesNotContain("Tutorial goal 1", Run(C(tutorial + " tap Skip")));
@@ -130,9 +160,8 @@ public class CutsceneTutorialTests : Game
         Assert.Equal(1, PlayerPrefs.GetInt("TutorialFlag"));
         Assert.False(gVariables.isTutorial);
 
-        // Played again once the flag is saved, it ends in the title instead.
-        Engine.LoadNow(9);
-        Do(C("frames 30"));
+        // Played again from the Option menu once the flag is saved, it ends there.
+        Assert.StartsWith("scene 9", Run(C("frames 60 click OptionBtn click TutorialReplayBtn frames 30")));
         SkipSections(7);
         string title = Do(C("frames 30"));
         Assert.StartsWith("scene 2", title);
@@ -140,13 +169,43 @@ public class CutsceneTutorialTests : Game
         Assert.Empty(Engine.errors);
     }
 
+    // The special's tap once section 7's monsters are near, no section failing on the way.
+    static void TapPinasSpecial()
+    {
+        Assert.True(Until(() => CharacterScript.TutFailed || respawnThings_tutorial.nStageIdx == 14 && respawnThings_tutorial.idx >= 94));
+        Assert.False(CharacterScript.TutFailed);
+        Assert.Contains("Pina's special ready", Do());
+        Host.Tap("pina special");
+    }
+
     [Fact]
-    public void LastSectionIsWonByPinasSpecial()
+    public void AfterAFailedSection2TheOthersArePlayedAndSection7IsWonByPinasSpecial()
+    {
+        // Section 2 flown over at the top: it fails, and the special is parked while the game is over.
+        Run(C(tutorial + " frames 335 axis Vertical 1"));
+        Assert.True(Until(() => CharacterScript.TutFailed));
+        Assert.Contains("Pina's special hidden", Do(C("frames 1")));
+        Assert.Equal(3, respawnThings_tutorial.nStageIdx);
+        Assert.True(Until(() => !CharacterScript.TutFailed));
+        DownToTheMiddleLane();
+        // Replayed, it passes, and the Lunas keep the light up through the others.
+        Assert.True(Until(() => respawnThings_tutorial.nStageIdx == 5));
+        TapPinasSpecial();
+        Assert.StartsWith("scene 3", Do(C("frames 260")));
+        Assert.Equal(1, PlayerPrefs.GetInt("TutorialFlag"));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void LastSectionMissedIsRetriedAndWonByPinasSpecial()
     {
         Run(C(tutorial));
         SkipSections(6);
-        Do(C("frames 208"));
-        Host.Tap("pina special");
+        Assert.True(Until(() => CharacterScript.TutFailed));
+        Assert.Equal(0, respawnThings_tutorial.sec_cleared_7);
+        Assert.Equal(13, respawnThings_tutorial.nStageIdx);
+        Assert.True(Until(() => !CharacterScript.TutFailed));
+        TapPinasSpecial();
         Do(C("frames 60"));
         Assert.True(respawnThings_tutorial.sec_cleared_7 >= 1);
         Assert.Contains("Start message: Let's go!", Do(C("frames 110")));

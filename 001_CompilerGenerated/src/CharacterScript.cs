@@ -17,6 +17,8 @@ public class CharacterScript : MonoBehaviour {
 	public static bool TutFailed;
 	
 	private tk2dAnimatedSprite anim;
+	private Transform special;
+	private float specialZ;
 	
 	public void Awake () {
 		anim = (tk2dAnimatedSprite)GetComponent(typeof(tk2dAnimatedSprite));
@@ -26,12 +28,25 @@ public class CharacterScript : MonoBehaviour {
 	
 	public void Start () {
 		anim.Play(pinaSprite[pinaSpriteIdx][0]);
+		special = GameObject.FindWithTag("pina special").transform;
+		specialZ = special.position.z;
 	}
 	
 	public void Update () {
 		if( gVariables.gIsPauseMode ) anim.Pause();
 		else if( anim.Paused ) anim.Resume();
 		if( gVariables.gIsPauseMode || gVariables.purangiPhase != 0 ) return;
+		
+		// Once a failed tutorial section has restarted, her special (parked at z 7 while the game
+		// was over) is back where it was, unless it was used.
+		if( TutFailed && !gVariables.gIsGameOver ) {
+			TutFailed = false;
+			if( special ) {
+				Vector3 sp = special.position;
+				sp.z = specialZ;
+				special.position = sp;
+			}
+		}
 		
 		// She runs at the pet's height within her limits, and runs back to her place after the
 		// blitz has left her behind.

@@ -24,7 +24,8 @@ public class ControlOverlay : MonoBehaviour {
 		// No fading while stopped, dashing, keeping the light or in a special move.
 		if(!lockOverlay && !gVariables.gIsGameOver && gVariables.gDashPhase == 0 && gVariables.gSpecialPhase != 3
 			&& gVariables.purangiPhase == 0 && !gVariables.pinaSpecialPhase) {
-			// A run resumed after the pet fell asleep (save-me) starts with the first light again.
+			// A run resumed after the pet fell asleep (save-me, tutorial retry) starts with the
+			// first light again.
 			if(gVariables.gLightStatus <= 0)
 				gVariables.gLightStatus = 15;
 			
@@ -37,8 +38,12 @@ public class ControlOverlay : MonoBehaviour {
 			
 			if(gVariables.gLightStatus <= 0) {
 				gVariables.gLightStatus = 0;
-				gVariables.resultD.setDeathType(5);
-				gVariables.gfDmged();
+				if(gVariables.isTutorial) {
+					gVariables.gfDmged_tutorial();
+				} else {
+					gVariables.resultD.setDeathType(5);
+					gVariables.gfDmged();
+				}
 			}
 		}
 		
