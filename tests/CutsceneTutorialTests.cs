@@ -215,24 +215,6 @@ public class CutsceneTutorialTests : Game
     }
 
     [Fact]
-    public void ChapterCutscenesFollowStages7And19AndGoBackToTheTitleAfter3Seconds()
-    {
-        foreach (int stage in new[] { 7, 19 })
-        {
-            Run(C("frames 60"));
-            gVariables.stControl.setCurStage(stage);
-            Engine.LoadNow(3);
-            Do(C("frames 5"));
-            gVariables.clearStage();
-            string cutscene = stage == 7 ? "scene 10" : "scene 8";
-            Assert.StartsWith(cutscene, Do(C("frames 16")));
-            Assert.StartsWith(cutscene, Do(C("frames 88")));
-            Assert.StartsWith("scene 2", Do(C("frames 3")));
-        }
-        Assert.Empty(Engine.errors);
-    }
-
-    [Fact]
     public void WhiteSheetsFadeFromTheFrontThenPark()
     {
         // Scene 1's (WhiteOut2) fades over a second, the chapter cutscene's (WhiteOut) over half a second.

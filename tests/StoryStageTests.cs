@@ -277,7 +277,7 @@ public class StoryStageTests : Game
     }
 
     [Fact]
-    public void ClearingStageSevenOrNineteenLoadsTheChapterCutsceneInstead()
+    public void ClearingStageSevenOrNineteenLoadsTheChapterCutsceneWhichGoesBackToTheTitleAfter3Seconds()
     {
         // The run to their end is long: the distance is put there.
         foreach ((int stage, int scene) in new[] { (7, 10), (19, 8), (6, 2) })
@@ -286,6 +286,10 @@ public class StoryStageTests : Game
             gVariables.gCurPos = hMaps.stages[stage][4] + 5.1f;
             Assert.StartsWith("scene " + scene, Do(C("frames 20")));
             Assert.Equal(1, gVariables.resultD.getCleared());
+            if (scene == 2) continue;
+            // The chapter cutscene goes back to the title after 3 seconds.
+            Assert.StartsWith("scene " + scene, Do(C("frames 85")));
+            Assert.StartsWith("scene 2", Do(C("frames 3")));
         }
         Assert.Empty(Engine.errors);
     }
