@@ -160,11 +160,11 @@ public static class Host
         Engine.Frame();
     }
 
-    // The mouse goes down on the active collider tagged so for one frame, and up the next.
+    // The mouse goes down on the collider on screen tagged so for one frame, and up the next.
     public static void Tap(string tag)
     {
-        GameObject go = Engine.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy && o.GetComponent(typeof(Collider)) != null);
-        if (go == null) throw new ArgumentException("no active collider tagged '" + tag + "'");
+        GameObject go = Engine.objects.FirstOrDefault(o => o.tag == tag && Shown(o) && o.GetComponent(typeof(Collider)) != null);
+        if (go == null) throw new ArgumentException("nothing tagged '" + tag + "' on screen");
         Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
         Input.buttonDown[0] = true;
         Engine.Frame();

@@ -392,6 +392,8 @@ public class StoryStageTests : Game
     public void PauseIsRefusedWhileLockedOrInASpecialAndResumeCountsThreeTwoOne()
     {
         Stage(0);
+        // The game-over panel's Back is parked off screen while the run goes on: no finger reaches it.
+        Assert.Throws<ArgumentException>(() => Host.Tap("gameover_back"));
         Do(C("tap Pause_button"));
         Assert.False(gVariables.gIsPauseMode);
 
