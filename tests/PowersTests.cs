@@ -107,6 +107,9 @@ public class PowersTests : Game
         Assert.Equal(bonus + 30, gVariables.gBonusPoints);
         Assert.Contains("Bonus score: +30", Host.Show());
         Assert.True(Until(() => !gPetStatus.laserPhase, 30));
+        // The flame's end leaves the pet immortal for half a second.
+        Assert.True(PetScript.immortalPhase);
+        Assert.True(Until(() => !PetScript.immortalPhase, 20));
         Assert.False(gVariables.gIsFailed);
         Assert.Empty(Engine.errors);
     }
@@ -422,6 +425,9 @@ public class PowersTests : Game
         Checkpoint(18, 180f);
         Assert.True(Until(() => gVariables.bossPhase == 2, 600));
         Assert.Contains("boss rhino, health 140", Host.Show());
+        // Purangi is greyed out for the fight, its charges kept.
+        Engine.Frame();
+        Assert.Equal("purangi_inactive", ((tk2dAnimatedSprite)Engine.Find("Purangi button").GetComponent(typeof(tk2dAnimatedSprite))).clipName);
         // The fight lasts half a minute under the maces; the run goes on from just short of the end.
         gVariables.gCurPos = hMaps.stages[15][4] + 4.9f;
         Assert.True(Until(() => gVariables.gIsFailed, 10));

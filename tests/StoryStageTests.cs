@@ -151,6 +151,12 @@ public class StoryStageTests : Game
             Assert.Contains(table, p => placed[k].All(c => Column(p, c.Key, 8) == c.Value));
         }
         Assert.Contains(placed[2].Values, c => c.Contains("bird@"));
+
+        // Stage 1's section 2 (code 10: a pinkme, then an easy section) picks an easy pattern not yet used.
+        Stage(1);
+        int[] picked = Placed(3).Select(s => Array.FindIndex(hOrbs.section_easy, p => s.All(c => Column(p, c.Key, 0) == c.Value))).ToArray();
+        Assert.DoesNotContain(-1, picked);
+        Assert.NotEqual(picked[1], picked[2]);
         Assert.Empty(Engine.errors);
     }
     [Fact]

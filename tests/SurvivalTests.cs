@@ -157,6 +157,20 @@ public class SurvivalTests : Game
         Assert.Empty(Engine.errors);
     }
 
+    // Signed in with no friend ranked, the break shows the best score and what remains, as signed out.
+    [Fact]
+    public void SignedInAloneTheBreakShowsTheBestScoreAndWhatRemains()
+    {
+        PlayerPrefs.SetString("Infinite Data", "1500 0 0 0 0 0");
+        Run(C("frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60 click SurvivalGoBtn"));
+        Assert.Equal(1, TitleMain.FBrankStringLength);
+        Assert.True(Until(() => SurvivalBreak.slideinPhase == 2));
+        string shown = Host.Show();
+        Assert.Contains("Best score: 1500", shown);
+        Assert.Contains("Remaining score: " + (1500 - Score()), shown);
+        Assert.Empty(Engine.errors);
+    }
+
     [Fact]
     public void WithFacebookTheBreakAndTheResultPlaceThePlayerAmongTheNearestRanks()
     {

@@ -83,7 +83,7 @@ public class ControlBear : MonoBehaviour {
 			if( position.x > 1f ) position.x = position.x - gVariables.gCurSpeed*Time.deltaTime*0.5f;
 			
 			// Once dead the bear keeps walking in but no longer attacks or moves vertically.
-			if(health <= 0) return;
+			if(health <= 0) { trans.position = position; return; }
 			
 			// Setting the timer to -10 or -20 blocks repeats; playBearAnim resets it to 0 to arm
 			// the next attack.

@@ -127,16 +127,16 @@ public class ControlPurumiSet : MonoBehaviour {
 					}
 				} else {
 					if (-1 > accelerationBase - gAcceleration.border &&
-							-1 + ((accelerationBase - gAcceleration.border) + 1) > accelerationX) {
+							-1 - ((accelerationBase - gAcceleration.border) + 1) > accelerationX) {
 						deltaY = gMovingPurumi.deltaY1;
 					} else if (-1 > accelerationBase - gAcceleration.limit1 &&
-							-1 + ((accelerationBase - gAcceleration.limit1) + 1) > accelerationX) {
+							-1 - ((accelerationBase - gAcceleration.limit1) + 1) > accelerationX) {
 						deltaY = gMovingPurumi.deltaY2;
 					} else if (-1 > accelerationBase - gAcceleration.limit2 &&
-							-1 + ((accelerationBase - gAcceleration.limit2) + 1) > accelerationX) {
+							-1 - ((accelerationBase - gAcceleration.limit2) + 1) > accelerationX) {
 						deltaY = gMovingPurumi.deltaY3;
 					} else if (-1 > accelerationBase - gAcceleration.limit3 &&
-							-1 + ((accelerationBase - gAcceleration.limit3) + 1) > accelerationX) {
+							-1 - ((accelerationBase - gAcceleration.limit3) + 1) > accelerationX) {
 						deltaY = gMovingPurumi.deltaY4;
 					} else if (-1 > accelerationBase - gAcceleration.limit4) {
 						deltaY = gMovingPurumi.deltaY5;

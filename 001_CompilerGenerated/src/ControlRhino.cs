@@ -74,7 +74,7 @@ public class ControlRhino : MonoBehaviour {
 			position = trans.position;
 			if( position.x > 1f ) position.x = position.x - gVariables.gCurSpeed*Time.deltaTime*0.5f;
 			
-			if(health <= 0) return;
+			if(health <= 0) { trans.position = position; return; }
 			
 			// Two mace throws per attack cycle, at 0.5 s and 0.7 s, each blocked by -10 until
 			// playRhinoAnim resets the timers.

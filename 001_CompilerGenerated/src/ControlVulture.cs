@@ -61,7 +61,7 @@ public class ControlVulture : MonoBehaviour {
 			position = trans.position;
 			if (position.x >1) position.x = position.x - gVariables.gCurSpeed  * Time.deltaTime * 0.5f;
 			
-			if (health <= 0) return;
+			if (health <= 0) { trans.position = position; return; }
 			
 			if (elapsedTime1 > 0.5f) {
 				elapsedTime1 = -10;

@@ -1187,7 +1187,7 @@ public class PetScript : MonoBehaviour {
 	
 	public static void fLaserFxDelegate() {
 		gPetStatus.laserPhase = false;
-		makePurumiImmortal();
+		gVariables.gPurumiAnim.StartCoroutine(makePurumiImmortal());
 	}
 	
 	public static void fShieldExpireFxDelegate() {
@@ -1333,7 +1333,8 @@ public class PetScript : MonoBehaviour {
 			
 			SurvivalBreak.slideinPhase = 1;
 		} else {
-			audio.PlayOneShot(acStageClear);
+			if(gameData.optionSfx == 0)
+				audio.PlayOneShot(acStageClear);
 			
 			StageCleared.text = "Stage Cleared!";
 			StageCleared.Commit();

@@ -55,10 +55,14 @@ public class Purangi : MonoBehaviour {
 			
 			Destroy(hit.gameObject);
 			
+			// The orb collected here adds one coin before the layout check below.
+			gVariables.OrbTextMesh.text = "" + (++gVariables.gCurCoins);
+			gVariables.OrbTextMesh.Commit();
+			
 			//text control
 			if( Screen.width == 1136 && Screen.height == 640 ) {
-				// Checked before the increment below, so the shift happens one orb after the digit
-				// count grows.
+				// Checked after the increment above, so the shift happens with the orb that adds
+				// a digit.
 				if( gVariables.gCurCoins >= 1000 ) {
 					var v = 0.74f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
@@ -118,9 +122,6 @@ public class Purangi : MonoBehaviour {
 					gVariables.OrbImage.position = orbImgPos;
 				}					
 			}
-			// The orb collected here adds one coin after the layout check above.
-			gVariables.OrbTextMesh.text = "" + (++gVariables.gCurCoins);
-			gVariables.OrbTextMesh.Commit();
 			
 			if( gVariables.gLightStatus < gVariables.gLightMax ){
 				// Light gains less or more at level 0 via its own step, and only while below

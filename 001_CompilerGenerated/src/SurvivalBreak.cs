@@ -493,8 +493,8 @@ public class SurvivalBreak : MonoBehaviour
 		    	{
 					SetX(trans, -0.67f);
 					deltaTime = 0;
-					// Not FB Login
-			    	if(!FacebookAndroid.isSessionValid())
+					// Not FB Login, or no ranking shown: the personal-best layout is in front (z 0)
+			    	if(inactiveSet.transform.position.z == 0)
 					{
 						if((int)(gVariables.gTotalDist_inf * gVariables.gDistanceScorePerSec) + gVariables.gBonusPoints > gVariables.infD.getMaxScore())
 						{

@@ -95,10 +95,14 @@ public class TakeAllOrb : MonoBehaviour {
 
 		    var transformClone = Instantiate(takeAllFx, hit.gameObject.transform.position, Quaternion.identity);
 
+		    // Prefix increment: the coin total rises by one and the new value is shown. Commit is
+		    // needed for the tk2d text mesh to rebuild.
+		    gVariables.OrbTextMesh.text = string.Empty + (++gVariables.gCurCoins);
+			gVariables.OrbTextMesh.Commit();
 
 			// Moves the coin icon left as the counter gains digits. Offsets are tuned separately
 			// for a 1136x640 screen, for Android, and for everything else. The thresholds test the
-			// count before this pickup's increment.
+			// count after this pickup's increment.
 			if(Screen.width == 1136 && Screen.height == 640) {
 				if(gVariables.gCurCoins>=1000) {
 		            var xPos = gVariables.OrbImage.position;
@@ -142,11 +146,6 @@ public class TakeAllOrb : MonoBehaviour {
 				    gVariables.OrbImage.position = xPos;
 				}
 			}
-
-		    // Prefix increment: the coin total rises by one and the new value is shown. Commit is
-		    // needed for the tk2d text mesh to rebuild.
-		    gVariables.OrbTextMesh.text = string.Empty + (++gVariables.gCurCoins);
-			gVariables.OrbTextMesh.Commit();
 
 		    if(gVariables.gDashPhase == 0) {
 				if(gVariables.gLightStatus < gVariables.gLightMax) {

@@ -1673,7 +1673,7 @@ public class TitleMain : MonoBehaviour
                     {
                         for (int j = 0; j < aTempString.Length - 1; j++)
                         {
-                            if (int.Parse(aTempString[j].Split(' ')[0]) < gVariables.infD.getMaxScore())
+                            if (int.Parse(aTempString[j].Split(' ')[1]) < gVariables.infD.getMaxScore())
                             {
                                 FBmyRank = j;
                                 break;

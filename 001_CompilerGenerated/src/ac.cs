@@ -188,12 +188,11 @@ public class ac : MonoBehaviour {
                         }
                         
                         // Space does the same as a tap with no position test; both are checked in
-                        // one frame, but the first to succeed sets purangiPhase, and only the
-                        // following frame is blocked, so a tap and space in the same frame each
-                        // spend a charge when at least two remain.
+                        // one frame, so space is refused once a tap has set purangiPhase, and a
+                        // tap and space in the same frame spend one charge.
                         if(true == Input.GetKeyDown("space"))
                         {
-                            if(gameData.spPurangi > (0) && false == gVariables.pinaSpecialPhase)
+                            if(gameData.spPurangi > (0) && false == gVariables.pinaSpecialPhase && gVariables.purangiPhase == (0))
                             {
                                 gameData.spPurangi = gameData.spPurangi - 1;
                                 gVariables.purangiPhase = 1;
@@ -229,9 +228,9 @@ public class ac : MonoBehaviour {
                     }
                     else
                     {
-                        // isUsedInSurvival is checked so a remaining charge does not re-enable the
-                        // icon after a survival use.
-                        if((gameData.spPurangi) > (0) && false == isActive && false == isUsedInSurvival)
+                        // isUsedInSurvival and bossPhase are checked so a remaining charge does not
+                        // re-enable the icon after a survival use or during a boss fight.
+                        if((gameData.spPurangi) > (0) && false == isActive && false == isUsedInSurvival && gVariables.bossPhase == 0)
                         {
                             isActive = true;
                             anim.Play("purangi_active");

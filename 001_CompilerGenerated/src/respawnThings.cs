@@ -209,7 +209,7 @@ public class respawnThings : MonoBehaviour {
 			}
 
 
-			var t = hMaps.stage_maps[nCurrentStage][nStageIdx];
+			var t = nCurSection;
 			if(t == 0) {
 				nRndE   = Random.Range(0, nArraySizeEasy);
 
@@ -224,6 +224,7 @@ public class respawnThings : MonoBehaviour {
 				if((++idx_easy) >= nEasyLen) {
 					for(var i=0;i<nEasyLen;++i)
 						aCountEasy[i] = 0;
+					idx_easy = 0;
 				}
 			}else if(t == 1) {
 				nRndN   = Random.Range(0, nArraySizeNormal);
@@ -237,6 +238,7 @@ public class respawnThings : MonoBehaviour {
 				if((++idx_normal) >= nNormalLen) {
 					for(var i=0;i<nNormalLen;++i)
 						aCountNormal[i] = 0;
+					idx_normal = 0;
 				}
 			}else if(t == 2) {
 				nRndH   = Random.Range(0, nArraySizeHard);
@@ -249,6 +251,7 @@ public class respawnThings : MonoBehaviour {
 				if((++idx_hard) >= nHardLen) {
 					for(var i=0;i<nHardLen;++i)
 						aCountHard[i] = 0;
+					idx_hard = 0;
 				}
 			}else if(t == 3) {
 				nRndC   = Random.Range(0, nArraySizeCrazy);
@@ -261,6 +264,7 @@ public class respawnThings : MonoBehaviour {
 				if((++idx_crazy) >= nCrazyLen) {
 					for(var i=0;i<nCrazyLen;++i)
 						aCountCrazy[i] = 0;
+					idx_crazy = 0;
 				}
 			}else if(t == 4) {
 				nRndBE  = Random.Range(0, nArraySizeBEasy);
@@ -272,6 +276,7 @@ public class respawnThings : MonoBehaviour {
 				if((++idx_beasy) >= nBEasyLen) {
 					for(var i=0;i<nBEasyLen;++i)
 						aCountBEasy[i] = 0;
+					idx_beasy = 0;
 				}
 			}else if(t == 5) {
 				nRndBN  = Random.Range(0, nArraySizeBNormal);
@@ -283,6 +288,7 @@ public class respawnThings : MonoBehaviour {
 				if((++idx_bnormal) >= nBNormalLen) {
 					for(var i=0;i<nBNormalLen;++i)
 						aCountBNormal[i] = 0;
+					idx_bnormal = 0;
 				}
 			}else if(t == 6) {
 				nRndBH  = Random.Range(0, nArraySizeBHard);
@@ -294,6 +300,7 @@ public class respawnThings : MonoBehaviour {
 				if((++idx_bhard) >= nBHardLen) {
 					for(var i=0;i<nBHardLen;++i)
 						aCountBHard[i] = 0;
+					idx_bhard = 0;
 				}
 			}
             idx = 0;

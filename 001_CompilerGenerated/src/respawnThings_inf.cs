@@ -190,7 +190,7 @@ public class respawnThings_inf : MonoBehaviour
                 nCurSection -= 10;
             }
             
-            sectionType = hSurvivalMap.stage_maps_inf[nCurrentStage][nStageIdx];
+            sectionType = nCurSection;
             if (sectionType == 0)
             {
                 nRndE = UnityEngine.Random.Range(0, nArraySizeEasy);
@@ -212,6 +212,7 @@ public class respawnThings_inf : MonoBehaviour
                     {
                         aCountEasy[j] = 0;
                     }
+                    idx_easy = 0;
                 }
             }
             else if (sectionType == 1)
@@ -229,6 +230,7 @@ public class respawnThings_inf : MonoBehaviour
                     {
                         aCountNormal[j] = 0;
                     }
+                    idx_normal = 0;
                 }
             }
             else if (sectionType == 2)
@@ -246,6 +248,7 @@ public class respawnThings_inf : MonoBehaviour
                     {
                         aCountHard[j] = 0;
                     }
+                    idx_hard = 0;
                 }
             }
             else if (sectionType == 3)
@@ -263,6 +266,7 @@ public class respawnThings_inf : MonoBehaviour
                     {
                         aCountCrazy[j] = 0;
                     }
+                    idx_crazy = 0;
                 }
             }
             else if (sectionType == 4)
@@ -280,6 +284,7 @@ public class respawnThings_inf : MonoBehaviour
                     {
                         aCountBEasy[j] = 0;
                     }
+                    idx_beasy = 0;
                 }
             }
             else if (sectionType == 5)
@@ -297,6 +302,7 @@ public class respawnThings_inf : MonoBehaviour
                     {
                         aCountBNormal[j] = 0;
                     }
+                    idx_bnormal = 0;
                 }
             }
             else if (sectionType == 6)
@@ -314,6 +320,7 @@ public class respawnThings_inf : MonoBehaviour
                     {
                         aCountBHard[j] = 0;
                     }
+                    idx_bhard = 0;
                 }
             }
             

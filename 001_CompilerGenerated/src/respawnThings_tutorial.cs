@@ -252,7 +252,8 @@ public class respawnThings_tutorial : MonoBehaviour {
 	
 	/// <summary>
 	/// Resets the section after a 3 second failure message and returns idx to 0 with size 10.
-	/// nStageIdx is left as it was, so the same section replays.
+	/// gVariables.gfDmged_tutorial has stepped nStageIdx back to the gap before the section, so
+	/// these ten columns end the gap and the same section replays from its intro.
 	/// </summary>
 	public virtual System.Collections.IEnumerator isFailed(){
 		gVariables.gContinuousCoinNum = 0;
