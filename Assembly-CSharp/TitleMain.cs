@@ -346,9 +346,8 @@ public class TitleMain : MonoBehaviour
             objLunaLeft.transform.position = tempV3;
 
             // mid
-            int tempScreenWidth = 570;
             tempV3 = objLunaMid.transform.localScale;
-            tempV3.x = tempScreenWidth;
+            tempV3.x = 570;
             objLunaMid.transform.localScale = tempV3;
         }
         else if (gameData.totalLuna > 10000)
@@ -359,9 +358,8 @@ public class TitleMain : MonoBehaviour
             objLunaLeft.transform.position = tempV3;
 
             // mid
-            int tempScreenWidth = 450;
             tempV3 = objLunaMid.transform.localScale;
-            tempV3.x = tempScreenWidth;
+            tempV3.x = 450;
             objLunaMid.transform.localScale = tempV3;
         }
 
@@ -908,8 +906,7 @@ public class TitleMain : MonoBehaviour
 
                     #region FacebookPanel 처리
                     // 이미 등록된 랭킹 출력물은 지움
-                    int childCount = FacebookRankAnchor.childCount;
-                    for (int i = childCount - 1; i >= 0; i--)
+                    for (int i = FacebookRankAnchor.childCount - 1; i >= 0; i--)
                         Destroy(FacebookRankAnchor.GetChild(i).gameObject);
 
                     if (FacebookAndroid.isSessionValid())
