@@ -698,36 +698,36 @@ public class TitleMain : MonoBehaviour
                         NGUITools.SetActive(stg2_on, true);
                         NGUITools.SetActive(stg2_off, false);
 
-                        int temp_idx = hMaps.stages[gVariables.stControl.getBaseStage() + 1][3];
-                        if (temp_idx == 0)
+                        int stars = hMaps.stages[gVariables.stControl.getBaseStage() + 1][3];
+                        if (stars == 0)
                         {
                             NGUITools.SetActive(stg2_star[0], false);
                             NGUITools.SetActive(stg2_star[1], false);
                             NGUITools.SetActive(stg2_star[2], false);
                             NGUITools.SetActive(stg2_star[3], false);
                         }
-                        else if (temp_idx == 1)
+                        else if (stars == 1)
                         {
                             NGUITools.SetActive(stg2_star[0], true);
                             NGUITools.SetActive(stg2_star[1], false);
                             NGUITools.SetActive(stg2_star[2], false);
                             NGUITools.SetActive(stg2_star[3], false);
                         }
-                        else if (temp_idx == 2)
+                        else if (stars == 2)
                         {
                             NGUITools.SetActive(stg2_star[0], true);
                             NGUITools.SetActive(stg2_star[1], true);
                             NGUITools.SetActive(stg2_star[2], false);
                             NGUITools.SetActive(stg2_star[3], false);
                         }
-                        else if (temp_idx == 3)
+                        else if (stars == 3)
                         {
                             NGUITools.SetActive(stg2_star[0], true);
                             NGUITools.SetActive(stg2_star[1], true);
                             NGUITools.SetActive(stg2_star[2], true);
                             NGUITools.SetActive(stg2_star[3], false);
                         }
-                        else if (temp_idx == 4)
+                        else if (stars == 4)
                         {
                             NGUITools.SetActive(stg2_star[0], true);
                             NGUITools.SetActive(stg2_star[1], true);
@@ -746,36 +746,36 @@ public class TitleMain : MonoBehaviour
                         NGUITools.SetActive(stg3_on, true);
                         NGUITools.SetActive(stg3_off, false);
 
-                        int temp_idx = hMaps.stages[gVariables.stControl.getBaseStage() + 2][3];
-                        if (temp_idx == 0)
+                        int stars = hMaps.stages[gVariables.stControl.getBaseStage() + 2][3];
+                        if (stars == 0)
                         {
                             NGUITools.SetActive(stg3_star[0], false);
                             NGUITools.SetActive(stg3_star[1], false);
                             NGUITools.SetActive(stg3_star[2], false);
                             NGUITools.SetActive(stg3_star[3], false);
                         }
-                        else if (temp_idx == 1)
+                        else if (stars == 1)
                         {
                             NGUITools.SetActive(stg3_star[0], true);
                             NGUITools.SetActive(stg3_star[1], false);
                             NGUITools.SetActive(stg3_star[2], false);
                             NGUITools.SetActive(stg3_star[3], false);
                         }
-                        else if (temp_idx == 2)
+                        else if (stars == 2)
                         {
                             NGUITools.SetActive(stg3_star[0], true);
                             NGUITools.SetActive(stg3_star[1], true);
                             NGUITools.SetActive(stg3_star[2], false);
                             NGUITools.SetActive(stg3_star[3], false);
                         }
-                        else if (temp_idx == 3)
+                        else if (stars == 3)
                         {
                             NGUITools.SetActive(stg3_star[0], true);
                             NGUITools.SetActive(stg3_star[1], true);
                             NGUITools.SetActive(stg3_star[2], true);
                             NGUITools.SetActive(stg3_star[3], false);
                         }
-                        else if (temp_idx == 4)
+                        else if (stars == 4)
                         {
                             NGUITools.SetActive(stg3_star[0], true);
                             NGUITools.SetActive(stg3_star[1], true);
@@ -794,36 +794,36 @@ public class TitleMain : MonoBehaviour
                         NGUITools.SetActive(stg4_on, true);
                         NGUITools.SetActive(stg4_off, false);
 
-                        int temp_idx = hMaps.stages[gVariables.stControl.getBaseStage() + 3][3];
-                        if (temp_idx == 0)
+                        int stars = hMaps.stages[gVariables.stControl.getBaseStage() + 3][3];
+                        if (stars == 0)
                         {
                             NGUITools.SetActive(stg4_star[0], false);
                             NGUITools.SetActive(stg4_star[1], false);
                             NGUITools.SetActive(stg4_star[2], false);
                             NGUITools.SetActive(stg4_star[3], false);
                         }
-                        else if (temp_idx == 1)
+                        else if (stars == 1)
                         {
                             NGUITools.SetActive(stg4_star[0], true);
                             NGUITools.SetActive(stg4_star[1], false);
                             NGUITools.SetActive(stg4_star[2], false);
                             NGUITools.SetActive(stg4_star[3], false);
                         }
-                        else if (temp_idx == 2)
+                        else if (stars == 2)
                         {
                             NGUITools.SetActive(stg4_star[0], true);
                             NGUITools.SetActive(stg4_star[1], true);
                             NGUITools.SetActive(stg4_star[2], false);
                             NGUITools.SetActive(stg4_star[3], false);
                         }
-                        else if (temp_idx == 3)
+                        else if (stars == 3)
                         {
                             NGUITools.SetActive(stg4_star[0], true);
                             NGUITools.SetActive(stg4_star[1], true);
                             NGUITools.SetActive(stg4_star[2], true);
                             NGUITools.SetActive(stg4_star[3], false);
                         }
-                        else if (temp_idx == 4)
+                        else if (stars == 4)
                         {
                             NGUITools.SetActive(stg4_star[0], true);
                             NGUITools.SetActive(stg4_star[1], true);
@@ -837,36 +837,36 @@ public class TitleMain : MonoBehaviour
                         NGUITools.SetActive(stg4_off, true);
                     }
 
-                    int temp_idx1 = hMaps.stages[gVariables.stControl.getBaseStage()][3];
-                    if (temp_idx1 == 0)
+                    int firstStageStars = hMaps.stages[gVariables.stControl.getBaseStage()][3];
+                    if (firstStageStars == 0)
                     {
                         NGUITools.SetActive(stg1_star[0], false);
                         NGUITools.SetActive(stg1_star[1], false);
                         NGUITools.SetActive(stg1_star[2], false);
                         NGUITools.SetActive(stg1_star[3], false);
                     }
-                    else if (temp_idx1 == 1)
+                    else if (firstStageStars == 1)
                     {
                         NGUITools.SetActive(stg1_star[0], true);
                         NGUITools.SetActive(stg1_star[1], false);
                         NGUITools.SetActive(stg1_star[2], false);
                         NGUITools.SetActive(stg1_star[3], false);
                     }
-                    else if (temp_idx1 == 2)
+                    else if (firstStageStars == 2)
                     {
                         NGUITools.SetActive(stg1_star[0], true);
                         NGUITools.SetActive(stg1_star[1], true);
                         NGUITools.SetActive(stg1_star[2], false);
                         NGUITools.SetActive(stg1_star[3], false);
                     }
-                    else if (temp_idx1 == 3)
+                    else if (firstStageStars == 3)
                     {
                         NGUITools.SetActive(stg1_star[0], true);
                         NGUITools.SetActive(stg1_star[1], true);
                         NGUITools.SetActive(stg1_star[2], true);
                         NGUITools.SetActive(stg1_star[3], false);
                     }
-                    else if (temp_idx1 == 4)
+                    else if (firstStageStars == 4)
                     {
                         NGUITools.SetActive(stg1_star[0], true);
                         NGUITools.SetActive(stg1_star[1], true);
