@@ -1610,14 +1610,14 @@ public class TitleMain : MonoBehaviour
     {
         if (curShowing == 4 || curShowing == 5)
         {
-            string[] aTempString = str.Split('_');
-            string[] aTempString1 = null;
+            string[] rankEntries = str.Split('_');
+            string[] entryFields = null;
             int i = 0;
 
             FBmyRank = -1;
-            for (int j = 0; j < aTempString.Length - 1; j++)
+            for (int j = 0; j < rankEntries.Length - 1; j++)
             {
-                if (FBdata.userId == aTempString[j].Split(' ')[2])
+                if (FBdata.userId == rankEntries[j].Split(' ')[2])
                     FBmyRank = j;
             }
 
@@ -1636,41 +1636,41 @@ public class TitleMain : MonoBehaviour
 
             try
             {
-                if (aTempString.Length > 2)
+                if (rankEntries.Length > 2)
                 {
-                    FBrankString = new string[aTempString.Length - 1];
+                    FBrankString = new string[rankEntries.Length - 1];
 
-                    for (int j = 0; j < aTempString.Length - 1; j++)
+                    for (int j = 0; j < rankEntries.Length - 1; j++)
                     {
-                        aTempString1 = aTempString[j].Split(' ');
+                        entryFields = rankEntries[j].Split(' ');
 
                         // FacebookPanel 처리
                         if (gVariables.curScene == 1)
-                            StartCoroutine(makeRankPanel(aTempString1[1], aTempString1[2], aTempString1[3]));
+                            StartCoroutine(makeRankPanel(entryFields[1], entryFields[2], entryFields[3]));
                         // End
 
-                        FBrankString[i++] = aTempString[j];
+                        FBrankString[i++] = rankEntries[j];
 
-                        if (aTempString1[2] == FBdata.userId)
+                        if (entryFields[2] == FBdata.userId)
                         {
                             FBmyRank = j;
 
-                            if (int.Parse(aTempString1[1]) > gVariables.infD.getMaxScore())
-                                gVariables.infD.setMaxScore(int.Parse(aTempString1[1]));
+                            if (int.Parse(entryFields[1]) > gVariables.infD.getMaxScore())
+                                gVariables.infD.setMaxScore(int.Parse(entryFields[1]));
                         }
                     }
 
-                    if (aTempString.Length < 4)
+                    if (rankEntries.Length < 4)
                     {
                         if (gVariables.curScene == 1)
-                            makeFakeRankPanel(4 - aTempString.Length);
+                            makeFakeRankPanel(4 - rankEntries.Length);
                     }
 
                     if (FBmyRank == -1)
                     {
-                        for (int j = 0; j < aTempString.Length - 1; j++)
+                        for (int j = 0; j < rankEntries.Length - 1; j++)
                         {
-                            if (int.Parse(aTempString[j].Split(' ')[1]) < gVariables.infD.getMaxScore())
+                            if (int.Parse(rankEntries[j].Split(' ')[1]) < gVariables.infD.getMaxScore())
                             {
                                 FBmyRank = j;
                                 break;
@@ -1678,16 +1678,16 @@ public class TitleMain : MonoBehaviour
                         }
                     }
                 }
-                else if (aTempString.Length > 1)
+                else if (rankEntries.Length > 1)
                 {
                     FBrankString = new string[1];
 
-                    aTempString1 = aTempString[0].Split(' ');
+                    entryFields = rankEntries[0].Split(' ');
 
                     if (gVariables.curScene == 1)
                     {
                         // FacebookPanel 처리(DIsplay the 1st place data)
-                        StartCoroutine(makeRankPanel(aTempString1[1], aTempString1[2], aTempString1[3]));
+                        StartCoroutine(makeRankPanel(entryFields[1], entryFields[2], entryFields[3]));
                         //End
 
                         // Display the rest
@@ -1695,17 +1695,17 @@ public class TitleMain : MonoBehaviour
                         // End
                     }
 
-                    if (aTempString1[2] == FBdata.userId || int.Parse(aTempString1[1]) < gVariables.infD.getMaxScore())
+                    if (entryFields[2] == FBdata.userId || int.Parse(entryFields[1]) < gVariables.infD.getMaxScore())
                     {
                         FBmyRank = 0;
 
-                        if (aTempString1[2] == FBdata.userId && int.Parse(aTempString1[1]) > gVariables.infD.getMaxScore())
-                            gVariables.infD.setMaxScore(int.Parse(aTempString1[1]));
+                        if (entryFields[2] == FBdata.userId && int.Parse(entryFields[1]) > gVariables.infD.getMaxScore())
+                            gVariables.infD.setMaxScore(int.Parse(entryFields[1]));
                     }
                     else
                         FBmyRank = 1;
 
-                    FBrankString[0] = aTempString[0];
+                    FBrankString[0] = rankEntries[0];
                 }
                 else
                 {
