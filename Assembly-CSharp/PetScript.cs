@@ -79,7 +79,7 @@ public class PetScript : MonoBehaviour {
 	public static float deltaY;
 	public static float deltaYFail;
 	public static Vector3 curPurumiPosition;
-	private int curContLuna;				// number
+	private int comboItemLevel;
 	private bool isLightKeepingPhase;
 	private bool isSlowPhase;
 
@@ -737,15 +737,15 @@ public class PetScript : MonoBehaviour {
 				
 				// continuous orb checking
 				if(hit.tag == gVariables.gContinuousCoinType) {
-					curContLuna = (hit.tag == "Gold Orbs" ? gameData.itemShield : gameData.itemLaser);// number
+					comboItemLevel = (hit.tag == "Gold Orbs" ? gameData.itemShield : gameData.itemLaser);
 					// The combo target is the maximum count minus the shield or laser item level,
 					// so a higher item level reaches the power with fewer orbs; with a maximum of
 					// 6 and item level 1, five orbs in a row are enough.
-					countCombo(++gVariables.gContinuousCoinNum, gVariables.gMaxContinuousCoinNum - curContLuna, hit.tag);
+					countCombo(++gVariables.gContinuousCoinNum, gVariables.gMaxContinuousCoinNum - comboItemLevel, hit.tag);
 					
 					// When the combo completes, the count and type are reset below, so the next
 					// orb of any colour starts a new chain at 1.
-					if(gVariables.gContinuousCoinNum >= (gVariables.gMaxContinuousCoinNum - curContLuna)) {
+					if(gVariables.gContinuousCoinNum >= (gVariables.gMaxContinuousCoinNum - comboItemLevel)) {
 						gVariables.gCurCoins += 4;
 						gVariables.gBonusPoints += 50;
 						

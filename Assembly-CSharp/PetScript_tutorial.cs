@@ -44,7 +44,7 @@ public class PetScript_tutorial : MonoBehaviour {
 	private float      curDist;
 	private float      deltaTime;
 	private Vector3    position;
-	private int 	   curContLuna;
+	private int 	   comboItemLevel;
 
 	public static bool immortalPhase;
 
@@ -471,11 +471,11 @@ public class PetScript_tutorial : MonoBehaviour {
 			// A combo counts only when the orbs are of one colour in a row. A different colour
 			// starts a new run at 1.
 			if (hit.tag == gVariables.gContinuousCoinType) {
-				curContLuna = (hit.tag == "Gold Orbs")? gameData.itemShield : gameData.itemLaser; 
+				comboItemLevel = (hit.tag == "Gold Orbs")? gameData.itemShield : gameData.itemLaser; 
 				// The item upgrade level shortens the combo. For example, a max of 6 with item
 				// level 1 triggers on the 5th orb.
-				countCombo(++gVariables.gContinuousCoinNum, gVariables.gMaxContinuousCoinNum-curContLuna, hit.tag);
-				if (gVariables.gContinuousCoinNum >= (gVariables.gMaxContinuousCoinNum-curContLuna)) {
+				countCombo(++gVariables.gContinuousCoinNum, gVariables.gMaxContinuousCoinNum-comboItemLevel, hit.tag);
+				if (gVariables.gContinuousCoinNum >= (gVariables.gMaxContinuousCoinNum-comboItemLevel)) {
 					// 4 here plus the 1 added for every orb below adds up to the "+5" shown.
 					gVariables.gCurCoins += 4;
 					gVariables.gBonusPoints += 50;
