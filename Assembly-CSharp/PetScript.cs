@@ -455,14 +455,12 @@ public class PetScript : MonoBehaviour {
 						if(gVariables.gSPElapsed <= 2f) {
 							// In the last 2 s of a special item the icon alpha follows sine plus
 							// 1, from 0 to 2, so the icon blinks before the effect ends.
-							float tempFloat = (Mathf.Sin(gVariables.gSPElapsed * 25) + 1);
 							Color tempCol = curSpecialItem.renderer.material.color;
-							tempCol.a = tempFloat;
+							tempCol.a = Mathf.Sin(gVariables.gSPElapsed * 25) + 1;
 			                curSpecialItem.renderer.material.color = tempCol;
 						} else {
-							float tempFloat = 1f;
 							Color tempCol = curSpecialItem.renderer.material.color;
-							tempCol.a = tempFloat;
+							tempCol.a = 1f;
 			                curSpecialItem.renderer.material.color = tempCol;
 						}
 					}
@@ -722,15 +720,13 @@ public class PetScript : MonoBehaviour {
 			
 			// get orbs
 			if(tag == "Gold Orbs" || tag == "Red Orbs") {
-				int curLevel = gVariables.gCurPurumiLevel;
-				
-				if(curLevel == 0 || curLevel == 1) {
+				if(gVariables.gCurPurumiLevel == 0 || gVariables.gCurPurumiLevel == 1) {
 					gVariables.gBonusPoints += 5;
-				} else if(curLevel == 2) {
+				} else if(gVariables.gCurPurumiLevel == 2) {
 					gVariables.gBonusPoints += 7;
-				} else if(curLevel == 3) {
+				} else if(gVariables.gCurPurumiLevel == 3) {
 					gVariables.gBonusPoints += 9;
-				} else if(curLevel == 4) {
+				} else if(gVariables.gCurPurumiLevel == 4) {
 					gVariables.gBonusPoints += 13;
 				}
 				
@@ -1025,8 +1021,7 @@ public class PetScript : MonoBehaviour {
 
 				// The take-all collider is active for 0.2 s, then moved back out of the play
 				// plane.
-				float half = 0.2f;
-				yield return new WaitForSeconds(half);
+				yield return new WaitForSeconds(0.2f);
 
 				takeAllCollider.position = new Vector3(takeAllCollider.position.x, takeAllCollider.position.y, 5);
 				gPetStatus.TakeAllPhase = false;
