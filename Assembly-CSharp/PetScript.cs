@@ -68,7 +68,7 @@ public class PetScript : MonoBehaviour {
 	public Texture2D pinaFace_defeat;
 	
 	// local variable
-	private int curLevel = 1;				// current level to avoid "animCompleteDelegate" execution every sec.
+	private int curLevel = 1;				// level last handled in Update, so a level change is acted on once
 	private float curDist;
 	private float deltaTime;
 	public static int curPurumiLvl = 1;
@@ -498,7 +498,7 @@ public class PetScript : MonoBehaviour {
 		
 				/////// dist ///////
 				if(!gVariables.isDashNBoss) {
-					// Distance only advances while the stage end is no more than 3 units away, or
+					// Distance only advances until the pet is 3 units past the stage end, or
 					// while purangi is off; in purangi the pet stops 3 units past the end.
 					if((gVariables.gCurPos - 3f) <= totalTime || gVariables.purangiPhase == 0) {
 						gVariables.gCurPos += deltaTime * gVariables.gCurSpeed;
