@@ -112,7 +112,7 @@ public class PetScript_tutorial : MonoBehaviour {
 
 	public virtual void Start() {
 		// Stops the device screen from dimming while the level plays.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		trans = transform;
 		gVariables.OrbImage = orbImage;
@@ -121,71 +121,58 @@ public class PetScript_tutorial : MonoBehaviour {
 		// Screen labels are placed by hand for a 1136x640 screen, for Android, and for everything
 		// else. Only the orb icon is moved in the last case.
 		if (Screen.width==1136 && Screen.height == 640) { //iphone 5
-			float posX = 1.575f;
 			Vector3 pbPos = PauseBtn.position;
-			pbPos.x = posX;
+			pbPos.x = 1.575f;
 			PauseBtn.position = pbPos;
 			
-			posX = -1.65f;
 			Vector3 tspos = TextScore.position;
-			tspos.x = posX;
+			tspos.x = -1.65f;
 			TextScore.position = tspos;
 			
-			posX = 1.68f;
 			Vector3 toPos = TextOrb.position;
-			toPos.x = posX;
+			toPos.x = 1.68f;
 			TextOrb.position = toPos;
 			
-			posX = 1.68f;
 			Vector3 blPos = BonusLuna.position;
-			blPos.x = posX;
+			blPos.x = 1.68f;
 			BonusLuna.position = blPos;
 			
-			posX = -1.65f;
 			Vector3 bsPos = BonusScore.position;
-			bsPos.x = posX;
+			bsPos.x = -1.65f;
 			BonusScore.position = bsPos;
 			
-			posX = 1.13f;
 			Vector3 oiPos = gVariables.OrbImage.position;
-			oiPos.x = posX;
+			oiPos.x = 1.13f;
 			gVariables.OrbImage.position = oiPos;
 		}
 		else if (Application.platform == RuntimePlatform.Android) {
-			float posX = 1.425f;
 			Vector3 pbPos = PauseBtn.position;
-			pbPos.x = posX;
+			pbPos.x = 1.425f;
 			PauseBtn.position = pbPos;
 			
-			posX = -1.5f;
 			Vector3 tspos = TextScore.position;
-			tspos.x = posX;
+			tspos.x = -1.5f;
 			TextScore.position = tspos;
 			
-			posX = 1.53f;
 			Vector3 toPos = TextOrb.position;
-			toPos.x = posX;
+			toPos.x = 1.53f;
 			TextOrb.position = toPos;
 			
-			posX = 1.53f;
 			Vector3 blPos = BonusLuna.position;
-			blPos.x = posX;
+			blPos.x = 1.53f;
 			BonusLuna.position = blPos;
 			
-			posX = -1.5f;
 			Vector3 bsPos = BonusScore.position;
-			bsPos.x = posX;
+			bsPos.x = -1.5f;
 			BonusScore.position = bsPos;
 			
-			posX = 0.98f;
 			Vector3 oiPos = gVariables.OrbImage.position;
-			oiPos.x = posX;
+			oiPos.x = 0.98f;
 			gVariables.OrbImage.position = oiPos;
 		}
 		else {
-			float posX = 0.93f;
 			Vector3 oiPos = gVariables.OrbImage.position;
-			oiPos.x = posX;
+			oiPos.x = 0.93f;
 			gVariables.OrbImage.position = oiPos;
 		}
 
@@ -337,9 +324,8 @@ public class PetScript_tutorial : MonoBehaviour {
 				} else if (gVariables.gSPElapsed <= 2.0f) {
 					// In the final 2 seconds the indicator alpha swings between 0 and 2 as a blink
 					// warning that the power-up is ending.
-					float _alpha = Mathf.Sin(gVariables.gSPElapsed*25) + 1;
 					Color csiColor = curSpecialItem.renderer.material.color;
-					csiColor.a = _alpha;
+					csiColor.a = Mathf.Sin(gVariables.gSPElapsed*25) + 1;
 					curSpecialItem.renderer.material.color = csiColor;
 				}
 			}
@@ -533,53 +519,44 @@ public class PetScript_tutorial : MonoBehaviour {
 			if (Screen.width==1136 && Screen.height == 640)
 			{
 				if (gVariables.gCurCoins >= 1000) {
-					float posX = 0.74f;
 					Vector3 oiPos = gVariables.OrbImage.position;
-					oiPos.x = posX; gVariables.OrbImage.position = oiPos;
+					oiPos.x = 0.74f; gVariables.OrbImage.position = oiPos;
 				}
 				else if (gVariables.gCurCoins >= 100) {
-					float posX = 0.87f;
 					Vector3 oiPos = gVariables.OrbImage.position;
-					oiPos.x = posX; gVariables.OrbImage.position = oiPos;
+					oiPos.x = 0.87f; gVariables.OrbImage.position = oiPos;
 				}
 				else if (gVariables.gCurCoins >= 10) {
-					float posX = 1.04f;
 					Vector3 oiPos = gVariables.OrbImage.position;
-					oiPos.x = posX; gVariables.OrbImage.position = oiPos;
+					oiPos.x = 1.04f; gVariables.OrbImage.position = oiPos;
 				}	
 			}
 			else if (Application.platform == RuntimePlatform.Android) {
 				if (gVariables.gCurCoins >= 1000) {
-					float posX = 0.59f;
 					Vector3 oiPos = gVariables.OrbImage.position;
-					oiPos.x = posX; gVariables.OrbImage.position = oiPos;
+					oiPos.x = 0.59f; gVariables.OrbImage.position = oiPos;
 				}
 				else if (gVariables.gCurCoins >= 100) {
-					float posX = 0.72f;
 					Vector3 oiPos = gVariables.OrbImage.position;
-					oiPos.x = posX; gVariables.OrbImage.position = oiPos;
+					oiPos.x = 0.72f; gVariables.OrbImage.position = oiPos;
 				}
 				else if (gVariables.gCurCoins >= 10) {
-					float posX = 0.89f;
 					Vector3 oiPos = gVariables.OrbImage.position;
-					oiPos.x = posX; gVariables.OrbImage.position = oiPos;
+					oiPos.x = 0.89f; gVariables.OrbImage.position = oiPos;
 				}	
 			}
 			else {
 				if (gVariables.gCurCoins >= 1000) {
-				float posX = 0.54f;
 				Vector3 oiPos = gVariables.OrbImage.position;
-				oiPos.x = posX; gVariables.OrbImage.position = oiPos;
+				oiPos.x = 0.54f; gVariables.OrbImage.position = oiPos;
 			}
 			else if (gVariables.gCurCoins >= 100) {
-				float posX = 0.67f;
 				Vector3 oiPos = gVariables.OrbImage.position;
-				oiPos.x = posX; gVariables.OrbImage.position = oiPos;
+				oiPos.x = 0.67f; gVariables.OrbImage.position = oiPos;
 			}
 			else if (gVariables.gCurCoins >= 10) {
-				float posX = 0.84f;
 				Vector3 oiPos = gVariables.OrbImage.position;
-				oiPos.x = posX; gVariables.OrbImage.position = oiPos;
+				oiPos.x = 0.84f; gVariables.OrbImage.position = oiPos;
 			}
 			}
 			
