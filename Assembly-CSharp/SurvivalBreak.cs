@@ -574,7 +574,7 @@ public class SurvivalBreak : MonoBehaviour
 				}
 				
 				// deltaTime is reset on arrival, so the countdown runs five seconds. Truncating 6
-				// minus elapsed shows 6 down to 2.
+				// minus elapsed shows 5 down to 1.
 				if(5 - deltaTime > 0)
 				{
 					CountTimer.text = "" + (int)(6 - (deltaTime));
