@@ -32,7 +32,8 @@ public class respawnThings : MonoBehaviour {
     public Transform BossText;
 
     /// <summary>
-    /// These statics are shared by every instance, and refreshMap resets them.
+    /// These statics are shared by every instance. refreshMap resets them, except cTime and rTime,
+    /// which Update copies from checkTime and refreshTime.
     /// </summary>
     [System.NonSerialized]
     public static float cTime;
@@ -209,8 +210,7 @@ public class respawnThings : MonoBehaviour {
 			}
 
 
-			var t = nCurSection;
-			if(t == 0) {
+			if(nCurSection == 0) {
 				nRndE   = Random.Range(0, nArraySizeEasy);
 
 				// Picks a layout not yet used in this cycle; used ones are marked with -1. The
@@ -226,7 +226,7 @@ public class respawnThings : MonoBehaviour {
 						aCountEasy[i] = 0;
 					idx_easy = 0;
 				}
-			}else if(t == 1) {
+			}else if(nCurSection == 1) {
 				nRndN   = Random.Range(0, nArraySizeNormal);
 
 
@@ -240,7 +240,7 @@ public class respawnThings : MonoBehaviour {
 						aCountNormal[i] = 0;
 					idx_normal = 0;
 				}
-			}else if(t == 2) {
+			}else if(nCurSection == 2) {
 				nRndH   = Random.Range(0, nArraySizeHard);
 
 				while(aCountHard[nRndH] != 0)
@@ -253,7 +253,7 @@ public class respawnThings : MonoBehaviour {
 						aCountHard[i] = 0;
 					idx_hard = 0;
 				}
-			}else if(t == 3) {
+			}else if(nCurSection == 3) {
 				nRndC   = Random.Range(0, nArraySizeCrazy);
 
 				while(aCountCrazy[nRndC] != 0)
@@ -266,7 +266,7 @@ public class respawnThings : MonoBehaviour {
 						aCountCrazy[i] = 0;
 					idx_crazy = 0;
 				}
-			}else if(t == 4) {
+			}else if(nCurSection == 4) {
 				nRndBE  = Random.Range(0, nArraySizeBEasy);
 
 				while(aCountBEasy[nRndBE] != 0)
@@ -278,7 +278,7 @@ public class respawnThings : MonoBehaviour {
 						aCountBEasy[i] = 0;
 					idx_beasy = 0;
 				}
-			}else if(t == 5) {
+			}else if(nCurSection == 5) {
 				nRndBN  = Random.Range(0, nArraySizeBNormal);
 
 				while(aCountBNormal[nRndBN] != 0)
@@ -290,7 +290,7 @@ public class respawnThings : MonoBehaviour {
 						aCountBNormal[i] = 0;
 					idx_bnormal = 0;
 				}
-			}else if(t == 6) {
+			}else if(nCurSection == 6) {
 				nRndBH  = Random.Range(0, nArraySizeBHard);
 
 				while(aCountBHard[nRndBH] != 0)
@@ -335,40 +335,37 @@ public class respawnThings : MonoBehaviour {
             // Each column has 5 rows. Row 4-i of the layout maps to height slot i, so layout row 0
             // is the top.
             for(var i=0;i<5;++i) {
-            	var curSection = nCurSection;
-				if(curSection == 0) // easy
+				if(nCurSection == 0) // easy
 					curObjType = hOrbs.section_easy[nRndE][4-i][idx];
-				else if(curSection == 1) // normal
+				else if(nCurSection == 1) // normal
 					curObjType = hOrbs.section_normal[nRndN][4-i][idx];
-				else if(curSection == 2) // hard
+				else if(nCurSection == 2) // hard
 					curObjType = hOrbs.section_hard[nRndH][4-i][idx];
-				else if(curSection == 3) // crazy
+				else if(nCurSection == 3) // crazy
 					curObjType = hOrbs.section_crazy[nRndC][4-i][idx];
-				else if(curSection == 4) // boss easy
+				else if(nCurSection == 4) // boss easy
 					curObjType = hOrbs.boss_easy[nRndBE][4-i][idx];
-				else if(curSection == 5) // boss medium
+				else if(nCurSection == 5) // boss medium
 					curObjType = hOrbs.boss_medium[nRndBN][4-i][idx];
-				else if(curSection == 6) // boss hard
+				else if(nCurSection == 6) // boss hard
 					curObjType = hOrbs.boss_hard[nRndBH][4-i][idx];
 
                 if(curObjType > 0) {
                     position = trans.position;
 
 
-                	var local = curObjType;
-
-					if(local == 1) {// gold_orb
+					if(curObjType == 1) {// gold_orb
 						// Height is base + i*0.24, and z runs from -1 at the bottom slot to -0.04
 						// at the top. For example, i=4 gives y=1.06 and z=-0.04. Lower objects
 						// therefore sit nearer the camera.
 						position.y = 0.1f+i*0.24f;
 						position.z = -1 * (1.0f - (position.y-0.1f));
 						Instantiate(gold_orb, position, Quaternion.identity);
-					}else if(local == 2) {// red_orb
+					}else if(curObjType == 2) {// red_orb
 						position.y = 0.1f+i*0.24f;
 						position.z = -1 * (1.0f - (position.y-0.1f));
 						Instantiate(red_orb, position, Quaternion.identity);
-					}else if(local == 3) {
+					}else if(curObjType == 3) {
 						// Enemy codes 3 and 4 are skipped entirely in boss phase 3.
 						if(gVariables.bossPhase == 3) {
 							continue;
@@ -400,7 +397,7 @@ public class respawnThings : MonoBehaviour {
 							position.z = -1 * (1.0f - (position.y+0.06f));
 							Instantiate(mole_lv1, position, Quaternion.identity);
 						}
-					}else if(local == 4)// mole_lv2
+					}else if(curObjType == 4)// mole_lv2
 					{
 						if(gVariables.bossPhase == 3) {
 							continue;
@@ -432,7 +429,7 @@ public class respawnThings : MonoBehaviour {
 							position.z = -1 * (1.0f - (position.y+0.06f));
 							Instantiate(mole_lv2, position, Quaternion.identity);
 						}
-					}else if(local == 7) {// turtle
+					}else if(curObjType == 7) {// turtle
 						// Turtles are never placed when baseStage is 8.
 						if(gVariables.baseStage != 8) {
 							position.y = -0.06f+i*0.24f;
@@ -442,32 +439,32 @@ public class respawnThings : MonoBehaviour {
 							else
 								Instantiate(turtle, position, Quaternion.identity);
 						}
-					}else if(local == 8) {// lightkeeper
+					}else if(curObjType == 8) {// lightkeeper
 						position.y = -0.55f+i*0.24f;
 						position.z = -1 * (1.0f - (position.y+0.55f));
 						// Items use the spawner's rotation, while orbs and enemies use identity.
 						Instantiate(lightkeeper, position, trans.rotation);
-					}else if(local == 9) {// slow
+					}else if(curObjType == 9) {// slow
 						position.y = -0.552f+i*0.24f;
 						position.z = -1 * (1.0f - (position.y+0.552f));
 						Instantiate(slow, position, trans.rotation);
-					}else if(local == 10) {// magnet
+					}else if(curObjType == 10) {// magnet
 						position.y = -0.01f+i*0.24f;
 						position.z = -1 * (1.0f - (position.y+0.01f));
 						Instantiate(magnet, position, trans.rotation);
-					}else if(local == 11) {// takeall
+					}else if(curObjType == 11) {// takeall
 						position.y = -0.533f+i*0.24f;
 						position.z = -1 * (1.0f - (position.y+0.533f));
 						Instantiate(takeall, position, trans.rotation);
-					}else if(local == 12) {// invisible
+					}else if(curObjType == 12) {// invisible
 						position.y = -0.535f+i*0.24f;
 						position.z = -1 * (1.0f - (position.y+0.535f));
 						Instantiate(invisible, position, trans.rotation);
-					}else if(local == 13) {// dash_orange
+					}else if(curObjType == 13) {// dash_orange
 						position.y = -0.46f+i*0.24f;
 						position.z = -1 * (1.0f - (position.y+0.46f));
 						Instantiate(dash_orange, position, trans.rotation);
-					}else if(local == 14) {// dash_blue
+					}else if(curObjType == 14) {// dash_blue
 						position.y = -0.46f+i*0.24f;
 						position.z = -1 * (1.0f - (position.y+0.46f));
 						Instantiate(dash_blue, position, trans.rotation);
