@@ -124,8 +124,8 @@ public class respawnThings_inf : MonoBehaviour
         
         // Near the boss parts of stages 11, 15 and 19, spawning waits while a dash or purangi move
         // runs. An active dash is forced into phase 3 with its effect animations reset to frame 0.
-        // A purangi move only sets isDashNBoss. Each branch returns, so no columns are produced
-        // until both have ended.
+        // A purangi move only sets isDashNBoss. Unless the dash is already in phase 3, each branch
+        // returns, so no columns are produced on that frame.
         if ((nCurrentStage == 11 && nStageIdx > 22 || (nCurrentStage == 15 && nStageIdx > 17 || (nCurrentStage == 19 && nStageIdx > 19))) && (gVariables.gDashPhase > 0 || gVariables.purangiPhase != 0))
         {
             if (gVariables.gDashPhase != 3)
@@ -162,7 +162,6 @@ public class respawnThings_inf : MonoBehaviour
         // play emits columns sooner. They are static and shared by every instance of this spawner.
         nDeltaForRndArray += Time.deltaTime * gVariables.gCurSpeed;
         nDeltaForCheckArray += Time.deltaTime * gVariables.gCurSpeed;
-        int sectionType;
         // A new section starts once the distance exceeds rTime or all of its columns have been
         // placed, whichever happens first.
         if (nDeltaForRndArray > rTime || idx >= nSectionSize)
@@ -190,8 +189,7 @@ public class respawnThings_inf : MonoBehaviour
                 nCurSection -= 10;
             }
             
-            sectionType = nCurSection;
-            if (sectionType == 0)
+            if (nCurSection == 0)
             {
                 nRndE = UnityEngine.Random.Range(0, nArraySizeEasy);
                 // Retries until it lands on an unused pattern, where 0 means unused and -1 means
@@ -215,7 +213,7 @@ public class respawnThings_inf : MonoBehaviour
                     idx_easy = 0;
                 }
             }
-            else if (sectionType == 1)
+            else if (nCurSection == 1)
             {
                 nRndN = UnityEngine.Random.Range(0, nArraySizeNormal);
                 while (aCountNormal[nRndN] != 0)
@@ -233,7 +231,7 @@ public class respawnThings_inf : MonoBehaviour
                     idx_normal = 0;
                 }
             }
-            else if (sectionType == 2)
+            else if (nCurSection == 2)
             {
                 nRndH = UnityEngine.Random.Range(0, nArraySizeHard);
                 while (aCountHard[nRndH] != 0)
@@ -251,7 +249,7 @@ public class respawnThings_inf : MonoBehaviour
                     idx_hard = 0;
                 }
             }
-            else if (sectionType == 3)
+            else if (nCurSection == 3)
             {
                 nRndC = UnityEngine.Random.Range(0, nArraySizeCrazy);
                 while (aCountCrazy[nRndC] != 0)
@@ -269,7 +267,7 @@ public class respawnThings_inf : MonoBehaviour
                     idx_crazy = 0;
                 }
             }
-            else if (sectionType == 4)
+            else if (nCurSection == 4)
             {
                 nRndBE = UnityEngine.Random.Range(0, nArraySizeBEasy);
                 while (aCountBEasy[nRndBE] != 0)
@@ -287,7 +285,7 @@ public class respawnThings_inf : MonoBehaviour
                     idx_beasy = 0;
                 }
             }
-            else if (sectionType == 5)
+            else if (nCurSection == 5)
             {
                 nRndBN = UnityEngine.Random.Range(0, nArraySizeBNormal);
                 while (aCountBNormal[nRndBN] != 0)
@@ -305,7 +303,7 @@ public class respawnThings_inf : MonoBehaviour
                     idx_bnormal = 0;
                 }
             }
-            else if (sectionType == 6)
+            else if (nCurSection == 6)
             {
                 nRndBH = UnityEngine.Random.Range(0, nArraySizeBHard);
                 while (aCountBHard[nRndBH] != 0)
@@ -328,8 +326,6 @@ public class respawnThings_inf : MonoBehaviour
             idx = 0;
         }
         
-        int section;
-        int objType;
         // Emits one column each time more than cTime of distance has built up. The counter resets
         // to 0, so any extra distance past cTime is dropped.
         if (!(nDeltaForCheckArray <= cTime))
@@ -347,32 +343,31 @@ public class respawnThings_inf : MonoBehaviour
             // reads row 4 - i.
             for (int i = 0; i < 5; i++)
             {
-                section = nCurSection;
-                if (section == 0)
+                if (nCurSection == 0)
                 {
                     curObjType = hOrbs.section_easy[nRndE][4 - i][idx];
                 }
-                else if (section == 1)
+                else if (nCurSection == 1)
                 {
                     curObjType = hOrbs.section_normal[nRndN][4 - i][idx];
                 }
-                else if (section == 2)
+                else if (nCurSection == 2)
                 {
                     curObjType = hOrbs.section_hard[nRndH][4 - i][idx];
                 }
-                else if (section == 3)
+                else if (nCurSection == 3)
                 {
                     curObjType = hOrbs.section_crazy[nRndC][4 - i][idx];
                 }
-                else if (section == 4)
+                else if (nCurSection == 4)
                 {
                     curObjType = hOrbs.boss_easy[nRndBE][4 - i][idx];
                 }
-                else if (section == 5)
+                else if (nCurSection == 5)
                 {
                     curObjType = hOrbs.boss_medium[nRndBN][4 - i][idx];
                 }
-                else if (section == 6)
+                else if (nCurSection == 6)
                 {
                     curObjType = hOrbs.boss_hard[nRndBH][4 - i][idx];
                 }
@@ -381,8 +376,7 @@ public class respawnThings_inf : MonoBehaviour
                 if (curObjType > 0)
                 {
                     position = trans.position;
-                    objType = curObjType;
-                    if (objType == 1)
+                    if (curObjType == 1)
                     {
                         // Lanes are 0.24 apart in y. z is -(1 - i*0.24), so lane 0 sits at z -1
                         // and lane 4 at z -0.04, and higher lanes are drawn behind lower ones.
@@ -392,13 +386,13 @@ public class respawnThings_inf : MonoBehaviour
                         position.z = -1 * (1f - (position.y - 0.1f));
                         Instantiate(gold_orb, position, Quaternion.identity);
                     }
-                    else if (objType == 2)
+                    else if (curObjType == 2)
                     {
                         position.y = 0.1f + i * 0.24f;
                         position.z = -1 * (1f - (position.y - 0.1f));
                         Instantiate(red_orb, position, Quaternion.identity);
                     }
-                    else if (objType == 3)
+                    else if (curObjType == 3)
                     {
                         // Code 3 is the regular enemy, and the base stage decides which prefab is
                         // used. 4, 12 and 16 have their own prefabs, and all other stages use the
@@ -428,7 +422,7 @@ public class respawnThings_inf : MonoBehaviour
                             Instantiate(mole_lv1, position, Quaternion.identity);
                         }
                     }
-                    else if (objType == 4)
+                    else if (curObjType == 4)
                     {
                         // Code 4 only spawns on base stages 4, 12 and 16. On every other stage it
                         // places nothing.
@@ -451,7 +445,7 @@ public class respawnThings_inf : MonoBehaviour
                             Instantiate(wolf, position, Quaternion.identity);
                         }
                     }
-                    else if (objType == 7)
+                    else if (curObjType == 7)
                     {
                         // Turtles never appear on base stage 8. Base stage 16 uses the level 2
                         // turtle.
@@ -469,44 +463,44 @@ public class respawnThings_inf : MonoBehaviour
                             }
                         }
                     }
-                    else if (objType == 8)
+                    else if (curObjType == 8)
                     {
                         position.y = -0.55f + i * 0.24f;
                         position.z = -1 * (1f - (position.y + 0.55f));
                         // Power-ups take the spawner's rotation. Orbs and enemies use identity.
                         Instantiate(lightkeeper, position, trans.rotation);
                     }
-                    else if (objType == 9)
+                    else if (curObjType == 9)
                     {
                         position.y = -0.552f + i * 0.24f;
                         position.z = -1 * (1f - (position.y + 0.552f));
                         Instantiate(slow, position, trans.rotation);
                     }
-                    else if (objType == 10)
+                    else if (curObjType == 10)
                     {
                         position.y = -0.01f + i * 0.24f;
                         position.z = -1 * (1f - (position.y + 0.01f));
                         Instantiate(magnet, position, trans.rotation);
                     }
-                    else if (objType == 11)
+                    else if (curObjType == 11)
                     {
                         position.y = -0.533f + i * 0.24f;
                         position.z = -1 * (1f - (position.y + 0.533f));
                         Instantiate(takeall, position, trans.rotation);
                     }
-                    else if (objType == 12)
+                    else if (curObjType == 12)
                     {
                         position.y = -0.535f + i * 0.24f;
                         position.z = -1 * (1f - (position.y + 0.535f));
                         Instantiate(invisible, position, trans.rotation);
                     }
-                    else if (objType == 13)
+                    else if (curObjType == 13)
                     {
                         position.y = -0.46f + i * 0.24f;
                         position.z = -1 * (1f - (position.y + 0.46f));
                         Instantiate(dash_orange, position, trans.rotation);
                     }
-                    else if (objType == 14)
+                    else if (curObjType == 14)
                     {
                         position.y = -0.46f + i * 0.24f;
                         position.z = -1 * (1f - (position.y + 0.46f));
@@ -543,8 +537,8 @@ public class respawnThings_inf : MonoBehaviour
         // The section lasts as many check intervals as it has columns. For example, 20 columns and
         // a 0.1 interval give 2.0 units of distance.
         refreshTime = checkTime * nSectionSize;
-        // The first section of each type starts from these random picks, which are not marked as
-        // used.
+        // The plan's first section uses one of these random picks, which is not marked as used.
+        // Every later section picks again when it starts.
         nRndE = UnityEngine.Random.Range(0, nArraySizeEasy);
         nRndN = UnityEngine.Random.Range(0, nArraySizeNormal);
         nRndH = UnityEngine.Random.Range(0, nArraySizeHard);
