@@ -137,8 +137,8 @@ public class respawnThings_tutorial : MonoBehaviour {
 								Application.LoadLevel(2);
 							}
 						}
-						// Setting idx to 29 with size 30 makes the next frame treat the gap as
-						// finished without spawning.
+						// Setting idx to 29 with size 30 leaves one more column of the gap, which
+						// spawns nothing, before the gap is finished.
 						nSectionSize = 30;
 						idx = 29;
 						nDeltaForCheckArray = 0;
@@ -156,8 +156,8 @@ public class respawnThings_tutorial : MonoBehaviour {
 			switch(nStageIdx)
 			{
 				case 2: StartCoroutine(isSuccessed()); break;
-				// When a goal is missed, the player is damaged and the stage index stays the same,
-				// so no further progress happens until the failure path resets it.
+				// When a goal is missed, the player is damaged, which steps the stage index back, and
+				// the method returns without advancing it; the failure path then replays the section.
 				case 4: if (sec_cleared_2 >= 5) StartCoroutine(isSuccessed()); else { gVariables.gfDmged_tutorial(); return; } break;
 				case 6: if (sec_cleared_3 >= 1) StartCoroutine(isSuccessed()); else { gVariables.gfDmged_tutorial(); return; } break;
 				case 8: if (sec_cleared_4 >= 1) StartCoroutine(isSuccessed()); else { gVariables.gfDmged_tutorial(); return; } break;
@@ -274,25 +274,22 @@ public class respawnThings_tutorial : MonoBehaviour {
 		gVariables.resetBossPhase = true;
 
 		// Clears the objects that are still on screen so the replay starts empty.
-		var gObject		= GameObject.FindGameObjectsWithTag("Monsters");
+		var monsters		= GameObject.FindGameObjectsWithTag("Monsters");
 		
-		for (var i = 0; i < gObject.Length; i++)
-			Destroy(gObject[i]);
+		for (var i = 0; i < monsters.Length; i++)
+			Destroy(monsters[i]);
 
 		
-		float fAlpha = 1f;		
 		var meshColor = clearStageObj.renderer.material.color;
-		meshColor.a = fAlpha;
+		meshColor.a = 1f;
 		clearStageObj.renderer.material.color = meshColor;
 		
-		float Originz = -1;
 		Vector3 originV = clearStageObj.position;
-		originV.z = Originz;
+		originV.z = -1;
 		clearStageObj.position = originV;
 		
-		float newx = 0.1f;
 		Vector3 vPos = clearStageObj.position;
-		vPos.x = newx;
+		vPos.x = 0.1f;
 		clearStageObj.position = vPos;
 
 		gVariables.gIsGameOver = false;
@@ -304,19 +301,17 @@ public class respawnThings_tutorial : MonoBehaviour {
 		gVariables.gPurumiAnim.Play( PetScript_tutorial.aPurumiStatus[gVariables.gCurPurumiLevel][3] );
 		
 		gVariables.gPinaAnim.animationCompleteDelegate = CharacterScript.PinaCompleteDelegate; 
-		gVariables.gPinaAnim.Play( CharacterScript.pinaSprite[(int)CharacterScript.pinaSpriteIdx][1] );
+		gVariables.gPinaAnim.Play( CharacterScript.pinaSprite[CharacterScript.pinaSpriteIdx][1] );
 		
 		yield return new WaitForSeconds(0.2f);
 		
-		int StartPosition = 0;
 		Vector3 vPos2;
 		vPos2 = clearStageObj.position;
-		vPos2.x = StartPosition;
+		vPos2.x = 0;
 		clearStageObj.position = vPos2;
 		
-		int Originz2 = 5;
 		Vector3 OriginV2 = clearStageObj.position;
-		OriginV2.z = Originz2;
+		OriginV2.z = 5;
 		clearStageObj.position = OriginV2;
 		
 		gVariables.gPurumiAnim.animationCompleteDelegate = PetScript_tutorial.animCompleteDelegate;
@@ -335,7 +330,7 @@ public class respawnThings_tutorial : MonoBehaviour {
 		gVariables.gPurumiAnim.Play( PetScript_tutorial.aPurumiStatus[gVariables.gCurPurumiLevel][5] );
 		
 		gVariables.gPinaAnim.animationCompleteDelegate = CharacterScript.PinaCompleteDelegate; 
-		gVariables.gPinaAnim.Play( CharacterScript.pinaSprite[(int)CharacterScript.pinaSpriteIdx][5] );
+		gVariables.gPinaAnim.Play( CharacterScript.pinaSprite[CharacterScript.pinaSpriteIdx][5] );
 
 		
 		yield return new WaitForSeconds(2f);
@@ -353,9 +348,8 @@ public class respawnThings_tutorial : MonoBehaviour {
 			    PlayerPrefs.SetInt("TutorialFlag", 1);
 				SaveMe.isSaveMePhase = false;
 
-				int _z = -7;            
 				Vector3 vPos = startMsg.position;
-				vPos.z = _z;
+				vPos.z = -7;
 				startMsg.position = vPos;
 				yield return new WaitForSeconds(3f);
 				
