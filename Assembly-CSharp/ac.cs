@@ -65,9 +65,8 @@ public class ac : MonoBehaviour {
         if((whiteoutPhase) > (1))
         {
             cAlpha -= ((Time.deltaTime) * (2));
-            var alpha = cAlpha;
             var color = blackBackground.renderer.material.color;
-            color.a = alpha;
+            color.a = cAlpha;
             blackBackground.renderer.material.color = color;
             // Stops once cAlpha has gone below zero, not at zero, so the last frame written can
             // carry a slightly negative alpha before the reset.
@@ -83,13 +82,11 @@ public class ac : MonoBehaviour {
             if((whiteoutPhase) > (0))
             {
                 blackBackground.renderer.material.mainTexture = black;
-                var tmp_0 = 0;
                 var color_0 = blackBackground.renderer.material.color;
-                color_0.a = tmp_0;
+                color_0.a = 0;
                 blackBackground.renderer.material.color = color_0;
-                var z = 3;
                 var position_0 = blackBackground.transform.position;
-                position_0.z = z;
+                position_0.z = 3;
                 blackBackground.transform.position = position_0;
                 whiteoutPhase = 0;
             }
@@ -122,16 +119,14 @@ public class ac : MonoBehaviour {
             {
                 if(purangiTransform.position.x >= -0.3f)
                 {
-                    var tmp_1 = -0.3f;
                     var position_1 = purangiTransform.position;
-                    position_1.x = tmp_1;
+                    position_1.x = -0.3f;
                     purangiTransform.position = position_1;
                 }
                 else
                 {
-                    var tmp_2 = (purangiTransform.position.x) + ((2.5f * Time.deltaTime));
                     var position_2 = purangiTransform.position;
-                    position_2.x = tmp_2;
+                    position_2.x = purangiTransform.position.x + 2.5f * Time.deltaTime;
                     purangiTransform.position = position_2;
                 }
             }
@@ -269,19 +264,16 @@ public class ac : MonoBehaviour {
         // The short wait lets the start animation play before the screen goes white for one
         // 0.05-second flash.
         yield return new WaitForSeconds(0.35f);
-        var z = -9.5f;
         var position_3 = trans.position;
-        position_3.z = z;
+        position_3.z = -9.5f;
         // Moves this icon to z -9.5 for the effect; nothing in the sequence moves it back.
         trans.position = position_3;
         flame.SetActive(true);
-        var z_0 = 2f;
         var position_4 = overlayTransform.transform.position;
-        position_4.z = z_0;
+        position_4.z = 2f;
         overlayTransform.transform.position = position_4;
-        var z_1 = 0.0001f;
         var position_5 = blackBackground.transform.position;
-        position_5.z = z_1;
+        position_5.z = 0.0001f;
         // z 0.0001 puts the cover just in front of the scene for the white flash; it is then
         // pushed to -5 once transparent, and again to -5 for the closing fade.
         blackBackground.transform.position = position_5;
@@ -289,20 +281,17 @@ public class ac : MonoBehaviour {
         gVariables.purangiPhase = 2;
         yield return new WaitForSeconds(0.05f);
         blackBackground.renderer.material.mainTexture = black;
-        var tmp_3 = 0;
         var color = blackBackground.renderer.material.color;
-        color.a = tmp_3;
+        color.a = 0;
         blackBackground.renderer.material.color = color;
-        var z_2 = -5;
         var position_6 = blackBackground.transform.position;
-        position_6.z = z_2;
+        position_6.z = -5;
         blackBackground.transform.position = position_6;
         // Speed burst is a fixed 5, restored to gNormalSpeed at the end whatever the speed was
         // before.
         gVariables.gCurSpeed = 5f;
-        var tmp_4 = -2.5f;
         var position_7 = purangiTransform.position;
-        position_7.x = tmp_4;
+        position_7.x = -2.5f;
         purangiTransform.position = position_7;
         FogAnim.PlayFromFrame("purangi_fog", 1);
         yield return new WaitForSeconds(0.5f);
@@ -310,17 +299,15 @@ public class ac : MonoBehaviour {
         yield return new WaitForSeconds(5.5f);
         PurangiEndAnim.Play("purangi_end");
         yield return new WaitForSeconds(0.25f);
-        var z_3 = 0.0001f;
         var position_8 = blackBackground.transform.position;
-        position_8.z = z_3;
+        position_8.z = 0.0001f;
         blackBackground.transform.position = position_8;
         blackBackground.renderer.material.mainTexture = white;
         // Color.white also sets alpha to 1, matching cAlpha = 1 below so the fade starts fully
         // opaque.
         blackBackground.renderer.material.color = Color.white;
-        var z_4 = -5;
         var position_9 = blackBackground.transform.position;
-        position_9.z = z_4;
+        position_9.z = -5;
         blackBackground.transform.position = position_9;
         cAlpha = 1f;
         // Hands the fade to Update: with whiteoutPhase 2, Update lowers cAlpha by 2 per second, so
@@ -328,13 +315,11 @@ public class ac : MonoBehaviour {
         whiteoutPhase = 2;
         gVariables.gCurSpeed = gVariables.gNormalSpeed;
         gVariables.purangiPhase = 0;
-        var tmp_5 = -4f;
         var position_10 = purangiTransform.position;
-        position_10.x = tmp_5;
+        position_10.x = -4f;
         purangiTransform.position = position_10;
-        var z_5 = -1.5f;
         var position_11 = overlayTransform.transform.position;
-        position_11.z = z_5;
+        position_11.z = -1.5f;
         overlayTransform.transform.position = position_11;
         PurangiAnim.Stop();
         ZipLineAnim.SetFrame(0);
@@ -346,13 +331,11 @@ public class ac : MonoBehaviour {
         gVariables.gSPElapsed = 2f;
         gVariables.gPurangiPhase = true;
         // Pina and purumi restart one unit left of their normal positions.
-        var tmp_6 = (gVariables.normalPurumiX) - (1);
         var position_12 = purumi.position;
-        position_12.x = tmp_6;
+        position_12.x = gVariables.normalPurumiX - 1;
         purumi.position = position_12;
-        var tmp_7 = (gVariables.minDistanceFromCenter) - (1);
         var position_13 = pina.position;
-        position_13.x = tmp_7;
+        position_13.x = gVariables.minDistanceFromCenter - 1;
         pina.position = position_13;
         flame.SetActive(false);
         if(false == gVariables.stControl.getIsSurvival())
