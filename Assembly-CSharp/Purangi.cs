@@ -64,61 +64,52 @@ public class Purangi : MonoBehaviour {
 				// Checked after the increment above, so the shift happens with the orb that adds
 				// a digit.
 				if( gVariables.gCurCoins >= 1000 ) {
-					var v = 0.74f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
-					orbImgPos.x = v;
+					orbImgPos.x = 0.74f;
 					gVariables.OrbImage.position = orbImgPos;
 				}
 				else if( gVariables.gCurCoins >= 100 ) {
-					var v = 0.87f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
-					orbImgPos.x = v;
+					orbImgPos.x = 0.87f;
 					gVariables.OrbImage.position = orbImgPos;
 				}
 				else if( gVariables.gCurCoins >= 10 ) {
-					var v = 1.04f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
-					orbImgPos.x = v;
+					orbImgPos.x = 1.04f;
 					gVariables.OrbImage.position = orbImgPos;
 				}
 			}
 			else if( Application.platform == RuntimePlatform.Android ) {
 				if( gVariables.gCurCoins >= 1000 ) {
-					var v = 0.59f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
-					orbImgPos.x = v;
+					orbImgPos.x = 0.59f;
 					gVariables.OrbImage.position = orbImgPos;
 				}
 				else if( gVariables.gCurCoins >= 100 ) {
-					var v = 0.72f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
-					orbImgPos.x = v;
+					orbImgPos.x = 0.72f;
 					gVariables.OrbImage.position = orbImgPos;
 				}
 				else if( gVariables.gCurCoins >= 10 ) {
-					var v = 0.89f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
-					orbImgPos.x = v;
+					orbImgPos.x = 0.89f;
 					gVariables.OrbImage.position = orbImgPos;
 				}		
 			}
 			else {
 				if( gVariables.gCurCoins >= 1000 ) {
-					var v = 0.54f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
-					orbImgPos.x = v;
+					orbImgPos.x = 0.54f;
 					gVariables.OrbImage.position = orbImgPos;
 				}
 				else if( gVariables.gCurCoins >= 100 ) {
-					var v = 0.67f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
-					orbImgPos.x = v;
+					orbImgPos.x = 0.67f;
 					gVariables.OrbImage.position = orbImgPos;
 				}
 				else if( gVariables.gCurCoins >= 10 ) {
-					var v = 0.84f;
                     Vector3 orbImgPos = gVariables.OrbImage.position;
-					orbImgPos.x = v;
+					orbImgPos.x = 0.84f;
 					gVariables.OrbImage.position = orbImgPos;
 				}					
 			}
