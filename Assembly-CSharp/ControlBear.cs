@@ -162,10 +162,8 @@ public class ControlBear : MonoBehaviour {
 						// explosion.
 						yield return new WaitForSeconds(2);
 						
-						float v;
-						v = 2.5f;
 						Vector3 pos = trans.position;
-						pos.x = v;
+						pos.x = 2.5f;
 						trans.position = pos;
 					}
 				} else anim.Play("bear dmg");
@@ -186,17 +184,14 @@ public class ControlBear : MonoBehaviour {
 		if( gameData.optionSfx == 0 ) audio.PlayOneShot(acShockWave);
 		yield return new WaitForSeconds( 0.2f );
 		
-		float v;
-		v = mainCamera.position.y + 0.1f;
 		Vector3 camPos = mainCamera.position;
-		camPos.y = v;
+		camPos.y = camPos.y + 0.1f;
 		mainCamera.position = camPos;
 		
 		yield return new WaitForSeconds( 0.03f );
 		
-		v = mainCamera.position.y - 0.1f;
 		camPos = mainCamera.position;
-		camPos.y = v;
+		camPos.y = camPos.y - 0.1f;
 		mainCamera.position = camPos;
 		
 		yield return new WaitForSeconds( 0.27f);

@@ -143,10 +143,8 @@ public class ControlRhino : MonoBehaviour {
 						
 						yield return new WaitForSeconds(2);
 						
-						float v;
-						v = 2.5f;
 						Vector3 pos = trans.position;
-						pos.x = v;
+						pos.x = 2.5f;
 						trans.position = pos;
 					}
 				} else anim.Play("rhino dmg");
