@@ -19,9 +19,9 @@ public class ControlBear : MonoBehaviour {
 	private tk2dAnimatedSprite explosionAnim;
 	
 	private float elapsedTime;
-	private float elapsedTime1;
-	private float elapsedTime2;
-	private float elapsedTime3;
+	private float orbTimer;
+	private float jumpTimer;
+	private float shockwaveTimer;
 	private int dir = -1;
 	
 	private Transform trans;
@@ -35,10 +35,10 @@ public class ControlBear : MonoBehaviour {
 		
 		explosionAnim = (tk2dAnimatedSprite)explosion.GetComponent(typeof(tk2dAnimatedSprite));
 		
-		elapsedTime2 = elapsedTime3 = 0;
-		// Overrides the line above: elapsedTime3 and elapsedTime1 both start at -15, giving a 15 s
-		// grace before the first orb or shockwave; elapsedTime2 stays 0.
-		elapsedTime3 = elapsedTime1= -15;
+		jumpTimer = shockwaveTimer = 0;
+		// Overrides the line above: shockwaveTimer and orbTimer both start at -15, giving a 15 s
+		// grace before the first orb or shockwave; jumpTimer stays 0.
+		shockwaveTimer = orbTimer= -15;
 		health = 190;
 		
 		trans = transform;
@@ -54,8 +54,8 @@ public class ControlBear : MonoBehaviour {
 			// to x 2.5.
 			if( health != 190 ) {
 				health = 190;
-				elapsedTime2 = elapsedTime3 = 0;
-				elapsedTime3 = elapsedTime1 = -15;
+				jumpTimer = shockwaveTimer = 0;
+				shockwaveTimer = orbTimer = -15;
 			}
 			
 			if( trans.position.x < 2.5f ) {
@@ -74,9 +74,9 @@ public class ControlBear : MonoBehaviour {
 			else if( !anim.Playing ) anim.Play("bear walk");
 			
 			elapsedTime += Time.deltaTime;
-			elapsedTime1 += Time.deltaTime;
-			elapsedTime2 += Time.deltaTime;
-			elapsedTime3 += Time.deltaTime;
+			orbTimer += Time.deltaTime;
+			jumpTimer += Time.deltaTime;
+			shockwaveTimer += Time.deltaTime;
 			position = trans.position;
 			
 			// Slides in until x reaches 1, then stays there.
@@ -87,14 +87,14 @@ public class ControlBear : MonoBehaviour {
 			
 			// Setting the timer to -10 or -20 blocks repeats; playBearAnim resets it to 0 to arm
 			// the next attack.
-			if( elapsedTime1 > 0.5f ) {
-				elapsedTime1 = -10f;
+			if( orbTimer > 0.5f ) {
+				orbTimer = -10f;
 				
 				if( gameData.optionSfx == 0 ) audio.PlayOneShot(acOrb);
 				Instantiate(electricorb, new Vector3(position.x, position.y-0.2f, position.z-0.03f), trans.rotation );
 			}
-			else if( elapsedTime3 > 0.7f ) {
-				elapsedTime3 = -20f;
+			else if( shockwaveTimer > 0.7f ) {
+				shockwaveTimer = -20f;
 				
 				if( gameData.optionSfx == 0 ) audio.PlayOneShot(acShockWave);
 				Instantiate(shockwave, new Vector3(position.x, position.y-0.05f, position.z-0.1f), trans.rotation );
@@ -122,19 +122,19 @@ public class ControlBear : MonoBehaviour {
 	}
 	
 	public void playBearAnim() {
-		// Jump has priority: after 5 s it resets all timers, then attack becomes possible after 2
-		// s.
-		if(elapsedTime2 > 5f && health > 0) {
+		// Jump has priority: after 5 s it resets every timer but the orb's, then attack becomes
+		// possible after 2 s.
+		if(jumpTimer > 5f && health > 0) {
 			anim.Play("bear jump");
 						
-			elapsedTime = elapsedTime2 = elapsedTime3 = 0;
+			elapsedTime = jumpTimer = shockwaveTimer = 0;
 			
 			StartCoroutine( bearJumped() );
 		}
 		else if( elapsedTime > 2f && health > 0) {
 			anim.Play("bear attack");
 			
-			elapsedTime = elapsedTime1 = 0;
+			elapsedTime = orbTimer = 0;
 		}
 		else {
 			anim.Play("bear walk");
