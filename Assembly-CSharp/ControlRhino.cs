@@ -16,8 +16,8 @@ public class ControlRhino : MonoBehaviour {
 	private tk2dAnimatedSprite explosionAnim;
 	
 	private float elapsedTime;
-	private float elapsedTime1;
-	private float elapsedTime2;
+	private float firstMaceTimer;
+	private float secondMaceTimer;
 	private int dir = -1;
 	
 	private Transform trans;
@@ -31,7 +31,7 @@ public class ControlRhino : MonoBehaviour {
 		
 		explosionAnim = (tk2dAnimatedSprite)explosion.GetComponent(typeof(tk2dAnimatedSprite));
 		
-		elapsedTime = elapsedTime1 = elapsedTime2 = 0;
+		elapsedTime = firstMaceTimer = secondMaceTimer = 0;
 		// 140 health at 10 per laser hit takes 14 hits.
 		health = 140;
 		
@@ -48,7 +48,7 @@ public class ControlRhino : MonoBehaviour {
 			// On game over, restores health and timers once, then eases the rhino back to x 2.5.
 			if( health != 140 ) {
 				health = 140;
-				elapsedTime = elapsedTime1 = elapsedTime2 = 0;
+				elapsedTime = firstMaceTimer = secondMaceTimer = 0;
 			}
 			
 			if( trans.position.x < 2.5f ) {
@@ -68,8 +68,8 @@ public class ControlRhino : MonoBehaviour {
 			else if( !anim.Playing ) anim.Play("rhino walk");
 			
 			elapsedTime += Time.deltaTime;
-			elapsedTime1 += Time.deltaTime;
-			elapsedTime2 += Time.deltaTime;
+			firstMaceTimer += Time.deltaTime;
+			secondMaceTimer += Time.deltaTime;
 
 			position = trans.position;
 			if( position.x > 1f ) position.x = position.x - gVariables.gCurSpeed*Time.deltaTime*0.5f;
@@ -78,14 +78,14 @@ public class ControlRhino : MonoBehaviour {
 			
 			// Two mace throws per attack cycle, at 0.5 s and 0.7 s, each blocked by -10 until
 			// playRhinoAnim resets the timers.
-			if( elapsedTime1 > 0.5f ) {
-				elapsedTime1 = -10f;
+			if( firstMaceTimer > 0.5f ) {
+				firstMaceTimer = -10f;
 				
 				if( gameData.optionSfx == 0 ) audio.PlayOneShot(acMace);
 				Instantiate(mace, position, trans.rotation );
 			}
-			else if( elapsedTime2 > 0.7f ) {
-				elapsedTime2 = -10f;
+			else if( secondMaceTimer > 0.7f ) {
+				secondMaceTimer = -10f;
 				
 				if( gameData.optionSfx == 0 ) audio.PlayOneShot(acMace);
 				Instantiate(mace, position, trans.rotation );
@@ -117,8 +117,8 @@ public class ControlRhino : MonoBehaviour {
 			anim.Play("rhino attack");
 			
 			elapsedTime = 0;
-			elapsedTime1 = 0;
-			elapsedTime2 = 0;
+			firstMaceTimer = 0;
+			secondMaceTimer = 0;
 		}
 		else {
 			anim.Play("rhino walk");
