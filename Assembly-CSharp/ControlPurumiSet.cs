@@ -26,10 +26,9 @@ public class ControlPurumiSet : MonoBehaviour {
 		}
 		
 		if (gVariables.purangiPhase > 1) {
-			var z = 2f;
-			var _V3 = trans.position;
-			_V3.z = z;
-			trans.position = _V3;
+			var pos = trans.position;
+			pos.z = 2f;
+			trans.position = pos;
 			return;
 		}
 		
@@ -45,11 +44,11 @@ public class ControlPurumiSet : MonoBehaviour {
 				
 				if (Application.platform == RuntimePlatform.IPhonePlayer ||
 						Application.platform == RuntimePlatform.Android) {
-					float data = Input.acceleration.x;
-					if (data == 0) {
-						data = 0;
+					float tiltX = Input.acceleration.x;
+					if (tiltX == 0) {
+						tiltX = 0;
 					}
-					gAcceleration.@base = data;
+					gAcceleration.@base = tiltX;
 					gAcceleration.zIsLessThanZero = (Input.acceleration.z >= 0 ? false : true);
 				}
 			}
