@@ -223,11 +223,11 @@ public class ControlPauseMenu : MonoBehaviour
 						// new zero and the sign of z records which way the device faces.
 						if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 						{
-							var temp_x = Input.acceleration.x;
-							if (temp_x == 0)
-								temp_x = 0;
+							var tiltX = Input.acceleration.x;
+							if (tiltX == 0)
+								tiltX = 0;
 
-							gAcceleration.@base = temp_x;
+							gAcceleration.@base = tiltX;
 							gAcceleration.zIsLessThanZero = (Input.acceleration.z >= 0 ? false : true);
 						}
 					}
