@@ -93,7 +93,7 @@ public class TakeAllOrb : MonoBehaviour {
 			// read for the effect below.
 			Destroy(hit.gameObject);
 
-		    var transformClone = Instantiate(takeAllFx, hit.gameObject.transform.position, Quaternion.identity);
+		    Instantiate(takeAllFx, hit.gameObject.transform.position, Quaternion.identity);
 
 		    // Prefix increment: the coin total rises by one and the new value is shown. Commit is
 		    // needed for the tk2d text mesh to rebuild.
