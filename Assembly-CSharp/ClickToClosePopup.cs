@@ -24,9 +24,8 @@ public class ClickToClosePopup : MonoBehaviour {
             PlaySfx.play(targetSfxStatic);
         }
     	
-    	int _y = 10;
         Vector3 vPos = popup.position;
-        vPos.y = _y;
+        vPos.y = 10;
         popup.position = vPos;
         
         if(TitleMain.curShowing == 7)

@@ -21,16 +21,14 @@ public class ToggleCredit : MonoBehaviour
         // counts as hidden and snaps to 0; only y 0 hides to 100.
         if (!(credit.transform.position.y == 0))
         {
-            int shownY = 0;
             Vector3 position = credit.transform.position;
-            position.y = shownY;
+            position.y = 0;
             credit.transform.position = position;
         }
         else
         {
-            int hiddenY = 100;
             Vector3 hiddenPosition = credit.transform.position;
-            hiddenPosition.y = hiddenY;
+            hiddenPosition.y = 100;
             credit.transform.position = hiddenPosition;
         }
     }

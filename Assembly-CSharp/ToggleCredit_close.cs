@@ -17,9 +17,8 @@ public class ToggleCredit_close : MonoBehaviour
         }
         // It parks at y 10, not ToggleCredit's 100; because 10 is not 0, the next toggle click
         // shows it again.
-        int closedY = 10;
         Vector3 position = credit.transform.position;
-        position.y = closedY;
+        position.y = 10;
         credit.transform.position = position;
     }
 }

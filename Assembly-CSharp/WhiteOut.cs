@@ -20,20 +20,18 @@ public class WhiteOut : MonoBehaviour
         {
             // Alpha drops 2 per second, so from 1 the fade lasts about half a second.
             cAlpha -= Time.deltaTime * 2;
-            float fadedAlpha = cAlpha;
             Color fadedColor = transform.renderer.material.color;
-            fadedColor.a = fadedAlpha;
+            fadedColor.a = cAlpha;
             transform.renderer.material.color = fadedColor;
             if (!(cAlpha >= 0))
             {
-                int parkedZ = 9;
                 Vector3 position = transform.position;
-                position.z = parkedZ;
+                position.z = 9;
                 transform.position = position;
                 // Alpha is restored to opaque after parking so the next fade starts from 1.
-                float resetAlpha = cAlpha = 1f;
+                cAlpha = 1f;
                 Color resetColor = transform.renderer.material.color;
-                resetColor.a = resetAlpha;
+                resetColor.a = cAlpha;
                 transform.renderer.material.color = resetColor;
             }
         }
