@@ -11,10 +11,9 @@ public class SurvivalRefresh : MonoBehaviour {
     public void Awake() {
         trans = transform;
 
-        float newAlpha = 0;
 		// Starts fully transparent, so nothing shows until something else raises the alpha.
 		var gObjColor = trans.renderer.material.color;
-		gObjColor.a = newAlpha;
+		gObjColor.a = 0;
 		trans.renderer.material.color = gObjColor;
     }
     public void Update() {
@@ -24,15 +23,13 @@ public class SurvivalRefresh : MonoBehaviour {
         if(alpha > 0) {
             // Fades at 10 alpha per second, so a full overlay is gone in about 0.1 s; the clamp
             // keeps alpha from going negative.
-            float newAlpha = (alpha-Time.deltaTime*10) >= 0 ? (alpha -Time.deltaTime*10) : 0;
-            alpha = newAlpha;
+            alpha = (alpha-Time.deltaTime*10) >= 0 ? (alpha -Time.deltaTime*10) : 0;
             var gObjColor = trans.renderer.material.color;
-            gObjColor.a = newAlpha;
+            gObjColor.a = alpha;
             trans.renderer.material.color = gObjColor;
         }else{
-            float newAlpha = 0.0f;
             var gObjColor = trans.renderer.material.color;
-            gObjColor.a = newAlpha;
+            gObjColor.a = 0;
             trans.renderer.material.color = gObjColor;
         }
     }
