@@ -55,15 +55,13 @@ namespace CompilerGenerated
     {
         protected HashtableCallback hashtableCallback;
         public HashtableArgumentAdapter(HashtableCallback from) => hashtableCallback = from;
-        public void Invoke(string arg1, object arg2)
+        public void Invoke(string key, object arg2)
         {
-            HashtableCallback callback = hashtableCallback;
-            string key = arg1;
             object table = arg2;
             // Arguments that are not already a Hashtable go through Boo runtime coercion; if that
             // yields something else, the cast below throws InvalidCastException.
             if (!(arg2 is Hashtable)) table = Boo.Lang.Runtime.RuntimeServices.Coerce(table, typeof(Hashtable));
-            callback.Invoke(key, (Hashtable)table);
+            hashtableCallback.Invoke(key, (Hashtable)table);
         }
         public static Action<string, object> Adapt(HashtableCallback from) => new Action<string, object>(new HashtableArgumentAdapter(from).Invoke);
     }
