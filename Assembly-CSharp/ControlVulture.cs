@@ -10,7 +10,7 @@ public class ControlVulture : MonoBehaviour {
 	private tk2dAnimatedSprite explosionAnim;
 	
 	private float elapsedTime = 0;
-	private float elapsedTime1 = 0;
+	private float tornadoTime = 0;
 	
 	private Transform trans;
 	private int dir = -1;
@@ -27,7 +27,7 @@ public class ControlVulture : MonoBehaviour {
 		anim = (tk2dAnimatedSprite)GetComponent(typeof(tk2dAnimatedSprite));
 		anim.animationCompleteDelegate = delegate { playVultureAnim(); };
 		explosionAnim = (tk2dAnimatedSprite)explosion.GetComponent(typeof(tk2dAnimatedSprite));
-		elapsedTime = elapsedTime1 = 0;
+		elapsedTime = tornadoTime = 0;
 		health = 110;
 		
 		trans = transform;
@@ -42,7 +42,7 @@ public class ControlVulture : MonoBehaviour {
 			if (health != 110) {
 				health = 110;
 				elapsedTime = 0;
-				elapsedTime1 = 0;
+				tornadoTime = 0;
 			}
 			if (trans.position.x < 2.5f) trans.position = new Vector3(trans.position.x + Time.deltaTime * 1.5f, trans.position.y, trans.position.z);
 			else trans.position = new Vector3(2.5f, trans.position.y, trans.position.z);
@@ -56,15 +56,15 @@ public class ControlVulture : MonoBehaviour {
 			else if (!anim.Playing) anim.Play("Vulture fly");
 			
 			elapsedTime+= Time.deltaTime;
-			elapsedTime1+= Time.deltaTime;
+			tornadoTime+= Time.deltaTime;
 			
 			position = trans.position;
 			if (position.x >1) position.x = position.x - gVariables.gCurSpeed  * Time.deltaTime * 0.5f;
 			
 			if (health <= 0) { trans.position = position; return; }
 			
-			if (elapsedTime1 > 0.5f) {
-				elapsedTime1 = -10;
+			if (tornadoTime > 0.5f) {
+				tornadoTime = -10;
 				if (gameData.optionSfx == 0) audio.PlayOneShot(acTornado);
 				Instantiate(tornado, position, trans.rotation);
 			}
@@ -89,7 +89,7 @@ public class ControlVulture : MonoBehaviour {
 		if (elapsedTime > 2f && health > 0) {
 			anim.Play("Vulture attack");
 			elapsedTime = 0;
-			elapsedTime1 = 0;
+			tornadoTime = 0;
 		}
 		else anim.Play("Vulture fly");
 	}
