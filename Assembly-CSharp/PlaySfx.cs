@@ -17,14 +17,14 @@ public class PlaySfx : MonoBehaviour
         sound3 = Resources.Load("Sounds/UI_3_buy") as AudioClip; 
     }
         
-    public static void play(int num)
+    public static void play(int sfx)
     {
         // optionSfx 0 means sound effects on; any other value mutes them.
         if(gameData.optionSfx != 0)
             return;
 
         // An unknown number keeps the last clip and replays it.
-        switch(num)
+        switch(sfx)
         {
             case 1:
                 audioSrc.clip = sound1;
