@@ -41,10 +41,10 @@ public class PinaLaser : MonoBehaviour {
 		}
 	}
 	
-	public IEnumerator doExp(GameObject gObject) {
+	public IEnumerator doExp(GameObject monster) {
     	// The 0.5 s delay lets the laser visibly hit first; the null check covers a monster
     	// destroyed before the delay ends.
     	yield return new WaitForSeconds(0.5f);
-		if( gObject ) gObject.SendMessage("explode");
+		if( monster ) monster.SendMessage("explode");
     }
 }
