@@ -12,12 +12,12 @@ public class CustomForFacebook {
 			entries.Add(entry);
 		entries.Sort((a, b) => score(b).CompareTo(score(a)));
 		
-		string str = string.Empty;
+		string records = string.Empty;
 		foreach(Hashtable entry in entries) {
 			Hashtable user = (Hashtable)entry["user"];
-			str = str + score(entry) + " " + score(entry) + " " + user["id"] + " " + user["name"] + "_";
+			records = records + score(entry) + " " + score(entry) + " " + user["id"] + " " + user["name"] + "_";
 		}
-		return str;
+		return records;
 	}
 	
 	static int score(Hashtable entry) {
