@@ -23,8 +23,8 @@ public class ControlTapSet : MonoBehaviour
 		{
 			if (curDTime > 1.0f) curDTime = 0;
 			else{
-				// Exact 0 happens only on the frame the timer wraps, which resets the rest
-				// position.
+				// Exact 0 happens only on a frame that adds no time after the timer wrapped or
+				// started; it sets the rest position too.
 				if (curDTime == 0)
 				{
 					pos = trans.position;

@@ -1,8 +1,5 @@
 using System;
 
-/// <summary>
-/// Unity requires MonoBehaviour subclasses to be serializable for inspector use.
-/// </summary>
 [Serializable]
 public class errorView : UnityEngine.MonoBehaviour
 {

@@ -89,7 +89,7 @@ public class hMaps : MonoBehaviour
 	};
 
 	/// <summary>
-	/// Three ascending score thresholds per stage, lowest first. Stages 12 to 19 drop back below
+	/// Three ascending score thresholds per stage, lowest first. Stages 12 to 18 drop back below
 	/// stage 11's values, so thresholds do not rise monotonically across stages.
 	/// </summary>
 	[NonSerialized]

@@ -18,8 +18,7 @@ public class l : MonoBehaviour {
 				anim.Resume();
 			
 			Vector3 pos = trans.position;
-			// Scrolls at 1.3 times the stage speed for a parallax layer, and destroys itself once
-			// off screen.
+			// Scrolls at 1.3 times the stage speed, and destroys itself once off screen.
 			pos.x = pos.x - gVariables.gCurSpeed * Time.deltaTime*1.3f;
 			trans.position = pos;
 		}

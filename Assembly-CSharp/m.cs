@@ -18,8 +18,7 @@ public class m : MonoBehaviour {
 				anim.Resume();
 			
 			Vector3 pos = trans.position;
-			// Scrolls at 1.5 times the stage speed, faster than the 1.3 layer, and destroys itself
-			// once off screen.
+			// Scrolls at 1.5 times the stage speed, and destroys itself once off screen.
 			pos.x = pos.x - gVariables.gCurSpeed * Time.deltaTime*1.5f;
 			trans.position = pos;
 		}
