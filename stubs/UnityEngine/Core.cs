@@ -47,7 +47,6 @@ namespace UnityEngine
         public Renderer renderer { get { return go.renderer; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
     }
 
     public class Behaviour : Component
@@ -72,7 +71,6 @@ namespace UnityEngine
         readonly Transform trans;
 
         public int layer;
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool listed)
         {
