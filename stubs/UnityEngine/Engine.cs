@@ -257,10 +257,10 @@ namespace UnityEngine
                 map[c] = c is Transform ? copy.transform : copy.Attach((Component)Activator.CreateInstance(c.GetType(), true));
             foreach (Transform child in source.transform.children)
             {
-                GameObject cc = CopyTree(child.go, child.go.name, map);
-                cc.transform.parent = copy.transform;
-                cc.transform.localPosition = child.localPosition;
-                if (!child.go.activeSelf) cc.SetActive(false);
+                GameObject childCopy = CopyTree(child.go, child.go.name, map);
+                childCopy.transform.parent = copy.transform;
+                childCopy.transform.localPosition = child.localPosition;
+                if (!child.go.activeSelf) childCopy.SetActive(false);
             }
             return copy;
         }
