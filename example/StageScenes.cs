@@ -102,8 +102,7 @@ public static class StageScenes
     public static void BuildTutorial()
     {
         Parts p = Common(true);
-        GameObject spawner = At("Spawner", null, 2.2f, 0f);
-        respawnThings_tutorial r = SceneKit.Add<respawnThings_tutorial>(spawner);
+        respawnThings_tutorial r = SceneKit.Add<respawnThings_tutorial>(At("Spawner", null, 2.2f, 0f));
         r.gold_orb = p.prefabs["gold orb"]; r.red_orb = p.prefabs["red orb"]; r.mole_lv1 = p.prefabs["mole"];
         r.magnet = p.prefabs["magnet"]; r.invisible = p.prefabs["invisible"]; r.takeall = p.prefabs["takeall"];
         r.pinkme = p.prefabs["pinkme"];
@@ -225,8 +224,7 @@ public static class StageScenes
         p.takeAll = Body("Take-all box", null, null, 0f, 0.5f, 4f, 1.4f, false);
         Vector3 ta = p.takeAll.transform.position;
         p.takeAll.transform.position = new Vector3(ta.x, ta.y, 5f);
-        FrameCollider tac = SceneKit.Add<FrameCollider>(p.takeAll);
-        tac.whilePlaying = false;
+        SceneKit.Add<FrameCollider>(p.takeAll).whilePlaying = false;
         SceneKit.Add<TakeAllOrb>(p.takeAll).takeAllFx = p.prefabs["take-all burst"];
 
         if (tutorial)
