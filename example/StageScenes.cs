@@ -406,7 +406,7 @@ public static class StageScenes
         return Prefab(name, "Enemy weapon", ignoreRaycast, 0.15f, 0.15f, typeof(ScrollAndDestroy)).transform;
     }
 
-    // What the spawners and effects copy: orbs, monsters, items (their box a lane's height above the pivot), bursts.
+    // What the spawners and effects copy: orbs, monsters, items (their box above the pivot, where an orb of their lane sits), bursts.
     static void Prefabs(Parts p)
     {
         p.prefabs["gold orb"] = Prefab("gold orb", "Gold Orbs", ignoreRaycast, 0.12f, 0.12f, typeof(ScrollAndDestroy)).transform;
