@@ -271,31 +271,31 @@ public static class StageScenes
         ps.wOut = p.wOut.transform;
     }
 
-    // The blitz: its button (ac), Purangi flying in from the left, and the effects of the sequence.
+    // The blitz: its button (ControlPurangi), Purangi flying in from the left, and the effects of the sequence.
     static void Purangi(Parts p)
     {
         GameObject btn = Button("Purangi button", "Purangi_button", p.hud, -1.8f, -1.05f, 0.3f, 0.3f);
         SceneKit.Add<tk2dAnimatedSprite>(btn);
-        ac a = SceneKit.Add<ac>(btn);
+        ControlPurangi control = SceneKit.Add<ControlPurangi>(btn);
         p.purangiBtn = btn;
-        a.pina = p.pina.transform;
-        a.purumi = p.purumiSet.transform;
-        a.overlayTransform = p.overlay.transform;
-        a.dist_face = p.distFace;
-        a.pinaFace_default = p.faceDefault;
+        control.pina = p.pina.transform;
+        control.purumi = p.purumiSet.transform;
+        control.overlayTransform = p.overlay.transform;
+        control.dist_face = p.distFace;
+        control.pinaFace_default = p.faceDefault;
         GameObject flyer = Body("Purangi", null, null, -4f, 0.5f, 0.5f, 1.4f);
         SceneKit.Add<tk2dAnimatedSprite>(flyer);
         SceneKit.Add<global::Purangi>(flyer);
-        a.purangiTransform = flyer.transform;
-        a.purangiObj = flyer;
-        a.flame = At("Purangi flame", flyer, 0.3f, 0f);
-        a.blackBackground = At("Flash", null, 0f, 0.5f, 3f);
-        a.fogObj = Fx(p, "purangi fog", null, 0f, 0.5f);
-        a.zipLineObj = Fx(p, "purangi zip line", null, 0f, 0.5f);
-        a.trailObj = Fx(p, "purangi trail", flyer, -0.3f, 0f);
-        a.purangiStart = p.purangiStart = Fx(p, "purangi start", null, 0f, 0.5f);
-        a.purangiEnd = Fx(p, "purangi end", null, 0f, 0.5f);
-        a.lightningSprite = p.prefabs["lightning"];
+        control.purangiTransform = flyer.transform;
+        control.purangiObj = flyer;
+        control.flame = At("Purangi flame", flyer, 0.3f, 0f);
+        control.blackBackground = At("Flash", null, 0f, 0.5f, 3f);
+        control.fogObj = Fx(p, "purangi fog", null, 0f, 0.5f);
+        control.zipLineObj = Fx(p, "purangi zip line", null, 0f, 0.5f);
+        control.trailObj = Fx(p, "purangi trail", flyer, -0.3f, 0f);
+        control.purangiStart = p.purangiStart = Fx(p, "purangi start", null, 0f, 0.5f);
+        control.purangiEnd = Fx(p, "purangi end", null, 0f, 0.5f);
+        control.lightningSprite = p.prefabs["lightning"];
     }
 
     // What the player reads: score, lunas, the bonus and combo texts, the item icon, the progress bar.
@@ -411,14 +411,14 @@ public static class StageScenes
     {
         p.prefabs["gold orb"] = Prefab("gold orb", "Gold Orbs", ignoreRaycast, 0.12f, 0.12f, typeof(ScrollAndDestroy)).transform;
         p.prefabs["red orb"] = Prefab("red orb", "Red Orbs", ignoreRaycast, 0.12f, 0.12f, typeof(SpinAndScroll)).transform;
-        p.prefabs["mole"] = Monster("mole", typeof(l));
-        p.prefabs["mole lv2"] = Monster("mole lv2", typeof(l));
+        p.prefabs["mole"] = Monster("mole", typeof(ScrollingMonster));
+        p.prefabs["mole lv2"] = Monster("mole lv2", typeof(ScrollingMonster));
         // The digging mole throws its file a lane up.
         Body("digging file", "Digging File", p.prefabs["mole lv2"].gameObject, 0f, 0.24f, 0.12f, 0.12f);
-        p.prefabs["bird"] = Monster("bird", typeof(m));
-        p.prefabs["aligator"] = Monster("aligator", typeof(l));
-        p.prefabs["armoured aligator"] = Monster("armoured aligator", typeof(l));
-        p.prefabs["wolf"] = Monster("wolf", typeof(m));
+        p.prefabs["bird"] = Monster("bird", typeof(FastScrollingMonster));
+        p.prefabs["aligator"] = Monster("aligator", typeof(ScrollingMonster));
+        p.prefabs["armoured aligator"] = Monster("armoured aligator", typeof(ScrollingMonster));
+        p.prefabs["wolf"] = Monster("wolf", typeof(FastScrollingMonster));
         p.prefabs["turtle"] = Monster("turtle", typeof(ControlTurtle));
         p.prefabs["turtle lv2"] = Monster("turtle lv2", typeof(ControlTurtle));
         p.prefabs["lightkeeper"] = Item("lightkeeper", "EX lightkeeper", 0.65f);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class l : MonoBehaviour {
+public class ScrollingMonster : MonoBehaviour {
 	private Transform trans;
 	
 	private tk2dAnimatedSprite anim;
@@ -19,7 +19,7 @@ public class l : MonoBehaviour {
 			
 			Vector3 pos = trans.position;
 			// Scrolls at 1.3 times the stage speed, and destroys itself once off screen.
-			pos.x = pos.x - gVariables.gCurSpeed * Time.deltaTime*1.3f;
+			pos.x = pos.x - gVariables.gCurSpeed * Time.deltaTime*gVariables.gMonsterSpeed;
 			trans.position = pos;
 		}
 	}

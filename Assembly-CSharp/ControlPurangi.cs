@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 [System.Serializable]
-public class ac : MonoBehaviour {
+public class ControlPurangi : MonoBehaviour {
     public AudioClip acPurangi;
     public Transform lightningSprite;
     public Transform pina;

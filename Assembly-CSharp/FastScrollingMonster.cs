@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class m : MonoBehaviour {
+public class FastScrollingMonster : MonoBehaviour {
 	private Transform trans;
 	
 	private tk2dAnimatedSprite anim;
