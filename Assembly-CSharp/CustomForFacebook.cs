@@ -6,7 +6,7 @@ public class CustomForFacebook {
 	/// Turns the scores reply into the records TitleMain.parseFacebookRanking reads: best first,
 	/// each "score score id name" followed by "_".
 	/// </summary>
-	public static string returnId(Hashtable result) {
+	public static string rankingRecords(Hashtable result) {
 		List<Hashtable> entries = new List<Hashtable>();
 		foreach(Hashtable entry in (IList)result["data"])
 			entries.Add(entry);

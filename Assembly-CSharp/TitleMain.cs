@@ -1577,7 +1577,7 @@ public class TitleMain : MonoBehaviour
             {
                 if (error == null)
                 {
-                    StartCoroutine(parseFacebookRanking(CustomForFacebook.returnId((Hashtable)obj)));
+                    StartCoroutine(parseFacebookRanking(CustomForFacebook.rankingRecords((Hashtable)obj)));
                     postInviteMsg();
                 }
             }
