@@ -22,7 +22,7 @@ public abstract class Game : IDisposable
         return Host.Show();
     }
 
-    protected static string[] C(string commands)
+    protected static string[] Commands(string commands)
     {
         return commands.Split(' ');
     }

@@ -11,7 +11,7 @@ public class PowersTests : Game
     // Story stage n as the stage play button leaves it after the opening: the title has read the saved data.
     static void Stage(int n)
     {
-        Run(C("frames 60"));
+        Run(Commands("frames 60"));
         gVariables.stControl.setCurStage(n);
         gVariables.stControl.setBaseStage(n - n % 4);
         Engine.LoadNow(3);
@@ -43,7 +43,7 @@ public class PowersTests : Game
     [Fact]
     public void AFullGoldChainRaisesTheBubbleShieldWhichKnocksOutAMonster()
     {
-        Run(C(story));
+        Run(Commands(story));
         Assert.True(Until(() => gPetStatus.gActiveShield));
         string shown = Host.Show();
         Assert.Contains("Gold combo: BUBBLE SHIELD!", shown);
@@ -57,7 +57,7 @@ public class PowersTests : Game
         Assert.Equal("Hitted Monster", mole.tag);
         Assert.False(gPetStatus.gActiveShield);
         Assert.Equal("purumi_shield_fx_expire", gVariables.gPurumiShieldAnim.clipName);
-        Do(C("frames 30"));
+        Do(Commands("frames 30"));
         Assert.False(gVariables.gIsFailed);
         Assert.Empty(Engine.errors);
     }
@@ -79,7 +79,7 @@ public class PowersTests : Game
         Assert.True(Until(() => !gPetStatus.gActiveShield));
         Assert.InRange(Engine.time - raised, gVariables.gShieldDuration - 0.1f, gVariables.gShieldDuration + 0.1f);
         Assert.Equal("purumi_shield_fx_expire", gVariables.gPurumiShieldAnim.clipName);
-        Do(C("frames 20"));
+        Do(Commands("frames 20"));
         Assert.False(gVariables.gPurumiShieldAnim.Playing);
         Assert.Empty(Engine.errors);
     }
@@ -100,7 +100,7 @@ public class PowersTests : Game
         int bonus = gVariables.gBonusPoints;
         GameObject mole = Place(Spawner.mole_lv1, 1f, -0.06f);
         float x = mole.transform.position.x;
-        Do(C("frames 2"));
+        Do(Commands("frames 2"));
         Assert.False(mole);
         Assert.True(gVariables.gEnemyDeathAnim.Playing);
         Assert.InRange(gVariables.gEnemyDeathTransform.position.x, x - 0.1f, x);
@@ -234,7 +234,7 @@ public class PowersTests : Game
         Place(Spawner.takeall, 0.3f, -0.533f);
         Assert.True(Until(() => gPetStatus.TakeAllPhase, 30));
         Assert.Contains("active: take-all", Host.Show());
-        Do(C("frames 2"));
+        Do(Commands("frames 2"));
         Assert.All(orbs, o => Assert.False(o));
         Assert.Equal(lunas + 3, gVariables.gCurCoins);
         Assert.Equal(3, Engine.objects.Count(o => o.name == "take-all burst(Clone)"));
@@ -280,7 +280,7 @@ public class PowersTests : Game
         Assert.True(top >= 2 * gVariables.gNormalSpeed);
         Assert.Equal(gVariables.gNormalSpeed, gVariables.gCurSpeed);
         Assert.Equal(gVariables.normalPurumiX, Engine.Find("Purumi set").transform.position.x, 2);
-        Do(C("frames 5"));
+        Do(Commands("frames 5"));
         Assert.False(mole);
         Assert.False(gVariables.gIsFailed);
     }
@@ -299,7 +299,7 @@ public class PowersTests : Game
         Assert.False(gPetStatus.gActiveShield);
         Assert.True(PetScript.immortalPhase);
         GameObject second = Place(tornado, 0.2f, 0.1f);
-        Do(C("frames 5"));
+        Do(Commands("frames 5"));
         Assert.True(second);
         Assert.False(gVariables.gIsGameOver);
 
@@ -325,7 +325,7 @@ public class PowersTests : Game
         for (int left = 2; left >= 0; left--)
         {
             int lunas = gVariables.gCurCoins;
-            Do(C("tap Purangi_button"));
+            Do(Commands("tap Purangi_button"));
             Assert.Equal(left, gameData.spPurangi);
             Assert.Equal(left.ToString(), PlayerPrefs.GetString("Game Data").Split(' ')[5]);
             Assert.True(Until(() => gVariables.purangiPhase == 2 && gVariables.gCurSpeed == 5f, 30));
@@ -341,11 +341,11 @@ public class PowersTests : Game
             Assert.True(Until(() => gVariables.purangiPhase == 0, 300));
             Assert.True(gVariables.gCurCoins > lunas);
             Assert.Equal(gVariables.gNormalSpeed, gVariables.gCurSpeed);
-            Assert.Contains("state running", Do(C("frames 60")));
+            Assert.Contains("state running", Do(Commands("frames 60")));
             Assert.Equal(gVariables.minDistanceFromCenter, Engine.Find("Pina").transform.position.x, 3);
             Assert.False(gVariables.gIsFailed);
         }
-        Do(C("tap Purangi_button frames 10"));
+        Do(Commands("tap Purangi_button frames 10"));
         Assert.Equal(0, gVariables.purangiPhase);
         Assert.Equal(0, gameData.spPurangi);
         Assert.Empty(Engine.errors);
@@ -361,14 +361,14 @@ public class PowersTests : Game
         Assert.Contains("state Pina's special", Do("tap", "pina special"));
         Assert.True(((tk2dAnimatedSprite)Engine.Find("Pina laser").GetComponent(typeof(tk2dAnimatedSprite))).Playing);
         float at = gVariables.gCurPos;
-        Do(C("frames 5"));
+        Do(Commands("frames 5"));
         Assert.Equal(at, gVariables.gCurPos);
         Assert.True(Until(() => !mole, 30));
         Assert.True(gVariables.gEnemyDeathAnim.Playing);
-        Do(C("frames 10"));
+        Do(Commands("frames 10"));
         Assert.Equal("Pina Run", gVariables.gPinaAnim.clipName);
         Assert.Null(GameObject.FindWithTag("pina special"));
-        string after = Do(C("frames 30"));
+        string after = Do(Commands("frames 30"));
         Assert.DoesNotContain("Pina's special", after);
         Assert.Contains("state running", after);
         Assert.Empty(Engine.errors);
@@ -397,7 +397,7 @@ public class PowersTests : Game
             Checkpoint(section, section * 10f);
             Assert.True(Until(() => Host.Show().Contains("Boss warning: WARNING!"), 60));
             Assert.True(Until(() => gVariables.bossPhase == boss, 600));
-            string shown = Do(C("frames 30"));
+            string shown = Do(Commands("frames 30"));
             Assert.Contains("boss " + name[boss], shown);
             Assert.Contains("Stage boss (loop)", shown);
             for (int chains = 0; health[boss]() > 0 && chains < 40; chains++)
@@ -444,7 +444,7 @@ public class PowersTests : Game
         Assert.InRange(gVariables.gCurPos, 180f, 181f);
         Assert.Equal(0, gVariables.bossPhase);
         Assert.Equal(-1f, Engine.Find("Clear flash").transform.position.z);
-        Assert.Contains("state running", Do(C("frames 10")));
+        Assert.Contains("state running", Do(Commands("frames 10")));
         Assert.Equal(5f, Engine.Find("Clear flash").transform.position.z);
         Assert.True(Until(() => gVariables.bossPhase == 2, 600));
         Assert.Equal(140, ControlRhino.health);

@@ -40,19 +40,19 @@ public class ShopSocialTests : Game
     public void ItemShopOpensThePickedItemsInfoAndShowsTheCountsHeld()
     {
         PlayerPrefs.SetString("Game Data", "1 2 3 4 5 6 7 0 0 0 1 1");
-        string magnet = Run(C("frames 60 click StoryModeBtn click ItemShopBtn click MagnetBtn"));
+        string magnet = Run(Commands("frames 60 click StoryModeBtn click ItemShopBtn click MagnetBtn"));
         Assert.Contains("menu 7", magnet);
         Assert.Contains("MagnetInfo", Buttons(magnet));
         Assert.DoesNotContain("MagnetBtn", Buttons(magnet));
         foreach (string count in new[] { "ShieldCount: 1", "LaserCount: 2", "MagnetCount: 3", "InvisibleCount: 4", "LightKeeperCount: 5", "SaveMeCount: 7", "BlitzCount: 6" })
             Assert.Contains(count, magnet);
 
-        string potion = Do(C("click PotionBtn"));
+        string potion = Do(Commands("click PotionBtn"));
         Assert.Contains("PotionInfo", Buttons(potion));
         Assert.Contains("MagnetBtn", Buttons(potion));
         Assert.DoesNotContain("MagnetInfo", Buttons(potion));
 
-        string closed = Do(C("click PotionInfo"));
+        string closed = Do(Commands("click PotionInfo"));
         Assert.Equal(new[] { "ShopBackBtn", "ShieldBtn", "LaserBtn", "MagnetBtn", "InvisibleBtn", "LightKeeperBtn", "PotionBtn" }, Buttons(closed));
     }
 
@@ -60,21 +60,21 @@ public class ShopSocialTests : Game
     public void BuyingItemsSpendsTheirShownPricesRaisesTheirCountsAndABoughtShieldShortensTheGoldCombo()
     {
         // The lunas the game gives: the bonus of the first Facebook sign-in.
-        Run(C("frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60"));
-        string shield = Do(C("click SurvivalBackBtn click StoryModeBtn click ItemShopBtn click ShieldBtn"));
-        string magnet = Do(C("click ShieldBuyBtn click MagnetBtn"));
-        string bought = Do(C("click MagnetBuyBtn frames 60"));
+        Run(Commands("frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60"));
+        string shield = Do(Commands("click SurvivalBackBtn click StoryModeBtn click ItemShopBtn click ShieldBtn"));
+        string magnet = Do(Commands("click ShieldBuyBtn click MagnetBtn"));
+        string bought = Do(Commands("click MagnetBuyBtn frames 60"));
         int left = 1000 - Number(shield, "ShieldPrice") - Number(magnet, "MagnetPrice");
         Assert.Contains("lunas " + left + " (counter " + left + " of " + left + ")", bought);
         Assert.Contains("ShieldCount: 1", bought);
         Assert.Contains("MagnetCount: 1", bought);
         Assert.Contains("Game Data=1 0 1 0 0 3 3 " + left + " ", bought);
 
-        string again = Run(C("frames 60 click StoryModeBtn click ItemShopBtn"));
+        string again = Run(Commands("frames 60 click StoryModeBtn click ItemShopBtn"));
         Assert.Contains("lunas " + left + " ", again);
         Assert.Contains("ShieldCount: 1", again);
         Assert.Contains("MagnetCount: 1", again);
-        Do(C("click ShopBackBtn click Chapter1Btn click StagePlayBtn frames 330 tap Pause_music"));
+        Do(Commands("click ShopBackBtn click Chapter1Btn click StagePlayBtn frames 330 tap Pause_music"));
         Assert.True(Until(() => gPetStatus.gActiveShield));
         Assert.Contains("Gold combo count: x" + (gVariables.gMaxContinuousCoinNum - 1), Host.Show());
         Assert.Empty(Engine.errors);
@@ -83,13 +83,13 @@ public class ShopSocialTests : Game
     [Fact]
     public void WithTooFewLunasTheSaleIsRefusedByTheShopPopupWhoseCloseGivesTheListBack()
     {
-        string refused = Run(C("frames 60 click StoryModeBtn click ItemShopBtn click ShieldBtn click ShieldBuyBtn"));
+        string refused = Run(Commands("frames 60 click StoryModeBtn click ItemShopBtn click ShieldBtn click ShieldBuyBtn"));
         Assert.Contains("ShopPopupText: Not enough lunas.", refused);
         Assert.DoesNotContain("ShieldCount", refused);
         Assert.Contains("lunas 0 (counter 0 of 0)", refused);
         Assert.DoesNotContain("Game Data", refused);
 
-        string closed = Do(C("click ShopPopupClose"));
+        string closed = Do(Commands("click ShopPopupClose"));
         Assert.DoesNotContain("ShopPopupText", closed);
         Assert.Contains("ShieldCount: 0", closed);
         Assert.Equal(new[] { "ShopBackBtn", "ShieldBtn", "LaserBtn", "MagnetBtn", "InvisibleBtn", "LightKeeperBtn", "PotionBtn" }, Buttons(closed));
@@ -98,14 +98,14 @@ public class ShopSocialTests : Game
     [Fact]
     public void LunaShopAsksBillingForThePackAndAddsLunasOnlyOnASuccessOnce()
     {
-        string shop = Run(C("frames 60 click StoryModeBtn click LunaShopBtn frames 2"));
+        string shop = Run(Commands("frames 60 click StoryModeBtn click LunaShopBtn frames 2"));
         Assert.Contains("menu 6", shop);
         Assert.DoesNotContain("ShopLoading", shop);
         Assert.Contains("Luna20000Btn", Buttons(shop));
 
         List<string> asked = new List<string>();
         IABAndroidManager.purchaseCancelledEvent += (id, why) => asked.Add(id);
-        string cancelled = Do(C("click Luna20000Btn frames 5"));
+        string cancelled = Do(Commands("click Luna20000Btn frames 5"));
         Assert.Equal(new[] { "Lunas_20000" }, asked);
         Assert.Contains("PlaySfx UI_3_buy", cancelled);
         Assert.DoesNotContain("ShopLoading", cancelled);
@@ -114,23 +114,23 @@ public class ShopSocialTests : Game
 
         // Back from a stage the title loads again; billing's handlers are still the first ones.
         Engine.LoadNow(2);
-        Do(C("frames 2 click StoryModeBtn click LunaShopBtn frames 2"));
+        Do(Commands("frames 2 click StoryModeBtn click LunaShopBtn frames 2"));
         IABAndroidManager.purchaseSucceededEvent("Lunas_4000", "");
         IABAndroidManager.purchaseSucceededEvent("Lunas_75000", "");
-        string paid = Do(C("frames 150"));
+        string paid = Do(Commands("frames 150"));
         Assert.Contains("LunaCount: 79000", paid);
         Assert.Contains("Game Data=0 0 0 0 0 3 3 79000 ", paid);
-        Assert.Contains("lunas 79000", Run(C("frames 60")));
+        Assert.Contains("lunas 79000", Run(Commands("frames 60")));
     }
 
     [Fact]
     public void TheLikeAndFollowRowsOpenTheirPagesSaveTheirKeysAndGoForGood()
     {
-        string shop = Run(C("frames 60 click StoryModeBtn click LunaShopBtn frames 2"));
+        string shop = Run(Commands("frames 60 click StoryModeBtn click LunaShopBtn frames 2"));
         Assert.Contains("FacebookLikeLunas", Buttons(shop));
         Assert.Contains("TwitterFollowLunas", Buttons(shop));
         string shown = null;
-        string printed = Printed(() => shown = Do(C("click FacebookLikeLunas click TwitterFollowLunas")));
+        string printed = Printed(() => shown = Do(Commands("click FacebookLikeLunas click TwitterFollowLunas")));
         Assert.Contains("[open url] https://www.facebook.com/", printed);
         Assert.Contains("[open url] https://twitter.com/", printed);
         Assert.DoesNotContain("FacebookLikeLunas", Buttons(shown));
@@ -139,7 +139,7 @@ public class ShopSocialTests : Game
         Assert.Contains("TwitterFollow=1", shown);
         Assert.Contains("lunas 0 ", shown);
 
-        string again = Run(C("frames 60 click StoryModeBtn click LunaShopBtn frames 2"));
+        string again = Run(Commands("frames 60 click StoryModeBtn click LunaShopBtn frames 2"));
         Assert.Contains("Luna4000Btn", Buttons(again));
         Assert.DoesNotContain("FacebookLikeLunas", Buttons(again));
         Assert.DoesNotContain("TwitterFollowLunas", Buttons(again));
@@ -151,16 +151,16 @@ public class ShopSocialTests : Game
     {
         PlayerPrefs.SetString("Game Data", "0 0 0 0 0 3 3 500 0 0 1 1");
         string shown = null;
-        string printed = Printed(() => shown = Run(C("platform Android frames 60 click StoryModeBtn click LunaShopBtn click FreeLunasBtn click ShopBackBtn")));
+        string printed = Printed(() => shown = Run(Commands("platform Android frames 60 click StoryModeBtn click LunaShopBtn click FreeLunasBtn click ShopBackBtn")));
         Assert.Contains("offer wall", printed);
         Assert.Contains("lunas 500 (counter 500 of 500)", shown);
 
         // The wall's offers paid 300 points.
         TapjoyPlugin.tapPoints = 300;
-        string paid = Do(C("click LunaShopBtn"));
+        string paid = Do(Commands("click LunaShopBtn"));
         Assert.Contains("lunas 800 ", paid);
         Assert.Contains("Game Data=0 0 0 0 0 3 3 800 ", paid);
-        Assert.Contains("lunas 800 ", Do(C("click ShopBackBtn click LunaShopBtn")));
+        Assert.Contains("lunas 800 ", Do(Commands("click ShopBackBtn click LunaShopBtn")));
         Assert.Empty(Engine.errors);
     }
 
@@ -170,7 +170,7 @@ public class ShopSocialTests : Game
         Host.Start();
         // Earned on Game Center in an earlier session: the sign-in marks it as done.
         Social.progress["achievement_03"] = 100;
-        Do(C("frames 60"));
+        Do(Commands("frames 60"));
         Assert.Equal(1, ControlGameCenter.achievementMap[2][1]);
         Assert.Equal(0, ControlGameCenter.achievementMap[3][1]);
 
@@ -178,12 +178,12 @@ public class ShopSocialTests : Game
         GameObject board = Engine.Find("LeaderboardBtn");
         ((ClickToGameCenter)board.GetComponent(typeof(ClickToGameCenter))).type = "Leaderboard";
         string shown = null;
-        Assert.Equal("", Printed(() => shown = Do(C("click LeaderboardBtn"))));
+        Assert.Equal("", Printed(() => shown = Do(Commands("click LeaderboardBtn"))));
         Assert.Contains("PlaySfx UI_2_click", shown);
 
         ((ClickToGameCenter)board.GetComponent(typeof(ClickToGameCenter))).type = "leaderboard";
-        Assert.StartsWith("[achievements]", Printed(() => Do(C("click AchievementsBtn"))));
-        Assert.StartsWith("[leaderboards]", Printed(() => Do(C("click LeaderboardBtn"))));
+        Assert.StartsWith("[achievements]", Printed(() => Do(Commands("click AchievementsBtn"))));
+        Assert.StartsWith("[leaderboards]", Printed(() => Do(Commands("click LeaderboardBtn"))));
     }
 
     [Fact]
@@ -191,13 +191,13 @@ public class ShopSocialTests : Game
     {
         foreach (int stage in new[] { 0, 1 })
         {
-            Run(C("frames 60"));
+            Run(Commands("frames 60"));
             gVariables.stControl.setCurStage(stage);
             Engine.LoadNow(3);
-            Do(C("frames 1"));
+            Do(Commands("frames 1"));
             gVariables.gCurPos = hMaps.stages[stage][4] + 5.1f;
             string shown = null;
-            string printed = Printed(() => shown = Do(C("frames 150")));
+            string printed = Printed(() => shown = Do(Commands("frames 150")));
             Assert.Contains("menu 3", shown);
             Assert.Equal(stage == 1, printed.Contains("review"));
         }
@@ -206,9 +206,9 @@ public class ShopSocialTests : Game
     [Fact]
     public void FacebookSignInRanksTheFriendsAndGivesTheBonusOnce()
     {
-        Assert.Contains("FacebookBonus: +1000 lunas", Run(C("frames 60")));
+        Assert.Contains("FacebookBonus: +1000 lunas", Run(Commands("frames 60")));
         string signIn = "friend 200 Ann 5000 friend 300 Bob 3000 friend 400 Cid 100 frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60";
-        string ranked = Run(C(signIn));
+        string ranked = Run(Commands(signIn));
         Assert.Contains("menu 4", ranked);
         Assert.Contains("MyRank: 4", ranked);
         int ann = ranked.IndexOf("Name: Ann"), bob = ranked.IndexOf("Name: Bob"), cid = ranked.IndexOf("Name: Cid"), me = ranked.IndexOf("Name: Player");
@@ -220,25 +220,25 @@ public class ShopSocialTests : Game
         Assert.Contains("FacebookFirstLogin=1", ranked);
         Assert.Contains("Game Data=0 0 0 0 0 3 3 1000 ", ranked);
 
-        Assert.Contains("Game Data=0 0 0 0 0 3 3 1000 ", Run(C(signIn)));
-        Assert.DoesNotContain("FacebookBonus", Run(C("frames 60")));
+        Assert.Contains("Game Data=0 0 0 0 0 3 3 1000 ", Run(Commands(signIn)));
+        Assert.DoesNotContain("FacebookBonus", Run(Commands("frames 60")));
     }
 
     [Fact]
     public void FacebookAloneFillsTheRankingWithFakeRowsAndSigningOutShowsTheBestScore()
     {
         PlayerPrefs.SetString("Infinite Data", "2500 0 0 0 0 0");
-        string alone = Run(C("frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60"));
+        string alone = Run(Commands("frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60"));
         Assert.Contains("MyRank: 1", alone);
         Assert.Contains("Name: Player", alone);
         Assert.Contains("Score: 2500", alone);
         Assert.Equal(3, Count(alone, "Name: invite a friend"));
         Assert.DoesNotContain("SurvivalBestScore", alone);
 
-        string options = Do(C("click SurvivalBackBtn click OptionBtn click FacebookSignOutBtn"));
+        string options = Do(Commands("click SurvivalBackBtn click OptionBtn click FacebookSignOutBtn"));
         Assert.False(FacebookAndroid.isSessionValid());
         Assert.Contains("FacebookSignOutBtn(disabled)", Buttons(options));
-        string best = Do(C("click OptionBackBtn click SurvivalModeBtn frames 5"));
+        string best = Do(Commands("click OptionBackBtn click SurvivalModeBtn frames 5"));
         Assert.Contains("SurvivalBestScore: 2500", best);
         Assert.DoesNotContain("MyRank", best);
         Assert.DoesNotContain("invite a friend", best);

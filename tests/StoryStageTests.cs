@@ -7,15 +7,10 @@ using Xunit;
 // Playing a story stage (scene 3): the run, pick-ups, light, clear, fail and save-me, the pause menu.
 public class StoryStageTests : Game
 {
-    static string Line(string shown, string start)
-    {
-        return shown.Split('\n').First(l => l.StartsWith(start));
-    }
-
     // Stage 0 from the title menu; without "TutorialFlag" the tutorial popup asks first, and "Pause_music" plays.
     static string StageZeroFromTheMenu()
     {
-        return Run(C("frames 60 click StoryModeBtn click Chapter1Btn click StagePlayBtn frames 330 tap Pause_music frames 1"));
+        return Run(Commands("frames 60 click StoryModeBtn click Chapter1Btn click StagePlayBtn frames 330 tap Pause_music frames 1"));
     }
 
     // The stage as the title menu leaves it in stControl, loaded straight away.
@@ -26,7 +21,7 @@ public class StoryStageTests : Game
         gVariables.stControl.setCurStage(stage);
         gVariables.stControl.setBaseStage(stage / 4 * 4);
         Engine.LoadNow(3);
-        return Do(C("frames 1"));
+        return Do(Commands("frames 1"));
     }
 
     // A copy of the scene's prefab dx ahead of the pet, in its lane.
@@ -62,7 +57,7 @@ public class StoryStageTests : Game
         Assert.Equal(1.5f, gVariables.gCurSpeed);
         Assert.Contains("sound: Stage ch1 (loop)", start);
 
-        string run = Do(C("frames 30"));
+        string run = Do(Commands("frames 30"));
         Assert.Contains("Stage name: Stage 1-1", run);
         Assert.Contains("Chapter name: Moonlit Meadow", run);
         float pos = gVariables.gCurPos;
@@ -73,14 +68,14 @@ public class StoryStageTests : Game
         Assert.Equal(progress * 0.93f - 0.93f, At("Progress bar").x, 3);
         Assert.Same(Pet().pinaFace_default, Face());
 
-        Do(C("axis Vertical 1 frames 40"));
+        Do(Commands("axis Vertical 1 frames 40"));
         Assert.Equal(gPetLimit.top, At("Purumi set").y, 3);
         Assert.Equal(Math.Min(At("Purumi").y, gCharacterLimit.top), At("Pina").y, 3);
-        Do(C("axis Vertical -1 frames 4 axis Vertical 0 frames 10"));
+        Do(Commands("axis Vertical -1 frames 4 axis Vertical 0 frames 10"));
         Assert.Equal(gPetLimit.top - 4 * gMovingPurumi.deltaY2, At("Purumi set").y, 3);
-        Assert.DoesNotContain("Stage name", Do(C("axis Vertical -1 frames 60")));
+        Assert.DoesNotContain("Stage name", Do(Commands("axis Vertical -1 frames 60")));
         Assert.Equal(gPetLimit.bottom, At("Purumi set").y, 3);
-        Do(C("axis Vertical 1 frames 4 axis Vertical 0 frames 10"));
+        Do(Commands("axis Vertical 1 frames 4 axis Vertical 0 frames 10"));
         Assert.Equal(gPetLimit.bottom + 4 * gMovingPurumi.deltaY2, At("Purumi set").y, 3);
         Assert.True(gVariables.gCurPos > pos + 5f);
         Assert.Empty(Engine.errors);
@@ -133,12 +128,12 @@ public class StoryStageTests : Game
         for (int i = 0; i < 20; i++) info += (i <= 9 ? "1 0 0 0" : "0 0 0 0") + " ";
         PlayerPrefs.SetString("Stage Info", info);
         PlayerPrefs.SetString("TutorialFlag", "1");
-        string start = Run(C("frames 60 click StoryModeBtn click Chapter3Btn click StageBtn2 click StagePlayBtn frames 330"));
+        string start = Run(Commands("frames 60 click StoryModeBtn click Chapter3Btn click StageBtn2 click StagePlayBtn frames 330"));
         Assert.StartsWith("scene 3", start);
         Assert.Equal(9, gVariables.currentStage);
         Assert.Equal(1.8f, gVariables.gCurSpeed);
         Assert.Contains("sound: Stage ch3 (loop)", start);
-        Assert.Contains("Stage name: Stage 3-2", Do(C("frames 10")));
+        Assert.Contains("Stage name: Stage 3-2", Do(Commands("frames 10")));
         Assert.Contains("Chapter name: Cloud Hills", Do());
 
         // Sections 0 and 1 easy, 2 normal (hMaps.stage_maps[9]); chapter 3's monster is the bird.
@@ -208,7 +203,7 @@ public class StoryStageTests : Game
         for (int i = 0; i < orbs.Length; i++)
         {
             GameObject orb = Put(orbs[i], 0.25f);
-            shown = Do(C("frames 8"));
+            shown = Do(Commands("frames 8"));
             Assert.False(orb);
             Assert.Equal(i + 1, gVariables.gCurCoins);
             Assert.Contains("Lunas: " + (i + 1), shown);
@@ -228,23 +223,23 @@ public class StoryStageTests : Game
     {
         // Down in the bottom lane, where stage 0's first sections hold no orbs, and no magnet to come.
         Stage(0);
-        string locked = Do(C("axis Vertical -1 frames 55"));
+        string locked = Do(Commands("axis Vertical -1 frames 55"));
         Engine.Find("Spawner").SetActive(false);
         Assert.Equal(15, gVariables.gLightStatus);
         Assert.Contains("overlay locked", locked);
-        Do(C("frames 30"));
+        Do(Commands("frames 30"));
         Assert.InRange(gVariables.gLightStatus, 11, 14);
         float dark = Engine.Find("Darkness").renderer.material.color.a;
         Assert.Equal(0.7f * (45 - gVariables.gLightStatus) / 45f, dark, 3);
 
         while (gVariables.gLightStatus >= 5) Engine.Frame();
-        string warned = Do(C("frames 1"));
+        string warned = Do(Commands("frames 1"));
         Assert.Contains("acBlackgonWarning (one shot)", warned);
         Assert.Equal(0, gVariables.gCurPurumiLevel);
         Assert.True(gVariables.isNearDeath);
         Assert.False(gVariables.gIsFailed);
 
-        string lost = Do(C("frames 60"));
+        string lost = Do(Commands("frames 60"));
         Assert.Equal(0, gVariables.gLightStatus);
         Assert.True(gVariables.gIsFailed);
         Assert.Equal(5, gVariables.resultD.getDeathType());
@@ -261,7 +256,7 @@ public class StoryStageTests : Game
         Until(() => gVariables.gIsGameOver, 2000);
         Assert.False(gVariables.gIsFailed);
         Assert.True(gVariables.gCurPos > 85f);
-        string cleared = Do(C("frames 1"));
+        string cleared = Do(Commands("frames 1"));
         Assert.Contains("Stage cleared: Stage Cleared!", cleared);
         Assert.Contains("Pina Pina Clear ", cleared);
         Assert.Same(Pet().pinaFace_victory, Face());
@@ -270,12 +265,12 @@ public class StoryStageTests : Game
         Assert.True(gVariables.gBonusPoints > 0 && lunas > 0);
 
         // Her clip ends: the result is stored and the title shows it.
-        string title = Do(C("frames 20"));
+        string title = Do(Commands("frames 20"));
         Assert.StartsWith("scene 2", title);
         Assert.Equal(1, gVariables.resultD.getCleared());
         Assert.Equal(score, gVariables.resultD.getScore());
         Assert.Equal(lunas, gVariables.resultD.getLunas());
-        title = Do(C("frames 90"));
+        title = Do(Commands("frames 90"));
         Assert.Contains("menu 3", title);
         Assert.Contains("ResultScore: " + score, title);
         Assert.Contains("ResultLunas: " + lunas, title);
@@ -290,12 +285,12 @@ public class StoryStageTests : Game
         {
             Stage(stage);
             gVariables.gCurPos = hMaps.stages[stage][4] + 5.1f;
-            Assert.StartsWith("scene " + scene, Do(C("frames 20")));
+            Assert.StartsWith("scene " + scene, Do(Commands("frames 20")));
             Assert.Equal(1, gVariables.resultD.getCleared());
             if (scene == 2) continue;
             // The chapter cutscene goes back to the title after 3 seconds.
-            Assert.StartsWith("scene " + scene, Do(C("frames 85")));
-            Assert.StartsWith("scene 2", Do(C("frames 3")));
+            Assert.StartsWith("scene " + scene, Do(Commands("frames 85")));
+            Assert.StartsWith("scene 2", Do(Commands("frames 3")));
         }
         Assert.Empty(Engine.errors);
     }
@@ -306,7 +301,7 @@ public class StoryStageTests : Game
     static string LoseToAMonster()
     {
         Put("mole", 0.4f);
-        return Do(C("frames 10"));
+        return Do(Commands("frames 10"));
     }
 
     [Fact]
@@ -319,16 +314,16 @@ public class StoryStageTests : Game
         Assert.Contains("Pina Pina Hit at", hit);
         Assert.Contains("Purumi purumi_lv1_dmg at", hit);
         Assert.Same(Pet().pinaFace_defeat, Face());
-        string failed = Do(C("frames 15"));
+        string failed = Do(Commands("frames 15"));
         Assert.Contains("Pina Pina Failed at", failed);
         Assert.Contains("Purumi purumi_lv1_failed at", failed);
         Assert.False(SaveMe.isSaveMePhase);
 
-        string three = Do(C("frames 20"));
+        string three = Do(Commands("frames 20"));
         Assert.True(SaveMe.isSaveMePhase);
         Assert.Contains("Save me count: 3", three);
         Assert.Contains("Game over: RETRY ?", three);
-        Assert.Contains("Save me count: 2", Do(C("frames 30")));
+        Assert.Contains("Save me count: 2", Do(Commands("frames 30")));
 
         float pos = gVariables.gCurPos;
         string saved = Do("tap", "SaveMe button");
@@ -338,7 +333,7 @@ public class StoryStageTests : Game
         Assert.Equal(2, gameData.spSaveme);
         Assert.Equal("2", PlayerPrefs.GetString("Game Data").Split(' ')[6]);
         Assert.Contains("Pina Pina Invisible at", saved);
-        Do(C("frames 30"));
+        Do(Commands("frames 30"));
         Assert.True(gVariables.gCurPos > pos + 1f);
         Assert.Empty(Engine.errors);
     }
@@ -349,22 +344,22 @@ public class StoryStageTests : Game
         Stage(0);
         gameData.spSaveme = 0;
         LoseToAMonster();
-        Do(C("frames 40"));
+        Do(Commands("frames 40"));
         string tapped = Do("tap", "SaveMe button");
         Assert.True(SaveMe.isSaveMePhase);
         Assert.Contains("Save me button", tapped);
         Assert.Equal(0, gameData.spSaveme);
         Assert.False(PlayerPrefs.HasKey("Game Data"));
 
-        string closed = Do(C("frames 90"));
+        string closed = Do(Commands("frames 90"));
         Assert.False(SaveMe.isSaveMePhase);
         Assert.DoesNotContain("Save me button", closed);
         Assert.True(gVariables.gIsFailed);
 
-        string back = Do(C("tap gameover_back frames 1"));
+        string back = Do(Commands("tap gameover_back frames 1"));
         Assert.StartsWith("scene 2", back);
         Assert.Equal(2, gVariables.resultD.getCleared());
-        string result = Do(C("frames 90"));
+        string result = Do(Commands("frames 90"));
         Assert.Contains("menu 3", result);
         Assert.Contains("DeathMessage: \"Rawr...\"", result);
         Assert.Empty(Engine.errors);
@@ -377,13 +372,13 @@ public class StoryStageTests : Game
         StageZeroFromTheMenu();
         Put("gold orb", 0.25f);
         Put("gold orb", 0.45f);
-        Do(C("frames 8"));
+        Do(Commands("frames 8"));
         Assert.Equal(2, gVariables.gCurCoins);
         LoseToAMonster();
-        Do(C("frames 40"));
+        Do(Commands("frames 40"));
         Assert.True(SaveMe.isSaveMePhase);
 
-        string again = Do(C("tap gameover_retry frames 1"));
+        string again = Do(Commands("tap gameover_retry frames 1"));
         Assert.Equal(102, gameData.totalLuna);
         Assert.Equal("102", PlayerPrefs.GetString("Game Data").Split(' ')[7]);
         Assert.StartsWith("scene 3", again);
@@ -400,34 +395,34 @@ public class StoryStageTests : Game
         Stage(0);
         // The game-over panel's Back is parked off screen while the run goes on: no finger reaches it.
         Assert.Throws<ArgumentException>(() => Host.Tap("gameover_back"));
-        Do(C("tap Pause_button"));
+        Do(Commands("tap Pause_button"));
         Assert.False(gVariables.gIsPauseMode);
 
-        string paused = Do(C("frames 60 tap Pause_button"));
+        string paused = Do(Commands("frames 60 tap Pause_button"));
         Assert.True(gVariables.gIsPauseMode);
         Assert.Contains("Paused: PAUSED", paused);
         float pos = gVariables.gCurPos;
-        Do(C("frames 30"));
+        Do(Commands("frames 30"));
         Assert.Equal(pos, gVariables.gCurPos);
 
-        Do(C("tap Pause_resume"));
-        Assert.DoesNotContain("Paused: PAUSED", Do(C("frames 5")));
+        Do(Commands("tap Pause_resume"));
+        Assert.DoesNotContain("Paused: PAUSED", Do(Commands("frames 5")));
         foreach (string count in new[] { "3", "2", "1" })
         {
-            Assert.Contains("Resume countdown: " + count, Do(C("frames 30")));
+            Assert.Contains("Resume countdown: " + count, Do(Commands("frames 30")));
             Assert.True(gVariables.gIsPauseMode);
         }
-        Do(C("frames 20"));
+        Do(Commands("frames 20"));
         Assert.True(gVariables.gIsPauseMode);
         Assert.Equal(pos, gVariables.gCurPos);
-        Do(C("frames 10"));
+        Do(Commands("frames 10"));
         Assert.False(gVariables.gIsPauseMode);
         Assert.True(gVariables.gCurPos > pos);
 
         // Purangi's blitz runs: no pause.
-        Do(C("tap Purangi_button"));
+        Do(Commands("tap Purangi_button"));
         Assert.True(gVariables.purangiPhase > 0);
-        Do(C("tap Pause_button"));
+        Do(Commands("tap Pause_button"));
         Assert.False(gVariables.gIsPauseMode);
         Assert.Empty(Engine.errors);
     }
@@ -436,22 +431,22 @@ public class StoryStageTests : Game
     public void PauseMenuFlipsAndSavesTheOptionsAndNewGameOrMainMenuOpensThatMenu()
     {
         Stage(0);
-        string off = Do(C("frames 70 tap Pause_button tap Pause_music"));
+        string off = Do(Commands("frames 70 tap Pause_button tap Pause_music"));
         Assert.Equal(1, gameData.optionMusic);
         Assert.DoesNotContain("Music check", off);
         Assert.DoesNotContain("Stage ch1", off);
         Assert.Contains("Game Data=0 0 0 0 0 3 3 0 1 0 ", off);
-        string on = Do(C("tap Pause_music tap Pause_sfx"));
+        string on = Do(Commands("tap Pause_music tap Pause_sfx"));
         Assert.Contains("Music check: x", on);
         Assert.DoesNotContain("Sound check", on);
         Assert.Contains("Game Data=0 0 0 0 0 3 3 0 0 1 ", on);
 
         // Scene 2 reads the saved gotoMenu and opens that menu: 3, the stages, for a new game; 2 for the main menu.
-        string newGame = Do(C("tap Pause_newgame frames 1"));
+        string newGame = Do(Commands("tap Pause_newgame frames 1"));
         Assert.StartsWith("scene 2", newGame);
         Assert.Contains("menu 3", newGame);
         Stage(0);
-        string mainMenu = Do(C("frames 70 tap Pause_button tap Pause_mainmenu frames 1"));
+        string mainMenu = Do(Commands("frames 70 tap Pause_button tap Pause_mainmenu frames 1"));
         Assert.StartsWith("scene 2", mainMenu);
         Assert.Contains("menu 2", mainMenu);
         Assert.Empty(Engine.errors);

@@ -34,7 +34,7 @@ public class SurvivalTests : Game
     [Fact]
     public void SectionsFollowTheStagePlanWithPatternsOfTheirTables()
     {
-        Run(C(start));
+        Run(Commands(start));
         // What respawnThings_inf makes of each cell code, and how far under its lane the prefab's pivot sits.
         string[] names = { "", "gold orb", "red orb", "mole", "", "", "", "turtle", "lightkeeper", "slow", "magnet", "takeall", "invisible", "dash orange", "dash blue" };
         float[] pivot = { 0f, 0.1f, 0.1f, -0.06f, 0f, 0f, 0f, -0.06f, -0.55f, -0.552f, -0.01f, -0.533f, -0.535f, -0.46f, -0.46f };
@@ -72,7 +72,7 @@ public class SurvivalTests : Game
     [Fact]
     public void TheRunGoesAtSurvivalSpeedToTheFirstTrackScoresItsDistanceAndReportsTheDistanceAchievements()
     {
-        string running = Run(C(start + " frames 30"));
+        string running = Run(Commands(start + " frames 30"));
         Assert.Contains("sound: Stage ch1 (loop)", running);
         Assert.Equal(1.8f, gVariables.gCurSpeed);
         float far = gVariables.gTotalDist_inf;
@@ -97,7 +97,7 @@ public class SurvivalTests : Game
     [Fact]
     public void ClearStageWalksTheStagesByFoursPastEightToElevenAndStartsANewPartAfterTheLast()
     {
-        Run(C(start + " frames 2"));
+        Run(Commands(start + " frames 2"));
         PetScript pet = (PetScript)Engine.Find("Purumi").GetComponent(typeof(PetScript));
         int[] order = { 4, 12, 16, 1, 5, 13, 17, 2, 6, 14, 18, 3, 7, 15, 19, 0, 4 };
         for (int i = 0; i < order.Length; i++)
@@ -119,9 +119,9 @@ public class SurvivalTests : Game
         }
 
         // A retry after that long run starts again with the first row's drain and gain.
-        Do(C("axis Vertical -1"));
+        Do(Commands("axis Vertical -1"));
         Assert.True(Until(() => Application.loadedLevel == 2));
-        Do(C("frames 60 click SurvivalRetryBtn frames 2"));
+        Do(Commands("frames 60 click SurvivalRetryBtn frames 2"));
         Assert.Equal(4, Application.loadedLevel);
         Assert.Equal(hSurvivalMap.overlay_inf[0], new[] { gVariables.minusOverlay, gVariables.minusOverlayAtLv4, gVariables.plusOverlay, gVariables.plusOverlayAtLv0 });
     }
@@ -130,7 +130,7 @@ public class SurvivalTests : Game
     public void TheBreakShowsWhatRemainsToBeatThenANewBestAndPlayGoesOnWithTheMapRefreshed()
     {
         PlayerPrefs.SetString("Infinite Data", "1500 0 0 0 0 0");
-        Run(C(start));
+        Run(Commands(start));
         Assert.True(Until(() => SurvivalBreak.slideinPhase == 2));
         string first = Host.Show();
         Assert.Contains("survival stage 4", first);
@@ -145,7 +145,7 @@ public class SurvivalTests : Game
         Assert.False(ControlOverlay.lockOverlay);
         Assert.Equal(2.5f, Engine.Find("Survival break").transform.position.x);
         Assert.Equal(0, respawnThings_inf.nStageIdx);
-        Assert.Contains("state running", Do(C("frames 30")));
+        Assert.Contains("state running", Do(Commands("frames 30")));
         Assert.True(Until(() => respawnThings_inf.nStageIdx == hSurvivalMap.stage_maps_inf[4].Length - 1));
 
         Assert.True(Until(() => SurvivalBreak.slideinPhase == 2));
@@ -162,7 +162,7 @@ public class SurvivalTests : Game
     public void SignedInAloneTheBreakShowsTheBestScoreAndWhatRemains()
     {
         PlayerPrefs.SetString("Infinite Data", "1500 0 0 0 0 0");
-        Run(C("frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60 click SurvivalGoBtn"));
+        Run(Commands("frames 60 click FacebookBtn frames 2 click SurvivalModeBtn frames 60 click SurvivalGoBtn"));
         Assert.Equal(1, TitleMain.FBrankStringLength);
         Assert.True(Until(() => SurvivalBreak.slideinPhase == 2));
         string shown = Host.Show();
@@ -177,7 +177,7 @@ public class SurvivalTests : Game
         // 9000 lunas held and achievement_21 (over 1000 lunas) earned before.
         PlayerPrefs.SetString("Game Data", "0 0 0 0 0 3 3 9000 0 0 1 1");
         PlayerPrefs.SetString("Achievement Data", string.Join(" ", Enumerable.Range(1, 33).Select(i => i == 21 ? "1" : "0")));
-        Run(C(friends + "click SurvivalModeBtn frames 60 click SurvivalGoBtn"));
+        Run(Commands(friends + "click SurvivalModeBtn frames 60 click SurvivalGoBtn"));
         Assert.True(Until(() => SurvivalBreak.slideinPhase == 3));
         string ranks = Host.Show();
         foreach (string row in new[] { "Rank 1 name: Bob", "Rank 1 score: 3000", "Rank 1 rank: #2",
@@ -192,9 +192,9 @@ public class SurvivalTests : Game
                                        "Rank 3 name: Player", "Rank 3 score: " + Score(), "Rank 3 rank: #3" })
             Assert.Contains(row, passed);
 
-        Do(C("axis Vertical -1"));
+        Do(Commands("axis Vertical -1"));
         Assert.True(Until(() => Application.loadedLevel == 2));
-        string result = Do(C("frames 60"));
+        string result = Do(Commands("frames 60"));
         Assert.Contains("menu 10", result);
         foreach (string row in new[] { "ResultRow1Rank: #1", "ResultRow1Name: Ann", "ResultRow2Rank: #2", "ResultRow2Name: Bob",
                                        "ResultRow3Rank: #3", "ResultRow3Name: Player", "ResultRow3Score: " + Score() })
@@ -212,11 +212,11 @@ public class SurvivalTests : Game
     [Fact]
     public void OneRevivePerRunThenTheSecondLossIsGameOverAndTheResultAndRecordsShowTheRun()
     {
-        Run(C(start));
+        Run(Commands(start));
         Assert.True(Until(() => gVariables.currentStage == 12 && SurvivalBreak.slideinPhase == 0));
-        Do(C("axis Vertical -1"));
+        Do(Commands("axis Vertical -1"));
         Assert.True(Until(() => SaveMe.isSaveMePhase));
-        Assert.Contains("Save me count: 3", Do(C("frames 2")));
+        Assert.Contains("Save me count: 3", Do(Commands("frames 2")));
         Host.Tap("SaveMe button");
         Assert.Contains("state running", Host.Show());
         Assert.Equal(2, gameData.spSaveme);
@@ -230,7 +230,7 @@ public class SurvivalTests : Game
         int score = Score(), lunas = gVariables.gCurCoins;
         string[] best = { score.ToString(), ((int)(gVariables.gTotalDist_inf * 100) / 100f).ToString(), lunas.ToString() };
 
-        string result = Do(C("frames 150"));
+        string result = Do(Commands("frames 150"));
         Assert.Contains("scene 2", result);
         Assert.Contains("menu 10", result);
         Assert.Contains("SurvivalResultScore: " + score, result);
@@ -238,7 +238,7 @@ public class SurvivalTests : Game
         Assert.Contains("SurvivalDeathMessage: \"Rawr...\"", result);
         Assert.Equal(best, Best().Take(3));
 
-        string record = Do(C("click SurvivalResultOkBtn click SurvivalBackBtn click MyRecordBtn"));
+        string record = Do(Commands("click SurvivalResultOkBtn click SurvivalBackBtn click MyRecordBtn"));
         Assert.Contains("menu 9", record);
         Assert.Contains("BestScore: " + best[0], record);
         Assert.Contains("BestDistance: " + best[1], record);
@@ -251,34 +251,34 @@ public class SurvivalTests : Game
     {
         // Bests cut to hundredths that a float holds just below (133.93 is 133.9299...): kept as they are.
         PlayerPrefs.SetString("Infinite Data", "99999 133.93 5 99 99 19.3");
-        Run(C(start));
+        Run(Commands(start));
         Assert.True(Until(() => SurvivalBreak.slideinPhase == 2));
-        Do(C("axis Vertical -1"));
+        Do(Commands("axis Vertical -1"));
         Assert.True(Until(() => SaveMe.isSaveMePhase));
         Assert.True(Until(() => !SaveMe.isSaveMePhase));
         Assert.Contains("Game over: GAME OVER", Host.Show());
         int score = Score(), lunas = gVariables.gCurCoins;
 
-        string result = Do(C("frames 60"));
+        string result = Do(Commands("frames 60"));
         Assert.Contains("menu 10", result);
         Assert.Contains("SurvivalResultScore: " + score, result);
         Assert.Contains("SurvivalResultBest: 99999", result);
         Assert.Contains("NeedToBeatScore: " + (99999 - score), result);
         Assert.Equal(new[] { "99999", "133.93", lunas.ToString(), "99", "99", "19.3" }, Best());
         Assert.Equal(3, gameData.spSaveme);
-        Assert.Contains("BestDistance: 133.93", Do(C("click SurvivalResultOkBtn click SurvivalBackBtn click MyRecordBtn")));
+        Assert.Contains("BestDistance: 133.93", Do(Commands("click SurvivalResultOkBtn click SurvivalBackBtn click MyRecordBtn")));
         Assert.Empty(Engine.errors);
     }
 
     [Fact]
     public void SurvivalRefreshFadesItsCoverOutAsPlayGoesOnAfterTheBreak()
     {
-        Run(C(start));
+        Run(Commands(start));
         Assert.Equal(0f, Alpha("Refresh cover"));
         Assert.True(Until(() => SurvivalBreak.slideinPhase == 3));
         Assert.True(Alpha("Refresh cover") > 0.5f);
         Assert.Contains("refresh cover", Host.Show());
-        Do(C("frames 4"));
+        Do(Commands("frames 4"));
         Assert.Equal(0f, Alpha("Refresh cover"));
         Assert.DoesNotContain("refresh cover", Host.Show());
     }

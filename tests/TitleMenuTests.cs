@@ -35,16 +35,16 @@ public class TitleMenuTests : Game
     [Fact]
     public void MenuButtonsShowTheirMenusAndPlayButtonsStartARun()
     {
-        Assert.Contains("menu 2 (showing 2)", Run(C("frames 60 click StoryModeBtn")));
-        Assert.Contains("menu 4 (showing 4)", Run(C("frames 60 click SurvivalModeBtn")));
-        Assert.Contains("menu 6 (showing 6)", Run(C("frames 60 click StoryModeBtn click LunaShopBtn")));
-        Assert.Contains("menu 7 (showing 7)", Run(C("frames 60 click StoryModeBtn click ItemShopBtn")));
-        Assert.Contains("menu 8 (showing 8)", Run(C("frames 60 click OptionBtn")));
-        Assert.Contains("menu 9 (showing 9)", Run(C("frames 60 click MyRecordBtn")));
+        Assert.Contains("menu 2 (showing 2)", Run(Commands("frames 60 click StoryModeBtn")));
+        Assert.Contains("menu 4 (showing 4)", Run(Commands("frames 60 click SurvivalModeBtn")));
+        Assert.Contains("menu 6 (showing 6)", Run(Commands("frames 60 click StoryModeBtn click LunaShopBtn")));
+        Assert.Contains("menu 7 (showing 7)", Run(Commands("frames 60 click StoryModeBtn click ItemShopBtn")));
+        Assert.Contains("menu 8 (showing 8)", Run(Commands("frames 60 click OptionBtn")));
+        Assert.Contains("menu 9 (showing 9)", Run(Commands("frames 60 click MyRecordBtn")));
 
-        Assert.StartsWith("scene 1", Run(C("frames 60 click StoryModeBtn click Chapter1Btn click StagePlayBtn")));
+        Assert.StartsWith("scene 1", Run(Commands("frames 60 click StoryModeBtn click Chapter1Btn click StagePlayBtn")));
         Assert.False(gVariables.stControl.getIsSurvival());
-        Assert.StartsWith("scene 4", Run(C("frames 60 click SurvivalModeBtn click SurvivalGoBtn")));
+        Assert.StartsWith("scene 4", Run(Commands("frames 60 click SurvivalModeBtn click SurvivalGoBtn")));
         Assert.True(gVariables.stControl.getIsSurvival());
     }
 
@@ -52,11 +52,11 @@ public class TitleMenuTests : Game
     public void ChaptersShowLockedButtonsAndStagesShowStarsNameAndPicture()
     {
         SetStages("1 2500 40 2", "1 3500 60 4", "1 0 0 0");
-        string chapters = Run(C("frames 60 click StoryModeBtn"));
+        string chapters = Run(Commands("frames 60 click StoryModeBtn"));
         Assert.Contains("Chapter1Btn Chapter2Locked", chapters);
         Assert.DoesNotContain("Chapter2Btn", chapters);
 
-        string stages = Do(C("click Chapter1Btn frames 2"));
+        string stages = Do(Commands("click Chapter1Btn frames 2"));
         Assert.Contains("menu 3 (showing 3)", stages);
         Assert.Contains("ChapterName: Moonlit Meadow", stages);
         Assert.Contains("StageName: Stage 1-1", stages);
@@ -66,7 +66,7 @@ public class TitleMenuTests : Game
         Assert.DoesNotContain("Stage1Star3", stages);
         Assert.DoesNotContain("Stage3Star1", stages);
 
-        string picked = Do(C("click StageBtn2"));
+        string picked = Do(Commands("click StageBtn2"));
         Assert.Contains("StageName: Stage 1-2", picked);
         Assert.Contains("StagePicture=s1p2", picked);
         Assert.Contains("StageBtn1=stageselect StageBtn2=stageselected", picked);
@@ -78,7 +78,7 @@ public class TitleMenuTests : Game
     {
         PlayerPrefs.SetString("Game Data", "0 0 0 0 0 3 3 1000 0 0 1 1");
         SetStages("1 0 0 0", "1 0 0 0", "1 0 0 0", "1 0 0 0");
-        Run(C("frames 60"));
+        Run(Commands("frames 60"));
         string result = Result(3, 1, 2100, 50, 0);
         Assert.Contains("menu 3 (showing 3)", result);
         Assert.Contains("ResultScore: 2100", result);
@@ -91,9 +91,9 @@ public class TitleMenuTests : Game
         Assert.Contains("Game Data=0 0 0 0 0 3 3 1050 ", result);
         Assert.Equal("1", PlayerPrefs.GetString("Achievement Data").Split(' ')[7]);
 
-        Assert.Contains("Chapter1Btn Chapter2Btn Chapter3Locked", Do(C("click NextChapterBtn")));
+        Assert.Contains("Chapter1Btn Chapter2Btn Chapter3Locked", Do(Commands("click NextChapterBtn")));
 
-        string again = Run(C("frames 60 click StoryModeBtn click Chapter1Btn frames 2"));
+        string again = Run(Commands("frames 60 click StoryModeBtn click Chapter1Btn frames 2"));
         Assert.Contains("StageBtn4", again);
         Assert.DoesNotContain("StageBtn4Locked", again);
         Assert.Contains("Stage4Star1 Stage4Star2", again);
@@ -104,7 +104,7 @@ public class TitleMenuTests : Game
     public void FailedStageShowsTheDeathMessageAndOpensNothing()
     {
         SetStages("1 0 0 0", "1 0 0 0", "1 0 0 0");
-        Run(C("frames 60"));
+        Run(Commands("frames 60"));
         string result = Result(2, 2, 900, 10, 3);
         Assert.Contains("DeathMessage: \"Rawr...\"", result);
         Assert.Contains("PinaFailed PurumiFailed", result);
@@ -122,7 +122,7 @@ public class TitleMenuTests : Game
     {
         // Stage 2's thresholds are 1600 2200 3200: 2200 earns 2 stars, not 3.
         SetStages("1 0 0 0", "1 0 0 0", "1 2500 60 3");
-        Run(C("frames 60"));
+        Run(Commands("frames 60"));
         string result = Result(2, 1, 2200, 10, 0);
         Assert.Contains("ResultStar1 ResultStar2", result);
         Assert.DoesNotContain("ResultStar3", result);
@@ -131,34 +131,34 @@ public class TitleMenuTests : Game
         Assert.StartsWith("1 ", Stage(3));
         Assert.StartsWith("0 ", Stage(4));
         Assert.Contains("StageBtn3=stageselected StageBtn4=stageselect ", result);
-        Assert.Contains("Chapter2Locked", Do(C("click StageBackBtn")));
+        Assert.Contains("Chapter2Locked", Do(Commands("click StageBackBtn")));
     }
 
     [Fact]
     public void OptionsSwitchMusicAndSoundAndShowTheFacebookSession()
     {
-        string option = Run(C("frames 60 click OptionBtn"));
+        string option = Run(Commands("frames 60 click OptionBtn"));
         Assert.Contains("MusicCheckbox: [x]", option);
         Assert.Contains("FacebookSignOut: [555555]facebook[-]", option);
         Assert.Contains("FacebookSignOutBtn(disabled)", option);
 
-        Do(C("click SfxCheckbox"));
+        Do(Commands("click SfxCheckbox"));
         Assert.Equal(1, gameData.optionSfx);
         Assert.EndsWith(" 0 1 1 1", PlayerPrefs.GetString("Game Data"));
-        string menu = Do(C("click OptionBackBtn click StoryModeBtn"));
+        string menu = Do(Commands("click OptionBackBtn click StoryModeBtn"));
         Assert.DoesNotContain("UI_1_main", menu);
         Assert.Contains("TitleMain menu music (loop)", menu);
 
-        string quiet = Do(C("click StoryBackBtn click OptionBtn click MusicCheckbox"));
+        string quiet = Do(Commands("click StoryBackBtn click OptionBtn click MusicCheckbox"));
         Assert.Equal(1, gameData.optionMusic);
         Assert.EndsWith(" 1 1 1 1", PlayerPrefs.GetString("Game Data"));
         Assert.DoesNotContain("music (loop)", quiet);
 
-        string signedIn = Do(C("click OptionBackBtn click FacebookBtn click OptionBtn frames 2"));
+        string signedIn = Do(Commands("click OptionBackBtn click FacebookBtn click OptionBtn frames 2"));
         Assert.Contains("FacebookSignOut: facebook           [ffaa99]sign out[-]", signedIn);
-        Assert.Contains("FacebookSignOut: [555555]facebook[-]", Do(C("click FacebookSignOutBtn frames 2")));
+        Assert.Contains("FacebookSignOut: [555555]facebook[-]", Do(Commands("click FacebookSignOutBtn frames 2")));
         // A second start reads the option back.
-        string again = Run(C("frames 60 click OptionBtn"));
+        string again = Run(Commands("frames 60 click OptionBtn"));
         Assert.Contains("MusicCheckbox: [ ]", again);
         Assert.DoesNotContain("(loop)", again);
     }
@@ -166,18 +166,18 @@ public class TitleMenuTests : Game
     [Fact]
     public void CreditsToggleAndClosePopupsGiveBackTheControlsUnderThem()
     {
-        Assert.Contains("CreditText: Credits", Run(C("frames 60 click CreditBtn")));
-        Assert.DoesNotContain("CreditText", Do(C("click CreditBtn")));
-        Assert.Contains("CreditText", Do(C("click CreditBtn")));
-        Assert.DoesNotContain("CreditText", Do(C("click CreditCloseBtn")));
+        Assert.Contains("CreditText: Credits", Run(Commands("frames 60 click CreditBtn")));
+        Assert.DoesNotContain("CreditText", Do(Commands("click CreditBtn")));
+        Assert.Contains("CreditText", Do(Commands("click CreditBtn")));
+        Assert.DoesNotContain("CreditText", Do(Commands("click CreditCloseBtn")));
 
         // Nothing in the scripts opens the option popup: bring it up as NGUI would, over the option controls.
-        Do(C("click OptionBtn"));
+        Do(Commands("click OptionBtn"));
         Transform popup = Engine.Find("OptionPopup").transform;
         popup.position = new Vector3(popup.position.x, 0f, popup.position.z);
         foreach (string name in new[] { "MusicCheckbox", "SfxCheckbox", "FacebookSignOutBtn" })
             NGUITools.SetActive(Engine.Find(name), false);
-        string closed = Do(C("click OptionPopupClose"));
+        string closed = Do(Commands("click OptionPopupClose"));
         Assert.Equal(10f, popup.position.y);
         Assert.Contains("MusicCheckbox: [x]", closed);
         Assert.Contains("SfxCheckbox: [x]", closed);
@@ -188,7 +188,7 @@ public class TitleMenuTests : Game
     public void MyRecordShowsTheSurvivalBests()
     {
         PlayerPrefs.SetString("Infinite Data", "12345 678.5 321 45 12 9.25");
-        string record = Run(C("frames 60 click MyRecordBtn"));
+        string record = Run(Commands("frames 60 click MyRecordBtn"));
         Assert.Contains("BestScore: 12345", record);
         Assert.Contains("BestDistance: 678.5", record);
         Assert.Contains("BestLunas: 321", record);
@@ -200,12 +200,12 @@ public class TitleMenuTests : Game
     [Fact]
     public void BackKeyStepsBackOnAPhoneOnly()
     {
-        Assert.Contains("menu 3 (showing 3)", Run(C("frames 60 click StoryModeBtn click Chapter1Btn key escape")));
+        Assert.Contains("menu 3 (showing 3)", Run(Commands("frames 60 click StoryModeBtn click Chapter1Btn key escape")));
 
-        Assert.Contains("menu 2 (showing 2)", Run(C("platform Android frames 60 click StoryModeBtn click Chapter1Btn key escape")));
-        string title = Do(C("key escape key escape"));
+        Assert.Contains("menu 2 (showing 2)", Run(Commands("platform Android frames 60 click StoryModeBtn click Chapter1Btn key escape")));
+        string title = Do(Commands("key escape key escape"));
         Assert.Contains("menu 1 (showing 1)", title);
         Assert.Contains("ExitPopupText: Quit the game?", title);
-        Assert.DoesNotContain("ExitPopupText", Do(C("click ExitPopupClose")));
+        Assert.DoesNotContain("ExitPopupText", Do(Commands("click ExitPopupClose")));
     }
 }
