@@ -62,15 +62,15 @@ public class ControlPurangi : MonoBehaviour {
         
         // whiteoutPhase: 2 while the end-of-sequence white cover fades, 1 for one reset frame, 0
         // when idle.
-        if((whiteoutPhase) > (1))
+        if(whiteoutPhase > 1)
         {
-            cAlpha -= ((Time.deltaTime) * (2));
+            cAlpha -= Time.deltaTime * 2;
             var color = blackBackground.renderer.material.color;
             color.a = cAlpha;
             blackBackground.renderer.material.color = color;
             // Stops once cAlpha has gone below zero, not at zero, so the last frame written can
             // carry a slightly negative alpha before the reset.
-            if(!(cAlpha >= (0)))
+            if(!(cAlpha >= 0))
             {
                 whiteoutPhase = 1;
             }
@@ -79,35 +79,35 @@ public class ControlPurangi : MonoBehaviour {
         {
             // Phase 1 is a one-frame reset after the fade: black texture, zero alpha and z 3, then
             // back to phase 0 so this runs only once per whiteout.
-            if((whiteoutPhase) > (0))
+            if(whiteoutPhase > 0)
             {
                 blackBackground.renderer.material.mainTexture = black;
-                var color_0 = blackBackground.renderer.material.color;
-                color_0.a = 0;
-                blackBackground.renderer.material.color = color_0;
-                var position_0 = blackBackground.transform.position;
-                position_0.z = 3;
-                blackBackground.transform.position = position_0;
+                var color = blackBackground.renderer.material.color;
+                color.a = 0;
+                blackBackground.renderer.material.color = color;
+                var coverPos = blackBackground.transform.position;
+                coverPos.z = 3;
+                blackBackground.transform.position = coverPos;
                 whiteoutPhase = 0;
             }
         }
         
         // Pause stops the icon animation and skips all input and movement, but the coroutines keep
         // their own timing.
-        if(true == gVariables.gIsPauseMode)
+        if(gVariables.gIsPauseMode)
         {
             anim.Stop();
         }
         else
         {
-            if(true != anim.Playing)
+            if(!anim.Playing)
             {
                 anim.Play();
             }
             
             // After game over the icon still animates but ignores input and no longer slides
             // purangiTransform.
-            if(true == gVariables.gIsGameOver)
+            if(gVariables.gIsGameOver)
             {
                 return;
             }
@@ -119,22 +119,22 @@ public class ControlPurangi : MonoBehaviour {
             {
                 if(purangiTransform.position.x >= -0.3f)
                 {
-                    var position_1 = purangiTransform.position;
-                    position_1.x = -0.3f;
-                    purangiTransform.position = position_1;
+                    var purangiPos = purangiTransform.position;
+                    purangiPos.x = -0.3f;
+                    purangiTransform.position = purangiPos;
                 }
                 else
                 {
-                    var position_2 = purangiTransform.position;
-                    position_2.x = purangiTransform.position.x + 2.5f * Time.deltaTime;
-                    purangiTransform.position = position_2;
+                    var purangiPos = purangiTransform.position;
+                    purangiPos.x += 2.5f * Time.deltaTime;
+                    purangiTransform.position = purangiPos;
                 }
             }
             else
             {
                 // After use in survival mode the icon stays inactive for the rest of the run;
                 // nothing shown here clears isUsedInSurvival except Start.
-                if(true == isUsedInSurvival)
+                if(isUsedInSurvival)
                 {
                     if(isActive)
                     {
@@ -149,18 +149,18 @@ public class ControlPurangi : MonoBehaviour {
                     // them it is greyed and input is ignored.
                     if(gVariables.bossPhase == 0)
                     {
-                        if(false == isActive)
+                        if(!isActive)
                         {
                             isActive = true;
                             anim.Play("purangi_active");
                         }
                         
-                        if(true == Input.GetMouseButtonDown(0))
+                        if(Input.GetMouseButtonDown(0))
                         {
                             touchP = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                             // The tap counts only inside a 0.3 by 0.3 world-unit box centred on
                             // the icon, only with a charge left and not during pinaSpecialPhase.
-                            if(touchP.x > (position.x - 0.15f) && touchP.x < (position.x + 0.15f) && touchP.y > (position.y - 0.15f) && touchP.y < (position.y + 0.15f) && gameData.spPurangi > (0) && false == gVariables.pinaSpecialPhase)
+                            if(touchP.x > (position.x - 0.15f) && touchP.x < (position.x + 0.15f) && touchP.y > (position.y - 0.15f) && touchP.y < (position.y + 0.15f) && gameData.spPurangi > 0 && !gVariables.pinaSpecialPhase)
                             {
                                 // Order matters: the charge is spent and purangiPhase set to 1
                                 // before the coroutines start, so the next frame takes the
@@ -173,7 +173,7 @@ public class ControlPurangi : MonoBehaviour {
                                 // Saves right after spending so the lower charge count is stored
                                 // at once.
                                 gVariables.setGameData();
-                                if(true == gVariables.stControl.getIsSurvival())
+                                if(gVariables.stControl.getIsSurvival())
                                 {
                                     isUsedInSurvival = true;
                                 }
@@ -185,16 +185,16 @@ public class ControlPurangi : MonoBehaviour {
                         // Space does the same as a tap with no position test; both are checked in
                         // one frame, so space is refused once a tap has set purangiPhase, and a
                         // tap and space in the same frame spend one charge.
-                        if(true == Input.GetKeyDown("space"))
+                        if(Input.GetKeyDown("space"))
                         {
-                            if(gameData.spPurangi > (0) && false == gVariables.pinaSpecialPhase && gVariables.purangiPhase == (0))
+                            if(gameData.spPurangi > 0 && !gVariables.pinaSpecialPhase && gVariables.purangiPhase == 0)
                             {
                                 gameData.spPurangi = gameData.spPurangi - 1;
                                 gVariables.purangiPhase = 1;
                                 StartCoroutine(playPurangi());
                                 StartCoroutine(playLightening());
                                 gVariables.setGameData();
-                                if(true == gVariables.stControl.getIsSurvival())
+                                if(gVariables.stControl.getIsSurvival())
                                 {
                                     isUsedInSurvival = true;
                                 }
@@ -206,7 +206,7 @@ public class ControlPurangi : MonoBehaviour {
                     }
                     else
                     {
-                        if((gVariables.bossPhase) > (0) && true == isActive)
+                        if(gVariables.bossPhase > 0 && isActive)
                         {
                             isActive = false;
                             anim.Play("purangi_inactive");
@@ -216,7 +216,7 @@ public class ControlPurangi : MonoBehaviour {
                     
                     // Greys the icon when charges run out, but only outside the sequence so it
                     // does not switch mid-effect.
-                    if(gameData.spPurangi == (0) && true == isActive && gVariables.purangiPhase == (0))
+                    if(gameData.spPurangi == 0 && isActive && gVariables.purangiPhase == 0)
                     {
                         isActive = false;
                         anim.Play("purangi_inactive");
@@ -225,7 +225,7 @@ public class ControlPurangi : MonoBehaviour {
                     {
                         // isUsedInSurvival and bossPhase are checked so a remaining charge does not
                         // re-enable the icon after a survival use or during a boss fight.
-                        if((gameData.spPurangi) > (0) && false == isActive && false == isUsedInSurvival && gVariables.bossPhase == 0)
+                        if(gameData.spPurangi > 0 && !isActive && !isUsedInSurvival && gVariables.bossPhase == 0)
                         {
                             isActive = true;
                             anim.Play("purangi_active");
@@ -248,7 +248,7 @@ public class ControlPurangi : MonoBehaviour {
     /// input again.
     /// </summary>
     public IEnumerator playPurangi() {
-        if(false == gVariables.stControl.getIsSurvival())
+        if(!gVariables.stControl.getIsSurvival())
         {
             dist_face.renderer.material.mainTexture = pinaFace_purangi;
         }
@@ -264,19 +264,19 @@ public class ControlPurangi : MonoBehaviour {
         // The short wait lets the start animation play before the screen goes white for one
         // 0.05-second flash.
         yield return new WaitForSeconds(0.35f);
-        var position_3 = trans.position;
-        position_3.z = -9.5f;
+        var iconPos = trans.position;
+        iconPos.z = -9.5f;
         // Moves this icon to z -9.5 for the effect; nothing in the sequence moves it back.
-        trans.position = position_3;
+        trans.position = iconPos;
         flame.SetActive(true);
-        var position_4 = overlayTransform.transform.position;
-        position_4.z = 2f;
-        overlayTransform.transform.position = position_4;
-        var position_5 = blackBackground.transform.position;
-        position_5.z = 0.0001f;
+        var overlayPos = overlayTransform.transform.position;
+        overlayPos.z = 2f;
+        overlayTransform.transform.position = overlayPos;
+        var coverPos = blackBackground.transform.position;
+        coverPos.z = 0.0001f;
         // z 0.0001 puts the cover just in front of the scene for the white flash; it is then
         // pushed to -5 once transparent, and again to -5 for the closing fade.
-        blackBackground.transform.position = position_5;
+        blackBackground.transform.position = coverPos;
         blackBackground.renderer.material.mainTexture = white;
         gVariables.purangiPhase = 2;
         yield return new WaitForSeconds(0.05f);
@@ -284,43 +284,43 @@ public class ControlPurangi : MonoBehaviour {
         var color = blackBackground.renderer.material.color;
         color.a = 0;
         blackBackground.renderer.material.color = color;
-        var position_6 = blackBackground.transform.position;
-        position_6.z = -5;
-        blackBackground.transform.position = position_6;
+        coverPos = blackBackground.transform.position;
+        coverPos.z = -5;
+        blackBackground.transform.position = coverPos;
         // Speed burst is a fixed 5, restored to gNormalSpeed at the end whatever the speed was
         // before.
         gVariables.gCurSpeed = 5f;
-        var position_7 = purangiTransform.position;
-        position_7.x = -2.5f;
-        purangiTransform.position = position_7;
+        var purangiPos = purangiTransform.position;
+        purangiPos.x = -2.5f;
+        purangiTransform.position = purangiPos;
         FogAnim.PlayFromFrame("purangi_fog", 1);
         yield return new WaitForSeconds(0.5f);
         ZipLineAnim.Play();
         yield return new WaitForSeconds(5.5f);
         PurangiEndAnim.Play("purangi_end");
         yield return new WaitForSeconds(0.25f);
-        var position_8 = blackBackground.transform.position;
-        position_8.z = 0.0001f;
-        blackBackground.transform.position = position_8;
+        coverPos = blackBackground.transform.position;
+        coverPos.z = 0.0001f;
+        blackBackground.transform.position = coverPos;
         blackBackground.renderer.material.mainTexture = white;
         // Color.white also sets alpha to 1, matching cAlpha = 1 below so the fade starts fully
         // opaque.
         blackBackground.renderer.material.color = Color.white;
-        var position_9 = blackBackground.transform.position;
-        position_9.z = -5;
-        blackBackground.transform.position = position_9;
+        coverPos = blackBackground.transform.position;
+        coverPos.z = -5;
+        blackBackground.transform.position = coverPos;
         cAlpha = 1f;
         // Hands the fade to Update: with whiteoutPhase 2, Update lowers cAlpha by 2 per second, so
         // the white cover fades out in about 0.5 seconds, then drops to phase 1 for the reset.
         whiteoutPhase = 2;
         gVariables.gCurSpeed = gVariables.gNormalSpeed;
         gVariables.purangiPhase = 0;
-        var position_10 = purangiTransform.position;
-        position_10.x = -4f;
-        purangiTransform.position = position_10;
-        var position_11 = overlayTransform.transform.position;
-        position_11.z = -1.5f;
-        overlayTransform.transform.position = position_11;
+        purangiPos = purangiTransform.position;
+        purangiPos.x = -4f;
+        purangiTransform.position = purangiPos;
+        overlayPos = overlayTransform.transform.position;
+        overlayPos.z = -1.5f;
+        overlayTransform.transform.position = overlayPos;
         PurangiAnim.Stop();
         ZipLineAnim.SetFrame(0);
         ZipLineAnim.Stop();
@@ -331,14 +331,14 @@ public class ControlPurangi : MonoBehaviour {
         gVariables.gSPElapsed = 2f;
         gVariables.gPurangiPhase = true;
         // Pina and purumi restart one unit left of their normal positions.
-        var position_12 = purumi.position;
-        position_12.x = gVariables.normalPurumiX - 1;
-        purumi.position = position_12;
-        var position_13 = pina.position;
-        position_13.x = gVariables.minDistanceFromCenter - 1;
-        pina.position = position_13;
+        var purumiPos = purumi.position;
+        purumiPos.x = gVariables.normalPurumiX - 1;
+        purumi.position = purumiPos;
+        var pinaPos = pina.position;
+        pinaPos.x = gVariables.minDistanceFromCenter - 1;
+        pina.position = pinaPos;
         flame.SetActive(false);
-        if(false == gVariables.stControl.getIsSurvival())
+        if(!gVariables.stControl.getIsSurvival())
         {
             dist_face.renderer.material.mainTexture = pinaFace_default;
         }
