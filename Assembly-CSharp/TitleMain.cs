@@ -884,7 +884,7 @@ public class TitleMain : MonoBehaviour
 
                 case 4: // SurvivalMode
                 case 5: // SurvivalMode Result
-                    #region Story mode Result 관련
+                    #region SurvivalMode 관련
                     this.Title.transform.position = new Vector3(this.Title.transform.position.x, 4, this.Title.transform.position.z);
                     StoryMode.transform.position = new Vector3(StoryMode.transform.position.x, 4, StoryMode.transform.position.z);
                     SurvivalMode.transform.position = new Vector3(SurvivalMode.transform.position.x, 0, SurvivalMode.transform.position.z);
@@ -1007,7 +1007,7 @@ public class TitleMain : MonoBehaviour
                     PinaNPurumi.position = new Vector3(0.43f, PinaNPurumi.position.y, PinaNPurumi.position.z);
 
                     PinaNPurumi.position = new Vector3(0.43f, PinaNPurumi.position.y, -0.01f);
-                    PinaNPurumi.localScale = new Vector3(1.1f, 1.1f, 1); // Screen Size Up 1.15f
+                    PinaNPurumi.localScale = new Vector3(1.1f, 1.1f, 1); // Screen Size Up
 
                     SpecialItems.position = new Vector3(SpecialItems.position.x, SpecialItems.position.y, -0.01f);
 
