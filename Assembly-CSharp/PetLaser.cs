@@ -3,7 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class PetLaser : MonoBehaviour {
 	public Vector3 cPos;
-	private GameObject gObject;
 	public AudioClip burnEnemy;
 
 	private int laserKillCount = 0;

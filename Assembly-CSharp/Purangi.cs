@@ -5,8 +5,6 @@ using System;
 public class Purangi : MonoBehaviour {
 	public Vector3 cPos;
 	
-	private GameObject gObejct;
-	
 	[NonSerialized]
 	public static Vector3 curPurangiPos;
 	
