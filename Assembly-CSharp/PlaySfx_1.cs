@@ -4,10 +4,10 @@ using System;
 [System.Serializable]
 public class PlaySfx_1 : MonoBehaviour
 {
-    public static int num = 1;
+    public static int sfx = 1;
     
     public static void OnClick()
     {        
-        PlaySfx.play(num);
+        PlaySfx.play(sfx);
     }
 }

@@ -4,10 +4,10 @@ using System;
 [System.Serializable]
 public class PlaySfx_2 : MonoBehaviour
 {
-    public static int num = 2;
+    public static int sfx = 2;
     
     public static void OnClick()
     {        
-        PlaySfx.play(num);
+        PlaySfx.play(sfx);
     }
 }

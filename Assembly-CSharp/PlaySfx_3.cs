@@ -4,10 +4,10 @@ using System;
 [System.Serializable]
 public class PlaySfx_3 : MonoBehaviour
 {
-    public static int num = 3;
+    public static int sfx = 3;
     
     public static void OnClick()
     {        
-        PlaySfx.play(num);
+        PlaySfx.play(sfx);
     }
 }
