@@ -1,3 +1,3 @@
 using System.Collections;
 
-public delegate void HashtableCallback(string key, Hashtable table);
+public delegate void HashtableCallback(string error, Hashtable result);

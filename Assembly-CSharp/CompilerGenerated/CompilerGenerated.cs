@@ -55,13 +55,13 @@ namespace CompilerGenerated
     {
         protected HashtableCallback hashtableCallback;
         public HashtableArgumentAdapter(HashtableCallback from) => hashtableCallback = from;
-        public void Invoke(string key, object arg2)
+        public void Invoke(string error, object result)
         {
-            object table = arg2;
+            object table = result;
             // Arguments that are not already a Hashtable go through Boo runtime coercion; if that
             // yields something else, the cast below throws InvalidCastException.
-            if (!(arg2 is Hashtable)) table = Boo.Lang.Runtime.RuntimeServices.Coerce(table, typeof(Hashtable));
-            hashtableCallback.Invoke(key, (Hashtable)table);
+            if (!(result is Hashtable)) table = Boo.Lang.Runtime.RuntimeServices.Coerce(table, typeof(Hashtable));
+            hashtableCallback.Invoke(error, (Hashtable)table);
         }
         public static Action<string, object> Adapt(HashtableCallback from) => new Action<string, object>(new HashtableArgumentAdapter(from).Invoke);
     }
