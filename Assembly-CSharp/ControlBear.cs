@@ -185,13 +185,13 @@ public class ControlBear : MonoBehaviour {
 		yield return new WaitForSeconds( 0.2f );
 		
 		Vector3 camPos = mainCamera.position;
-		camPos.y = camPos.y + 0.1f;
+		camPos.y += 0.1f;
 		mainCamera.position = camPos;
 		
 		yield return new WaitForSeconds( 0.03f );
 		
 		camPos = mainCamera.position;
-		camPos.y = camPos.y - 0.1f;
+		camPos.y -= 0.1f;
 		mainCamera.position = camPos;
 		
 		yield return new WaitForSeconds( 0.27f);
